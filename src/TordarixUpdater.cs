@@ -1,0 +1,983 @@
+using DevExpress.Utils;
+using DevExpress.XtraEditors;
+using DevExpress.XtraEditors.Controls;
+using HOAutoUpdate2_PG.Configuration;
+using HOAutoUpdate2_PG.Configuration.Elements;
+using HOAutoUpdate2_PG.DBManager;
+using Ionic.Zip;
+using Microsoft.Win32.TaskScheduler;
+using Devart.Data.PostgreSql;
+using System;
+using System.Data;
+using System.Diagnostics;
+using System.Drawing;
+using System.IO;
+using System.Management;
+using System.Runtime.CompilerServices;
+using System.ServiceModel;
+using System.ServiceProcess;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Windows.Forms;
+using System.Xml;
+
+namespace HOAutoUpdate2_PG
+{
+	public partial class TordarixUpdater : XtraForm
+	{
+		/// <summary>
+		/// Returns the sessions from PG_STAT_ACTIVITY that this query selects, split by whether
+		/// CLIENT_HOSTNAME is this machine or another one. Callers get an empty DataTable with no
+		/// columns when neither group has rows, so they should test Rows.Count rather than read
+		/// columns. When any row matches, the whole unfiltered table is returned, including this
+		/// machine's own sessions.
+		/// </summary>
+		private DataTable GetConnectedUsersAndApplications()
+		{
+			bool flag = false;
+			bool flag2 = false;
+			try
+			{
+				Logger.IndentLevel++;
+				string sql = null;
+				Logger.LogToFile(string.Format("Getting connected users and applications...", System.Array.Empty<object>()));
+				
+				sql = "SELECT * FROM PG_STAT_ACTIVITY WHERE UPPER(SUBSTR(APPLICATION_NAME,1,7)) LIKE 'TORDARIX%'";
+
+				Logger.LogToFile(string.Format("Query of connected users and applications...", System.Array.Empty<object>()));
+				Logger.LogToFile(string.Format(sql, System.Array.Empty<object>()));
+				DataSet userDetails = _DAL.GetDataSet(sql);
+				int currentProcess = System.Diagnostics.Process.GetCurrentProcess().Id;
+				// The machine name is placed straight into the DataTable.Select filter, so both
+				// groups are compared by exact host name. Sessions with a null CLIENT_HOSTNAME
+				// match neither filter.
+				DataRow[] array = userDetails.Tables[0].Select("CLIENT_HOSTNAME <> '" + Environment.MachineName + "'");
+				DataRow[] array2 = userDetails.Tables[0].Select("CLIENT_HOSTNAME = '" + Environment.MachineName + "'");
+				if (array.Length > 0)
+				{
+					Logger.LogToFile(string.Format("{0} user(s) are connected in TORDARIX database.", array.Length, Environment.MachineName));
+					flag = true;
+				}
+				if (array2.Length > 0)
+				{
+					Logger.LogToFile(string.Format("Another {0} application(s) are connected in TORDARIX database from this machine {1}.", array2.Length, Environment.MachineName));
+					flag2 = true;
+				}
+				if (!flag && !flag2)
+				{
+					return new DataTable();
+				}
+				return userDetails.Tables[0];
+			}
+			catch (Exception ex)
+			{
+				throw ex;
+			}
+			finally
+			{
+				Logger.IndentLevel--;
+			}
+		}
+
+		/// <summary>
+		/// Turns a 9-digit padded version into dotted form, for example "012008000" gives "12.8.0".
+		/// A 6-digit value gets a "0" third part, so "012008" gives "12.8.0". Input shorter than 6
+		/// characters, or with non-digits in those positions, throws.
+		/// </summary>
+		private string GetUnpaddedVersion(string version)
+		{
+			string result;
+			if (string.IsNullOrEmpty(version))
+			{
+				result = "";
+			}
+			else
+			{
+				string value = int.Parse(version.Substring(0, 3)).ToString();
+				string value2 = int.Parse(version.Substring(3, 3)).ToString();
+				string value3;
+				if (version.Length > 6)
+				{
+					value3 = int.Parse(version.Substring(6, 3)).ToString();
+				}
+				else
+				{
+					value3 = "0";
+				}
+				result = value + "." + value2 + "." + value3;
+			}
+			return result;
+		}
+		/// <summary>
+		/// The inverse of GetUnpaddedVersion. Each part is left-padded to three digits, so "12.8"
+		/// gives "012008000". Parts longer than three digits are not truncated. Input without a dot
+		/// throws on array[1].
+		/// </summary>
+		private string GetPaddedVersion(string version)
+		{
+			string result;
+			if (string.IsNullOrEmpty(version))
+			{
+				result = "";
+			}
+			else
+			{
+				string[] array = version.Split(new char[]
+				{
+					'.'
+				});
+				string value = array[0].PadLeft(3, '0');
+				string value2 = array[1].PadLeft(3, '0');
+				string value3;
+				if (array.Length > 2)
+				{
+					value3 = array[2].PadLeft(3, '0');
+				}
+				else
+				{
+					value3 = "000";
+				}
+				result = value + value2 + value3;
+			}
+			return result;
+		}
+		/// <summary>
+		/// Selects rows from the start of the list up to and including the given version, and stops
+		/// at the first row that is greater. This relies on the rows being sorted ascending and on
+		/// versions having equal-width padded form. With that form a string comparison matches
+		/// numeric order, for example "012008000" &lt; "012010000".
+		/// </summary>
+		private void MarkUpdatesUpto(string version)
+		{
+			for (int i = 0; i < this._availableDBUpdates.Rows.Count; i++)
+			{
+				if (string.Compare(this._availableDBUpdates[i].Version, version, true, System.Globalization.CultureInfo.InvariantCulture) > 0)
+				{
+					break;
+				}
+				this._availableDBUpdates[i].Selected = 1;
+			}
+		}
+		/// <summary>
+		/// The mirror of MarkUpdatesUpto. It walks from the end of the list and clears rows down to
+		/// and including the given version, stopping at the first smaller one. The same ordering
+		/// and padding assumptions apply.
+		/// </summary>
+		private void UnmarkUpdatesUpto(string version)
+		{
+			for (int i = this._availableDBUpdates.Rows.Count - 1; i >= 0; i--)
+			{
+				if (string.Compare(this._availableDBUpdates[i].Version, version, true, System.Globalization.CultureInfo.InvariantCulture) < 0)
+				{
+					break;
+				}
+				this._availableDBUpdates[i].Selected = 0;
+			}
+		}
+		private void RunSQL(string version, string sqlFilePath)
+		{
+			try
+			{
+				Logger.IndentLevel++;
+				Logger.LogToFile("Inside RunSQL");
+				// The timestamp in the file name keeps repeated runs of the same version from
+				// overwriting each other's output.
+				string text = Path.Combine(AppContext.ScriptRunOutputPath, version + "_ScriptOutput_" + DateTime.Now.ToString("ddMMMyyyy_HH_mm_ss") + ".txt");
+				Logger.LogToFile(string.Format("Running script {0}, Output path = {1}...", sqlFilePath, text));
+				try
+				{
+					this.RunSQLScript(sqlFilePath, text, version);
+				}
+				catch (Exception ex)
+				{
+					Logger.LogError(ex);
+					throw ex;
+				}
+				finally
+				{
+					// A missing output file means psql never started or the writer was never
+					// opened. This is logged even when the run threw, because it runs in finally.
+					if (!File.Exists(text))
+					{
+						Logger.LogSeparator();
+						Logger.LogToFile(string.Format("ERROR: Output file was not constructed for version {0}.", version));
+						Logger.LogSeparator();
+					}
+				}
+			}
+			finally
+			{
+				Logger.IndentLevel--;
+			}
+		}
+
+		/// <summary>
+		/// Prepares a value for a single-quoted psql conninfo field that is itself wrapped in
+		/// double quotes on the Windows command line. First, backslash and single quote are escaped
+		/// for conninfo, so O'Neil becomes O\'Neil. Then each double quote gets its preceding
+		/// backslashes doubled plus one more, following Windows argument parsing rules, so a"b
+		/// becomes a\"b and a\"b becomes a\\\"b.
+		/// </summary>
+		private static string EscapePsqlConnInfoValue(string value)
+		{
+			string escaped = (value ?? string.Empty).Replace("\\", "\\\\").Replace("'", "\\'");
+			return Regex.Replace(escaped, "(\\\\*)\"", "$1$1\\\"");
+		}
+
+		private void RunSQLScript(string patchFilePath, string outputPath, string lstVersion)
+		{
+			try
+			{
+				Logger.IndentLevel++;
+				string Host = string.Empty, UserName = string.Empty, Password = string.Empty, DatabaseName = string.Empty, Port = string.Empty;
+				string sqlPlusArguments = string.Empty;
+				PgSqlConnectionStringBuilder conStrBuilder = new PgSqlConnectionStringBuilder(this._DAL.GetCurrentDBConnectionString());
+				if (conStrBuilder != null)
+				{
+					var conStr = Convert.ToString(conStrBuilder.ConnectionString);
+					UserName = Convert.ToString(conStrBuilder.UserId);
+					Password = Convert.ToString(conStrBuilder.Password);
+					Host = conStrBuilder.Host;
+					Port = conStrBuilder.Port.ToString();
+					DatabaseName = conStrBuilder.Database;
+					PgSqlConnectionStringBuilder sysConStringSettings = new PgSqlConnectionStringBuilder(this._DAL.GetCurrentSystemConnectionString());
+					string systemPassword = Convert.ToString(sysConStringSettings.Password);
+
+					string escapedPassword = EscapePsqlConnInfoValue(Password);
+					// The port is read but not passed, so psql uses its default port unless the
+					// environment supplies one. The patch path is only double-quoted, not escaped,
+					// so a path containing a double quote would break the argument string.
+					sqlPlusArguments = " -d \"dbname='" + EscapePsqlConnInfoValue(DatabaseName) + "' user='" + EscapePsqlConnInfoValue(UserName) + "' password='" + escapedPassword + "' host='" + EscapePsqlConnInfoValue(Host) + "'\" -f \"" + patchFilePath + "\"";
+					// The password is masked before logging. The replace matches the escaped form
+					// because that is what appears in the argument string.
+					Logger.LogToFile("#PGL: sqlPlusArguments : '" + sqlPlusArguments.Replace("password='" + escapedPassword + "'", "password='*****'"));
+				}
+				else
+				{
+					Logger.LogToFile("#PGL: PgSqlConnectionStringBuilder is null.");
+					return;
+				}
+
+				// psql.exe is resolved against the current working directory, not the executable's
+				// folder. Starting from another directory makes the script step fail to launch.
+				string pgSqlPath = System.IO.Path.Combine(Environment.CurrentDirectory, "psql.exe");
+
+				ProcessStartInfo processInfo = new ProcessStartInfo();
+				processInfo.FileName = pgSqlPath;
+				processInfo.ErrorDialog = true;
+				processInfo.UseShellExecute = false;
+				processInfo.RedirectStandardOutput = true;
+				processInfo.RedirectStandardError = true;
+				processInfo.Arguments = sqlPlusArguments;
+				StringBuilder outputBuilder = new StringBuilder();
+				StringBuilder errorBuilder = new StringBuilder();
+
+				using (Process p = new Process())
+				{
+					p.StartInfo = processInfo;
+					p.Start();
+					// Standard output and standard error are merged into one file in arrival
+					// order, and empty lines are dropped. The writer is disposed only after
+					// WaitForExit(), which with no timeout also waits for the redirected streams
+					// to drain.
+					using (StreamWriter writer = new StreamWriter(outputPath))
+					{
+						p.BeginOutputReadLine();
+						p.OutputDataReceived += (sender, e) =>
+						{
+							if (!string.IsNullOrEmpty(e.Data))
+							{
+								writer.WriteLine(e.Data);
+							}
+						};
+						p.BeginErrorReadLine();
+						p.ErrorDataReceived += (sender, e) =>
+						{
+							if (!string.IsNullOrEmpty(e.Data))
+							{
+								writer.WriteLine(e.Data);
+							}
+						};
+
+						Logger.LogToFile("Waiting for script completion...");
+						p.WaitForExit();
+						Logger.LogToFile("Script run complete.");
+					}
+				}
+				Logger.LogToFile("Checking version after script run...");
+				// The psql exit code is not used. Success is decided only by the DB_Version the
+				// patch script itself writes. A script that ends without updating DB_Version to
+				// this exact version is treated as failed, even if its output shows no errors.
+				string strDBVersion = Convert.ToString(this._DAL.GetPackdefDetails().Tables[0].Rows[0]["DB_Version"]);
+				Logger.LogToFile("Version information obtained.");
+				// lstVersion must be in padded form, because the stored version is converted with
+				// GetPaddedVersion before an ordinal compare.
+				if (string.Compare(GetPaddedVersion(strDBVersion), lstVersion) == 0)
+				{
+					Logger.LogToFile("Script completed successfully.");
+					return;
+				}
+
+				Logger.LogToFile("Script completed with ERRORS.");
+				Logger.LogToFile("Updating Patch history status as 'FAILED'...");
+				// Status 0 is what this code writes for a failed run. The exception thrown
+				// afterwards stops the caller from going on to later patches.
+				this._versionManager.UpdatePatchHistoryStatus(lstVersion, 0);
+				Logger.LogToFile("Updation completed successfully.");
+				throw new Exception("Errors were encountered while running the script. Please see the log file for detail.");
+			}
+			finally
+			{
+				Logger.IndentLevel--;
+			}
+		}
+
+		private void RunSQLScript_Exited(object sender, EventArgs e)
+		{
+			MessageBox.Show("check");
+		}
+
+		private void RunSQLScript_OutputDataReceived(object sender, DataReceivedEventArgs e)
+		{
+			System.IO.File.WriteAllText(this.txtScriptRunOutputPath.Text, e.Data);
+		}
+
+		private bool IsDBCommandlineToolAccessible()
+		{
+			return this.IsPSqlAccessible(false);
+		}
+
+		/// <summary>
+		/// psql is started with no arguments only to prove the file can be launched, then killed at
+		/// once. Any start failure counts as not accessible.
+		/// </summary>
+		private bool IsPSqlAccessible(bool throwException)
+		{
+			ProcessStartInfo processInfo = new ProcessStartInfo(Path.Combine(Environment.CurrentDirectory, "psql.exe"));
+			processInfo.UseShellExecute = true;
+			Process p = new Process();
+			p.StartInfo = processInfo;
+			try
+			{
+				p.Start();
+				if (!p.HasExited)
+				{
+					p.Kill();
+				}
+				return true;
+			}
+			catch (Exception)
+			{
+				if (throwException)
+				{
+					throw;
+				}
+				return false;
+			}
+		}
+		/// <summary>
+		/// Recreates the subdirectory tree first, then copies files directory by directory.
+		/// sourceLength includes the trailing separator, so Substring gives a path relative to the
+		/// source, for example "C:\src\bin\a.dll" with source "C:\src" gives "bin\a.dll". The
+		/// progress bar is reset for every directory, so it shows progress within the current
+		/// directory only.
+		/// </summary>
+		private void CopyFolder(string sourceFolder, string destinationFolder, CopyFolderCaller caller)
+		{
+			try
+			{
+				Logger.IndentLevel++;
+				int sourceLength = sourceFolder.Length + 1;
+				string[] directories = Directory.GetDirectories(sourceFolder, "*", SearchOption.AllDirectories);
+				for (int i = 0; i < directories.Length; i++)
+				{
+					string path = directories[i].Substring(sourceLength);
+					string text = Path.Combine(destinationFolder, path);
+					if (caller == CopyFolderCaller.SoftwareUpdate)
+					{
+						this.lblApplySW.Text = string.Format("Checking directory {0}", text);
+					}
+					else
+					{
+						this.lblApplyTP.Text = string.Format("Checking directory {0}", text);
+					}
+					Application.DoEvents();
+
+					bool flag = Directory.Exists(text);
+					if (!flag)
+					{
+						if (caller == CopyFolderCaller.SoftwareUpdate)
+						{
+							this.lblApplySW.Text = string.Format("Creating new folder {0}", text);
+						}
+						else
+						{
+							this.lblApplyTP.Text = string.Format("Creating new folder {0}", text);
+						}
+						Application.DoEvents();
+						Logger.LogToFile(string.Format("Creating new folder {0}", text));
+						Directory.CreateDirectory(text);
+					}
+				}
+				string[] directories2 = Directory.GetDirectories(sourceFolder, "*", SearchOption.AllDirectories);
+				for (int j = 0; j < directories2.Length; j++)
+				{
+					string path2 = directories2[j];
+					string[] files = Directory.GetFiles(path2, "*.*", SearchOption.TopDirectoryOnly);
+					if (caller == CopyFolderCaller.SoftwareUpdate)
+					{
+						this.ResetApplyProgressBar(files.Length, "Copying files...");
+					}
+					else
+					{
+						this.ResetTPApplyProgressBar(files.Length, "Copying files...");
+					}
+					bool flag2 = false;
+					foreach (string text2 in files)
+					{
+						string path3 = text2.Substring(sourceLength);
+						string text3 = Path.Combine(destinationFolder, path3);
+						if (File.Exists(text3))
+						{
+							try
+							{
+								// Read-only targets are cleared first, because File.Copy with
+								// overwrite fails on a read-only destination. A failure here is
+								// only logged, and the retry loop below handles the copy error
+								// that follows.
+								if ((File.GetAttributes(text3) & FileAttributes.ReadOnly) == FileAttributes.ReadOnly)
+								{
+									File.SetAttributes(text3, FileAttributes.Normal);
+								}
+							}
+							catch (Exception ex)
+							{
+								Logger.LogToFile(string.Format("COULD NOT SET ATTRIBUTE FOR {0}. COPY MIGHT FAIL. PLEASE CONTACT SUPPORT.", text3));
+								Logger.LogError(ex);
+							}
+							// _swVersion is in padded form, so 12008000 means 12.8.0. From that
+							// version on, an existing web.config keeps its site settings. Below
+							// it, the packaged file overwrites them.
+							if (long.Parse(this._swVersion) >= 12008000L)
+							{
+								try
+								{
+									if (File.Exists(text3))
+									{
+										if (Path.GetFileName(text2).ToLower() == "web.config")
+										{
+											Logger.LogToFile("Starting to copy web.config file for source " + text2 + " & Destination " + text3 + ".");
+											//need to make copy of the file
+											string destFileName = this._swVersion + Path.GetFileName(text3);
+											string fileDestination = Path.Combine(Path.GetDirectoryName(text3), destFileName);
+											File.Copy(text3, fileDestination, true);
+											Logger.LogToFile(text3 + " file backed up to " + fileDestination + " successfully.");
+											// The source web.config is edited and saved in place
+											// before the normal copy below. Its read-only flag
+											// must be cleared first, or Save fails.
+											if ((File.GetAttributes(text2) & FileAttributes.ReadOnly) == FileAttributes.ReadOnly)
+											{
+												File.SetAttributes(text2, FileAttributes.Normal);
+											}
+											//capture app settings data
+											XmlDocument xmlDocumentDestination = new XmlDocument();
+											xmlDocumentDestination.Load(text3);
+											XmlNode appSettingNodes = xmlDocumentDestination.SelectSingleNode("/configuration/appSettings");
+											string webPageVersion = null;
+											//copy app setting tag/data to new web.config file.
+
+											XmlDocument xmlDocumentSource = new XmlDocument();
+											xmlDocumentSource.Load(text2);
+
+											XmlNode xmlNodeSource = xmlDocumentSource.SelectSingleNode("/configuration/appSettings");
+											if (xmlNodeSource != null)
+											{
+												// The webpages:Version from the new package is
+												// remembered before appSettings are replaced. That
+												// way the installed settings are kept, but this one
+												// key still follows the new build. Because of the
+												// leading //, the search covers the whole document,
+												// not only this node.
+												XmlElement webpages = (XmlElement)xmlNodeSource.SelectSingleNode("//add[@key='webpages:Version']");
+												if (webpages != null)
+												{
+													webPageVersion = webpages.Attributes["value"].Value;
+												}
+											}
+
+											// Nothing is merged when either side has no
+											// appSettings or an empty one, and the packaged file
+											// is copied as it is.
+											if (xmlNodeSource != null && !string.IsNullOrWhiteSpace(xmlNodeSource.InnerXml) && appSettingNodes != null && !string.IsNullOrWhiteSpace(appSettingNodes.InnerXml))
+											{
+												Logger.LogToFile("Copying app settings part to new web.config...");
+												xmlNodeSource.InnerXml = appSettingNodes.InnerXml;
+												// code to update webpages:Version  from configuration 
+												XmlElement webpagesSource = (XmlElement)xmlNodeSource.SelectSingleNode("//add[@key='webpages:Version']");
+												if (webpagesSource != null && !string.IsNullOrWhiteSpace(webPageVersion))
+												{
+													webpagesSource.Attributes["value"].Value = webPageVersion;
+													Logger.LogToFile("webpages:Version value write to File. Value is " + webPageVersion);
+												}
+												xmlDocumentSource.Save(text2);
+												Logger.LogToFile("Copying complete.");
+											}
+										}
+									}
+								}
+								catch (Exception ex2)
+								{
+									Logger.LogToFile("Error while copying web.config - " + ex2.Message);
+									throw;
+								}
+							}
+							else
+							{
+								Logger.LogToFile("Web.Config's appsettings are not modified for SW Version: " + this._swVersion);
+							}
+						}
+						if (caller == CopyFolderCaller.SoftwareUpdate)
+						{
+							this.lblApplySW.Text = string.Format("Copying file {0}", Path.GetFileName(text3));
+						}
+						else
+						{
+							this.lblApplyTP.Text = string.Format("Copying file {0}", Path.GetFileName(text3));
+						}
+						Application.DoEvents();
+						// The copy is retried for as long as the user picks Retry. Cancel stops
+						// the whole update by throwing, so the files already copied stay in place.
+						while (true)
+						{
+							try
+							{
+								File.Copy(text2, text3, true);
+								break;
+							}
+							catch (Exception ex3)
+							{
+								Logger.LogToFile(string.Format("COULD NOT COPY FILE {0}. PLEASE CONTACT SUPPORT.", text2));
+								Logger.LogError(ex3);
+								if (Program.ShowMessage(string.Format("An error occured while copying file.\n\n.Source: {0}\nTarget: {1}\n\nError:\n" + ex3.Message, text2, text3), MessageBoxIcon.Question, MessageBoxButtons.RetryCancel) == DialogResult.Cancel)
+								{
+									flag2 = true;
+									break;
+								}
+							}
+						}
+						if (flag2)
+						{
+							throw new Exception("File copying was aborted.");
+						}
+						if (caller == CopyFolderCaller.SoftwareUpdate)
+						{
+							this.pgrApplySW.Value++;
+						}
+						else
+						{
+							this.pgrApplyTP.Value++;
+						}
+						Application.DoEvents();
+					}
+				}
+			}
+			finally
+			{
+				Logger.IndentLevel--;
+				// The bar is filled in finally, so it reads complete even after an abort or an
+				// exception.
+				if (caller == CopyFolderCaller.SoftwareUpdate)
+				{
+					this.SetApplyProgressBar(this.pgrApplySW.Maximum, "File copy complete");
+				}
+				else
+				{
+					this.SetTPApplyProgressBar(this.pgrApplyTP.Maximum, "File copy complete");
+				}
+			}
+		}
+		/// <summary>
+		/// Each row's Name is a path relative to the install folder. The part after the last
+		/// backslash is the file name and the rest is the folder. Replace removes every occurrence
+		/// of the file name, so a folder segment that contains the file name text would be altered
+		/// too.
+		/// </summary>
+		private void CopyThirdPartyAssemblies()
+		{
+			try
+			{
+				Logger.IndentLevel++;
+
+				this.ResetTPApplyProgressBar(this._availableThirdPartyUpdates.Rows.Count, "Copying files...");
+				bool flag = false;
+				string text = "";
+				string text2 = "";
+				string text3 = "";
+				string text4 = "";
+				string text5 = "";
+				foreach (AutoUpdateCollection.ThirdPartyFileListRow thirdPartyFileListRow in this._availableThirdPartyUpdates)
+				{
+					text4 = thirdPartyFileListRow.Name.Substring(thirdPartyFileListRow.Name.LastIndexOf("\\") + 1);
+					text5 = Path.Combine(AppContext.InstallPath, thirdPartyFileListRow.Name.Replace(text4, ""));
+					if (!Directory.Exists(text5))
+					{
+						Directory.CreateDirectory(text5);
+					}
+					text = Path.Combine(text5, text4);
+					text3 = thirdPartyFileListRow.Name.Replace(text4, "");
+					// From 12.8.0 on, third-party files bound for webui\bin or webapi\bin are
+					// skipped, and those skipped rows do not advance the progress bar. The match
+					// is a substring test on the lower-cased folder.
+					if (long.Parse(this._swVersion) >= 12008000L)
+					{
+						if (text3.ToLower().Contains("webui\\bin"))
+						{
+							Logger.LogToFile("Skip copy third party file for " + text3);
+							continue;
+						}
+						if (text3.ToLower().Contains("webapi\\bin"))
+						{
+							Logger.LogToFile("Skip copy third party file for " + text3);
+							continue;
+						}
+					}
+					text2 = Path.Combine(Path.Combine(AppContext.DownloadedThirdPartyAssembliesPathLoose, text3), text4);
+					if (File.Exists(text))
+					{
+						try
+						{
+							if ((File.GetAttributes(text) & FileAttributes.ReadOnly) == FileAttributes.ReadOnly)
+							{
+								File.SetAttributes(text, FileAttributes.Normal);
+							}
+						}
+						catch (Exception ex)
+						{
+							Logger.LogToFile(string.Format("COULD NOT SET ATTRIBUTE FOR {0}. COPY MIGHT FAIL. PLEASE CONTACT SUPPORT.", text));
+							Logger.LogError(ex);
+						}
+					}
+					this.lblApplyTP.Text = string.Format("Copying file {0}", Path.GetFileName(text));
+					Application.DoEvents();
+					while (true)
+					{
+						try
+						{
+							File.Copy(text2, text, true);
+							break;
+						}
+						catch (Exception ex2)
+						{
+							Logger.LogToFile(string.Format("COULD NOT COPY FILE {0}. PLEASE CONTACT SUPPORT.", text2));
+							Logger.LogError(ex2);
+							if (Program.ShowMessage(string.Format("An error occured while copying file.\n\n.Source: {0}\nTarget: {1}\n\nError:\n" + ex2.Message, text2, text), MessageBoxIcon.Question, MessageBoxButtons.RetryCancel) == DialogResult.Cancel)
+							{
+								flag = true;
+								break;
+							}
+						}
+					}
+					if (flag)
+					{
+						throw new Exception("File copying was aborted.");
+					}
+					this.pgrApplyTP.Value++;
+					Application.DoEvents();
+				}
+			}
+			finally
+			{
+				Logger.IndentLevel--;
+				this.SetTPApplyProgressBar(this.pgrApplyTP.Maximum, "File copy complete");
+			}
+		}
+
+		private void ResetDownloadProgressBar(int maximum, string text)
+		{
+			this.pgrDownloadSW.Maximum = maximum;
+			this.pgrDownloadSW.Value = 0;
+			this.lblDownloadSW.Text = text;
+			Application.DoEvents();
+		}
+		private void SetDownloadProgressBar(int value, string text, ProgressEventArgs e)
+		{
+			if (e != null)
+			{
+				// Bytes are divided by 1000 as integers before conversion, so the KB figures are
+				// truncated, for example 1999 bytes shows as 1 KB.
+				decimal num = (decimal)(e.BytesToDownload / 1000L);
+				decimal num2 = (decimal)(e.BytesDownloaded / 1000L);
+				this.lblSW_xOfy_Text.Text = (num2.ToString() + " KB of " + num.ToString() + " KB");
+			}
+			else
+			{
+				this.lblSW_xOfy_Text.Text = "KB";
+			}
+			this.pgrDownloadSW.Value = value;
+			if (!string.IsNullOrEmpty(text))
+			{
+				this.lblDownloadSW.Text = text;
+			}
+			Application.DoEvents();
+		}
+
+		private void ResetApplyProgressBar(int maximum, string text)
+		{
+			this.pgrApplySW.Maximum = maximum;
+			this.pgrApplySW.Value = 0;
+			this.lblApplySW.Text = text;
+			Application.DoEvents();
+		}
+		private void SetApplyProgressBar(int value, string text)
+		{
+			this.pgrApplySW.Value = value;
+			if (!string.IsNullOrEmpty(text))
+			{
+				this.lblApplySW.Text = text;
+			}
+			Application.DoEvents();
+		}
+		private void ResetTPDownloadProgressBar(int maximum, string text)
+		{
+			this.pgrDownloadTP.Maximum = maximum;
+			this.pgrDownloadTP.Value = 0;
+			this.lblDownloadTP.Text = text;
+			Application.DoEvents();
+		}
+		private void SetTPDownloadProgressBar(int value, string text, ProgressEventArgs e)
+		{
+			if (e != null)
+			{
+				decimal num = (decimal)(e.BytesToDownload / 1000L);
+				decimal num2 = (decimal)(e.BytesDownloaded / 1000L);
+				this.lblTP_xOfy_Text.Text = (num2.ToString() + " KB of " + num.ToString() + " KB");
+			}
+			else
+			{
+				this.lblTP_xOfy_Text.Text = "KB";
+			}
+			this.pgrDownloadTP.Value = value;
+			if (!string.IsNullOrEmpty(text))
+			{
+				this.lblDownloadTP.Text = text;
+			}
+			Application.DoEvents();
+		}
+
+		private void ResetTPApplyProgressBar(int maximum, string text)
+		{
+			this.pgrApplyTP.Maximum = maximum;
+			this.pgrApplyTP.Value = 0;
+			this.lblApplyTP.Text = text;
+			Application.DoEvents();
+		}
+		private void SetTPApplyProgressBar(int value, string text)
+		{
+			this.pgrApplyTP.Value = value;
+			if (!string.IsNullOrEmpty(text))
+			{
+				this.lblApplyTP.Text = text;
+			}
+			Application.DoEvents();
+		}
+
+		private void RefreshVersions(bool writeLog)
+		{
+			try
+			{
+				Logger.IndentLevel++;
+				Logger.LogToFile("Refreshing versions...");
+				DataSet versionDetails = this._versionManager.GetVersionDetails();
+				// _parentCP and _localCP are both read from the same CP column.
+				this._parentCP = Convert.ToString(versionDetails.Tables[0].Rows[0]["CP"]);
+				this._dataVersion = Convert.ToString(versionDetails.Tables[0].Rows[0]["DB_Version"]);
+				this._localCP = Convert.ToString(versionDetails.Tables[0].Rows[0]["CP"]);
+				this._webCP = Convert.ToString(versionDetails.Tables[0].Rows[0]["WebCP"]);
+				this._swVersion = this._versionManager.GetSoftwareVersion();
+				this._swSerial = Convert.ToString(versionDetails.Tables[0].Rows[0]["SW_SERIAL"]);
+
+				this.lblCurrentDBVersion.Text = this._dataVersion;
+				this.lblCurrentSWVersion.Text = this.GetUnpaddedVersion(this._swVersion);
+				this.lblSwSerial.Text = this._swSerial;
+
+				if (writeLog)
+				{
+					Logger.LogToFile("Database Version: " + this.lblCurrentDBVersion.Text);
+					Logger.LogToFile("Software Version: " + this.lblCurrentSWVersion.Text);
+				}
+				// The stored DB_Version text is compared with the dotted software version, so a
+				// match needs DB_Version in dotted form such as "12.8.0". A padded value never
+				// matches. _sw_db_Mismatch records the result for later steps.
+				if (string.Compare(this.lblCurrentDBVersion.Text, this.lblCurrentSWVersion.Text) == 0)
+				{
+					this.lblCurrentDBVersion.Font = new System.Drawing.Font(this.lblCurrentDBVersion.Font, FontStyle.Regular);
+					this.lblCurrentSWVersion.Font = new System.Drawing.Font(this.lblCurrentSWVersion.Font, FontStyle.Regular);
+					this.lblCurrentDBVersion.ForeColor = System.Drawing.SystemColors.ControlText;
+					this.lblCurrentSWVersion.ForeColor = System.Drawing.SystemColors.ControlText;
+					this.pictInfo.Visible = true;
+					this.pictExclamation.Visible = false;
+					this.lblUpdateSWNotification.Text = "Your Database and Software versions are matching.\nThere is no need to update the Software.";
+					this.lblUpdateSWNote.Visible = true;
+					this._sw_db_Mismatch = false;
+				}
+				else
+				{
+					this.lblCurrentDBVersion.Font = new System.Drawing.Font(this.lblCurrentDBVersion.Font, FontStyle.Bold);
+					this.lblCurrentSWVersion.Font = new System.Drawing.Font(this.lblCurrentSWVersion.Font, FontStyle.Bold);
+					this.lblCurrentDBVersion.ForeColor = System.Drawing.Color.Red;
+					this.lblCurrentSWVersion.ForeColor = System.Drawing.Color.Red;
+					this.pictInfo.Visible = false;
+					this.pictExclamation.Visible = true;
+					this.lblUpdateSWNotification.Text = "Your Database and Software versions are not matching.\nYou need to download the Software.";
+					this.lblUpdateSWNote.Visible = false;
+					this._sw_db_Mismatch = true;
+				}
+				Application.DoEvents();
+				Logger.LogToFile("Versions refreshed.");
+			}
+			finally
+			{
+				Logger.IndentLevel--;
+			}
+		}
+
+		/// <summary>
+		/// Shows only the right-hand panel that belongs to the selected tab and docks it into
+		/// pnlRight. Tab 4 refreshes services and processes each time it is shown. Any index above
+		/// 5 leaves the panels unchanged.
+		/// </summary>
+		private void ShowDescriptionPanel()
+		{
+			if (this.tabControl1.SelectedIndex == 0)
+			{
+				this.pnlSWUpdateDescription.Visible = false;
+				this.pnlApplyPatch.Visible = false;
+				this.pnlToolsDescription.Visible = false;
+				this.pnlApplyPatch.Visible = false;
+				this.pnlCustomPatches.Visible = false;
+				this.pnlServices.Visible = false;
+				this.pnlDBUpdateDescription.Visible = true;
+				this.pnlDBUpdateDescription.Parent = pnlRight;
+				this.pnlDBUpdateDescription.Dock = DockStyle.Fill;
+				return;
+			}
+			else if (this.tabControl1.SelectedIndex == 1)
+			{
+				this.pnlDBUpdateDescription.Visible = false;
+				this.pnlApplyPatch.Visible = false;
+				this.pnlToolsDescription.Visible = false;
+				this.pnlApplyPatch.Visible = false;
+				this.pnlCustomPatches.Visible = false;
+				this.pnlServices.Visible = false;
+				this.pnlSWUpdateDescription.Visible = true;
+				this.pnlSWUpdateDescription.Parent = pnlRight;
+				this.pnlSWUpdateDescription.Dock = DockStyle.Fill;
+				return;
+			}
+			else if (this.tabControl1.SelectedIndex == 2)
+			{
+				this.pnlDBUpdateDescription.Visible = false;
+				this.pnlSWUpdateDescription.Visible = false;
+				this.pnlToolsDescription.Visible = false;
+				this.pnlApplyPatch.Visible = false;
+				this.pnlCustomPatches.Visible = false;
+				this.pnlServices.Visible = false;
+				this.pnlApplyPatch.Visible = true;
+				this.pnlApplyPatch.Parent = pnlRight;
+				this.pnlApplyPatch.Dock = DockStyle.Fill;
+				return;
+			}
+			else if (this.tabControl1.SelectedIndex == 3)
+			{
+				this.pnlDBUpdateDescription.Visible = false;
+				this.pnlSWUpdateDescription.Visible = false;
+				this.pnlApplyPatch.Visible = false;
+				this.pnlApplyPatch.Visible = false;
+				this.pnlToolsDescription.Visible = false;
+				this.pnlServices.Visible = false;
+				this.pnlCustomPatches.Visible = true;
+				this.pnlCustomPatches.Parent = pnlRight;
+				this.pnlCustomPatches.Dock = DockStyle.Fill;
+				return;
+			}
+			else if (this.tabControl1.SelectedIndex == 4)
+			{
+				this.RefreshServicesAndProcesses();
+				this.pnlDBUpdateDescription.Visible = false;
+				this.pnlSWUpdateDescription.Visible = false;
+				this.pnlApplyPatch.Visible = false;
+				this.pnlApplyPatch.Visible = false;
+				this.pnlCustomPatches.Visible = false;
+				this.pnlToolsDescription.Visible = false;
+				this.pnlServices.Visible = true;
+				this.pnlServices.Parent = pnlRight;
+				this.pnlServices.Dock = DockStyle.Fill;
+				return;
+			}
+			if (this.tabControl1.SelectedIndex == 5)
+			{
+				this.pnlDBUpdateDescription.Visible = false;
+				this.pnlSWUpdateDescription.Visible = false;
+				this.pnlApplyPatch.Visible = false;
+				this.pnlApplyPatch.Visible = false;
+				this.pnlCustomPatches.Visible = false;
+				this.pnlServices.Visible = false;
+				this.pnlToolsDescription.Visible = true;
+				this.pnlToolsDescription.Parent = pnlRight;
+				this.pnlToolsDescription.Dock = DockStyle.Fill;
+			}
+		}
+
+		private void ShowStatus(string text)
+		{
+			this.lblSystemBusy.Text = text;
+			this.lblSystemBusy.Refresh();
+			Application.DoEvents();
+
+		}
+		/// <summary>
+		/// Writes the version to the database before updating the label. The label takes the
+		/// display form, while the stored value is whatever the caller passes as version.
+		/// </summary>
+		private void UpdateDatabaseVersion(string version, string versionDisplay, string cp, string webCP)
+		{
+			Logger.LogToFile(string.Format("Updating database version to {0}...", versionDisplay));
+			this._versionManager.WriteDBVersion(version, cp, webCP);
+			lblCurrentDBVersion.Text = versionDisplay;
+			Logger.LogToFile(string.Format("Database version updated.", new object[0]));
+
+			Application.DoEvents();
+		}
+
+		private void ShowTab(int selectedIndex)
+		{
+			this.tabControl1.SelectedIndex = selectedIndex;
+			this.ShowDescriptionPanel();
+			Application.DoEvents();
+		}
+		/// <summary>
+		/// Tab names are compared without regard to case. Only the other tabs are touched, and they
+		/// are always disabled whatever abStatus holds. EnableAllTabPages turns them back on.
+		/// </summary>
+		private void ChangeTabPagesEnabledState(string callerTabPageName, bool abStatus)
+		{
+			foreach (TabPage tabPage in tabControl1.TabPages)
+			{
+				if (tabPage.Name.ToUpper() != callerTabPageName.ToUpper())
+				{
+
+					tabPage.Enabled = false;
+				}
+			}
+		}
+
+
+		private void EnableAllTabPages()
+		{
+			foreach (TabPage tabPage in this.tabControl1.TabPages)
+			{
+				tabPage.Enabled = true;
+			}
+		}
+	}
+}
