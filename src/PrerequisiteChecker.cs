@@ -27,6 +27,12 @@ namespace HOAutoUpdate2_PG
             BeforeSWUpdate
         }
 
+        // The values of CheckResult.Status.
+        public static class Status
+        {
+            public const int Failed = 0, Success = 1;
+        }
+
         /// <summary>
         /// This is not read or written in this class.
         /// </summary>

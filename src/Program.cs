@@ -240,7 +240,7 @@ namespace HOAutoUpdate2_PG
             ShowMessage(errorMessage, MessageBoxIcon.Error);
         }
 
-        private static bool IsServiceInstalled(string serviceName)
+        internal static bool IsServiceInstalled(string serviceName)
         {
             // get list of Windows services
             bool value = false;

@@ -8,7 +8,6 @@ using System.Diagnostics;
 using System.Security.Principal;
 using System.Security.AccessControl;
 using DevExpress.XtraEditors;
-using DevExpress.XtraEditors.Controls;
 using Downloader;
 using System.Collections.Generic;
 using System.Linq;
@@ -739,25 +738,25 @@ namespace HOAutoUpdate2_PG
                 if (rbtnFTPMirror1.Checked)
                 {
                     _awsDownload = false;
-                    _downloader = DownloadFactory.GetDownloader(DownloaderBase.DownloadSource.Mirror1);
+                    _downloader = DownloadFactory.GetDownloader(DownloadSource.Mirror1);
                     mirror = "MIRROR1";
                 }
                 else if (rbtnFTPMirror2.Checked)
                 {
                     _awsDownload = false;
-                    _downloader = DownloadFactory.GetDownloader(DownloaderBase.DownloadSource.Mirror2);
+                    _downloader = DownloadFactory.GetDownloader(DownloadSource.Mirror2);
                     mirror = "MIRROR2";
                 }
                 else if(rbtnFTPMirror3.Checked)
                 {
                     _awsDownload = true;
-                    _downloader = DownloadFactory.GetDownloader(DownloaderBase.DownloadSource.Mirror3);
+                    _downloader = DownloadFactory.GetDownloader(DownloadSource.Mirror3);
                     mirror = "MIRROR3";
                 }
                 else if (rbtnFTPIniFile.Checked)
                 {
                     _awsDownload = false;
-                    _downloader = DownloadFactory.GetDownloader(DownloaderBase.DownloadSource.IniFile);
+                    _downloader = DownloadFactory.GetDownloader(DownloadSource.IniFile);
                     mirror = "INIFILE";
                 }
 

@@ -156,7 +156,7 @@ namespace HOAutoUpdate2_PG
             }
         }
 
-        private void CheckForDependencyFiles(bool allFiles)
+        private void CheckForDependencyFiles(bool allFiles = false)
         {
             Logger.LogToFile(string.Format("Downloading dependency assembly list..."));
             ShowStatus(string.Format("Downloading dependency assembly list..."));

@@ -930,7 +930,7 @@ namespace HOAutoUpdate2_PG
                 // services.
                 foreach (ServicesRow r in _services.Select("Selected = 1"))
                 {
-                    if (IsServiceInstalled(r.ServiceName))
+                    if (Program.IsServiceInstalled(r.ServiceName))
                     {
                         Logger.LogToFile("Starting service: " + r.ServiceName);
                         if (StartService(r.ServiceName))
@@ -969,7 +969,7 @@ namespace HOAutoUpdate2_PG
 
                 foreach (ServicesRow r in _services.Select("Selected = 1"))
                 {
-                    if (IsServiceInstalled(r.ServiceName))
+                    if (Program.IsServiceInstalled(r.ServiceName))
                     {
                         Logger.LogToFile("Stopping service: " + r.ServiceName);
                         if (StopService(r.ServiceName))

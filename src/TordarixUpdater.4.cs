@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using DevExpress.XtraBars.Ribbon;
 using DevExpress.XtraEditors;
 using System.Net.Http;
 using System.ServiceProcess;
@@ -14,7 +13,6 @@ using Ionic.Zip;
 using System.Windows.Forms;
 using Devart.Data.PostgreSql;
 using System.Net;
-using DevExpress.XtraSplashScreen;
 using System.Data.SqlClient;
 using System.Configuration;
 
@@ -39,7 +37,7 @@ namespace HOAutoUpdate2_PG {
                 {
                     // A false result still adds a row instead of throwing, so the caller sees each
                     // requirement with its own status.
-                    reqStatus = IsRedisInstalled();
+                    reqStatus = new PrerequisiteChecker().IsRedisInstalled(version);
                     checkResultList.Add(new CheckResult()
                     {
                         Version = version,

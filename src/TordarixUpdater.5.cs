@@ -492,7 +492,7 @@ namespace HOAutoUpdate2_PG
                 // The decrypted text is expected to hold ';'-separated "key=value" pairs, for
                 // example "SerialNumber=ab12;Key=xy". Empty segments, such as one after a trailing
                 // ';', are skipped.
-                string[] sa = Utility.Decrypt(value).Split(new char[] { ';' });
+                string[] sa = DBManager.HOAutoUpdateDataAccess.Decrypt(value).Split(new char[] { ';' });
 
                 foreach (string s in sa)
                 {
@@ -542,7 +542,7 @@ namespace HOAutoUpdate2_PG
 
             catch (Exception exc)
             {
-                // Any failure, including one from Utility.Decrypt, is reported as FileInvalid.
+                // Any failure, including one from HOAutoUpdateDataAccess.Decrypt, is reported as FileInvalid.
                 // Fields set before the failure keep their new values.
                 return ErrCode.FileInvalid;
             }

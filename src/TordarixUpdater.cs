@@ -1,8 +1,5 @@
 using DevExpress.Utils;
 using DevExpress.XtraEditors;
-using DevExpress.XtraEditors.Controls;
-using HOAutoUpdate2_PG.Configuration;
-using HOAutoUpdate2_PG.Configuration.Elements;
 using HOAutoUpdate2_PG.DBManager;
 using Ionic.Zip;
 using Microsoft.Win32.TaskScheduler;
@@ -10,6 +7,7 @@ using Devart.Data.PostgreSql;
 using System;
 using System.Data;
 using System.Diagnostics;
+using System.Linq;
 using System.Drawing;
 using System.IO;
 using System.Management;
@@ -25,6 +23,241 @@ namespace HOAutoUpdate2_PG
 {
 	public partial class TordarixUpdater : XtraForm
 	{
+		private const string BUSYMESSAGE = "AutoUpdate is busy performing an action. Please wait until it is complete.";
+		private const string TASKSCHEDULER_HOCLEANUP_NAME = "HO Cleanup Service";
+		private const string TASKSCHEDULER_SSO_INFO_NAME = "ERP SSO Integration Service";
+
+		private HOAutoUpdateDataAccess _DAL;
+		private DownloaderBase _downloader;
+		private VersionManager _versionManager;
+		private DownloadCaller _currentDownloadCaller;
+		private System.Configuration.Configuration config;
+
+		private AutoUpdateCollection.UpdateListDataTable _availableDBUpdates = new AutoUpdateCollection.UpdateListDataTable();
+		private AutoUpdateCollection.ThirdPartyFileListDataTable _availableThirdPartyUpdates = new AutoUpdateCollection.ThirdPartyFileListDataTable();
+		private AutoUpdateCollection.ServicesDataTable _services = new AutoUpdateCollection.ServicesDataTable();
+		private AutoUpdateCollection.RunningProcessesDataTable _runningProcesses = new AutoUpdateCollection.RunningProcessesDataTable();
+		private System.Collections.Generic.List<string> _vendorLockedVersion = new System.Collections.Generic.List<string>();
+		// Versions whose database update needs the prerequisite checks first.
+		private System.Collections.Generic.List<string> preReqCheckerList = new System.Collections.Generic.List<string> { "011136002", "011152000", "012001000", "012002001", "012008000", "012028007" };
+		private HOPatch.VersionEnforcementDet versionEnforcementDetails;
+
+		private string _dataVersion;
+		private string _swVersion;
+		private string _localCP;
+		private string _parentCP;
+		private string _webCP;
+		private string _oldWebCP;
+		private string _swSerial;
+		private string _sharedPath;
+		private string _shareName;
+		private string localLstFilePOS;
+		private string remoteLstFilePOS;
+		private string updatingFromCP;
+		private string selectedCP;
+		// POS version enforcement applies from this software version on.
+		private string enforcementThresholdVersion = "012001000";
+
+		private bool _autoUpdateIsBusy;
+		private bool _licenseCheckDone;
+		private bool _updateInProgress;
+		private bool _isFolderShareRemoved;
+		private bool _awsDownload;
+		private bool _applicationIsRestarting;
+		private bool _sw_db_Mismatch;
+		private bool acknowledgedEnforcement = true;
+		private int _appliedUpdatesCount;
+		private int _selectedUpdateCount;
+
+		public TordarixUpdater()
+		{
+			InitializeComponent();
+
+			Logger.LogToFile("Starting AutoUpdate...");
+			_DAL = new HOAutoUpdateDataAccess();
+			_versionManager = new VersionManager(_DAL);
+
+			// Checking the saved mirror makes its downloader through radioButton_CheckedChanged.
+			var settings = AppContext.CurrentConfiguration.AppSettings.Settings;
+			string mirror = settings["FTPSource"] == null ? "" : settings["FTPSource"].Value.ToUpper();
+			if (mirror == "MIRROR2")
+				rbtnFTPMirror2.Checked = true;
+			else if (mirror == "MIRROR3")
+				rbtnFTPMirror3.Checked = true;
+			else if (mirror == "INIFILE")
+				rbtnFTPIniFile.Checked = true;
+			else
+				rbtnFTPMirror1.Checked = true;
+
+			if (settings["AutoUpdateTimeout"] != null)
+			{
+				nudTimeout.Value = Math.Min(Math.Max(Convert.ToDecimal(settings["AutoUpdateTimeout"].Value), nudTimeout.Minimum), nudTimeout.Maximum);
+			}
+			_downloader.ResponseTimeout = Convert.ToInt32(nudTimeout.Value);
+			_downloader.ActionTimeout = Convert.ToInt32(nudTimeout.Value);
+
+			txtDBUpdatePath.Text = AppContext.DownloadedDBUpdatesPath;
+			txtSWUpdatePath.Text = AppContext.DownloadedSWUpdatesPath;
+			txtTPUpdatePath.Text = AppContext.DownloadedThirdPartyAssembliesPathLoose;
+			txtScriptRunOutputPath.Text = AppContext.ScriptRunOutputPath;
+
+			RefreshVersions(true);
+			ShowDescriptionPanel();
+		}
+
+		/// <summary>
+		/// The licence check that every update runs first. It passes once per session when the
+		/// installation holds a licence that has not expired; FormClosing resets it.
+		/// </summary>
+		private bool CanApplicationBeUpdated(bool licenseCheckDone)
+		{
+			if (licenseCheckDone)
+			{
+				return true;
+			}
+			try
+			{
+				Logger.LogToFile("Checking licence...");
+				bool licensed = _DAL.GetDecryptedLicenseDetails().Any(l => l.ExpiryDate == "Perpetual" || Convert.ToDateTime(l.ExpiryDate) >= DateTime.Today);
+				if (!licensed)
+				{
+					Logger.LogToFile("No valid licence found. Update is not allowed.");
+					Program.ShowMessage("No valid licence was found for this installation, so it cannot be updated.\n\nPlease contact Tordarix Support.", MessageBoxIcon.Warning);
+					return false;
+				}
+				Logger.LogToFile("Licence is valid.");
+				_licenseCheckDone = true;
+				return true;
+			}
+			catch (Exception ex)
+			{
+				Logger.LogError(ex);
+				Program.ShowException("Error occured while checking the licence.", ex);
+				return false;
+			}
+		}
+
+		/// <summary>
+		/// Marks the applied database version as successful in the patch history.
+		/// </summary>
+		private void UpdateSWUpdateHistory(string version)
+		{
+			Logger.LogToFile(string.Format("Updating patch history of version {0}...", version));
+			_versionManager.UpdatePatchHistoryStatus(version, 1);
+			Logger.LogToFile("Patch history updated.");
+		}
+
+		/// <summary>
+		/// Deletes the obsolete files named, relative to the installation folder, in the update
+		/// server's DeleteList.lst.
+		/// </summary>
+		private void DeleteListOfFiles()
+		{
+			string localLstFile = Path.Combine(AppContext.ApplicationTempPath, "DeleteList.lst");
+			Logger.LogToFile("Downloading list of obsolete files...");
+			_downloader.Download(@"HOUpdates\DeleteList.lst", localLstFile);
+			foreach (string line in File.ReadAllLines(localLstFile))
+			{
+				string obsoleteFile = Path.Combine(AppContext.InstallPath, line.Trim());
+				if (line.Trim().Length > 0 && File.Exists(obsoleteFile))
+				{
+					Logger.LogToFile("Deleting obsolete file " + obsoleteFile);
+					File.Delete(obsoleteFile);
+				}
+			}
+		}
+
+		/// <summary>
+		/// Lists the services whose program lies in the installation folder.
+		/// </summary>
+		private void GetServices()
+		{
+			try
+			{
+				Logger.IndentLevel++;
+				_services.Clear();
+				foreach (ServiceController service in ServiceController.GetServices())
+				{
+					if (GetImagePath(service.ServiceName).IndexOf(AppContext.InstallPath, StringComparison.OrdinalIgnoreCase) >= 0)
+					{
+						_services.AddServicesRow(service.ServiceName, service.DisplayName, service.Status.ToString(), service.StartType.ToString());
+					}
+				}
+			}
+			catch (Exception ex)
+			{
+				Logger.LogError(ex);
+				Program.ShowException("Error occured while getting services.", ex);
+			}
+			finally
+			{
+				Logger.IndentLevel--;
+			}
+		}
+
+		/// <summary>
+		/// Lists the running processes started from the installation folder, except this one.
+		/// </summary>
+		private void GetRunningProcesses()
+		{
+			_runningProcesses.Clear();
+			int currentProcessId = Process.GetCurrentProcess().Id;
+			foreach (Process p in Process.GetProcesses())
+			{
+				try
+				{
+					string fileName = p.MainModule.FileName;
+					if (p.Id != currentProcessId && fileName.StartsWith(AppContext.InstallPath, StringComparison.OrdinalIgnoreCase))
+					{
+						_runningProcesses.AddRunningProcessesRow(p.Id, p.ProcessName, fileName);
+					}
+				}
+				catch (Exception)
+				{
+					// The module of a system process or another user's process cannot be read; such
+					// a process is not one of the installation's.
+				}
+			}
+		}
+
+		private bool StartService(string serviceName)
+		{
+			try
+			{
+				using (ServiceController service = new ServiceController(serviceName))
+				{
+					service.Start();
+					service.WaitForStatus(ServiceControllerStatus.Running, TimeSpan.FromSeconds(30));
+				}
+				return true;
+			}
+			catch (Exception ex)
+			{
+				Logger.LogError(ex);
+				Program.ShowException("Service " + serviceName + " could not be started.", ex);
+				return false;
+			}
+		}
+
+		private bool StopService(string serviceName)
+		{
+			try
+			{
+				using (ServiceController service = new ServiceController(serviceName))
+				{
+					service.Stop();
+					service.WaitForStatus(ServiceControllerStatus.Stopped, TimeSpan.FromSeconds(30));
+				}
+				return true;
+			}
+			catch (Exception ex)
+			{
+				Logger.LogError(ex);
+				Program.ShowException("Service " + serviceName + " could not be stopped.", ex);
+				return false;
+			}
+		}
+
 		/// <summary>
 		/// Returns the sessions from PG_STAT_ACTIVITY that this query selects, split by whether
 		/// CLIENT_HOSTNAME is this machine or another one. Callers get an empty DataTable with no
@@ -32,7 +265,7 @@ namespace HOAutoUpdate2_PG
 		/// columns. When any row matches, the whole unfiltered table is returned, including this
 		/// machine's own sessions.
 		/// </summary>
-		private DataTable GetConnectedUsersAndApplications()
+		private DataTable GetConnectedUsersAndApplications(bool forSWUpdate = false)
 		{
 			bool flag = false;
 			bool flag2 = false;
@@ -699,7 +932,7 @@ namespace HOAutoUpdate2_PG
 			this.lblDownloadSW.Text = text;
 			Application.DoEvents();
 		}
-		private void SetDownloadProgressBar(int value, string text, ProgressEventArgs e)
+		private void SetDownloadProgressBar(int value, string text, ProgressEventArgs e = null)
 		{
 			if (e != null)
 			{
@@ -744,7 +977,7 @@ namespace HOAutoUpdate2_PG
 			this.lblDownloadTP.Text = text;
 			Application.DoEvents();
 		}
-		private void SetTPDownloadProgressBar(int value, string text, ProgressEventArgs e)
+		private void SetTPDownloadProgressBar(int value, string text, ProgressEventArgs e = null)
 		{
 			if (e != null)
 			{

@@ -8,7 +8,6 @@ using System.Data.Common;
 using Microsoft.Win32;
 using System.Collections;
 using System.Reflection;
-using HOAutoUpdate2_PG.DBConfiguration;
 using HOAutoUpdate2_PG.HOPatch;
 using System.Reflection.Emit;
 using System.Linq;
@@ -1811,7 +1810,7 @@ namespace HOAutoUpdate2_PG.DBManager
         /// Reverses Encrypt by mapping each character back through the same index. Characters not
         /// found in the shifted table are dropped.
         /// </summary>
-        public string Decrypt(string stringToDecrypt)
+        public static string Decrypt(string stringToDecrypt)
         {
             int counter = 0;
             int stringLength = 0;
@@ -2516,7 +2515,7 @@ namespace HOAutoUpdate2_PG.DBManager
             }
             if (!string.IsNullOrEmpty(sw_license))
             {
-                string str_licenses = Utility.Decrypt(sw_license);
+                string str_licenses = Decrypt(sw_license);
                 // The balancing groups match from one '#' to the next '#' without being greedy.
                 // "#F1|0|5##F2|20251231|2#" gives two segments.
                 var pattern = "(?<open>\\#).*?(?<final-open>\\#)";
