@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Linq;
 using System.Threading;
 
 namespace HOAutoUpdate2_PG
@@ -17,7 +16,7 @@ namespace HOAutoUpdate2_PG
 
         public SingleInstance(int timeoutMilliseconds, string name)
         {
-            string fileName = Path.GetInvalidFileNameChars().Aggregate(name, (current, c) => current.Replace(c, '_'));
+            string fileName = name.Replace('\\', '_').Replace('/', '_');
             FileStream lockFile = new FileStream(Path.Combine(Path.GetTempPath(), fileName + ".lock"), FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite);
             DateTime giveUpAt = DateTime.Now.AddMilliseconds(timeoutMilliseconds);
             while (true)

@@ -207,61 +207,61 @@ namespace HOAutoUpdate2_PG
 			// 
 			this.lblCurrentDBVersionCaption.Location = new System.Drawing.Point(8, 10);
 			this.lblCurrentDBVersionCaption.Name = "lblCurrentDBVersionCaption";
-			this.lblCurrentDBVersionCaption.Size = new System.Drawing.Size(62, 16);
+			this.lblCurrentDBVersionCaption.Size = new System.Drawing.Size(80, 16);
 			this.lblCurrentDBVersionCaption.Text = "DB version:";
 			this.lblCurrentDBVersionCaption.TabIndex = 3;
 			// 
 			// lblCurrentDBVersion
 			// 
-			this.lblCurrentDBVersion.Location = new System.Drawing.Point(72, 10);
+			this.lblCurrentDBVersion.Location = new System.Drawing.Point(90, 10);
 			this.lblCurrentDBVersion.Name = "lblCurrentDBVersion";
-			this.lblCurrentDBVersion.Size = new System.Drawing.Size(70, 16);
+			this.lblCurrentDBVersion.Size = new System.Drawing.Size(62, 16);
 			this.lblCurrentDBVersion.Text = "";
 			this.lblCurrentDBVersion.TabIndex = 4;
 			// 
 			// lblCurrentSWVersionCaption
 			// 
-			this.lblCurrentSWVersionCaption.Location = new System.Drawing.Point(148, 10);
+			this.lblCurrentSWVersionCaption.Location = new System.Drawing.Point(156, 10);
 			this.lblCurrentSWVersionCaption.Name = "lblCurrentSWVersionCaption";
-			this.lblCurrentSWVersionCaption.Size = new System.Drawing.Size(64, 16);
+			this.lblCurrentSWVersionCaption.Size = new System.Drawing.Size(80, 16);
 			this.lblCurrentSWVersionCaption.Text = "SW version:";
 			this.lblCurrentSWVersionCaption.TabIndex = 5;
 			// 
 			// lblCurrentSWVersion
 			// 
-			this.lblCurrentSWVersion.Location = new System.Drawing.Point(214, 10);
+			this.lblCurrentSWVersion.Location = new System.Drawing.Point(238, 10);
 			this.lblCurrentSWVersion.Name = "lblCurrentSWVersion";
-			this.lblCurrentSWVersion.Size = new System.Drawing.Size(70, 16);
+			this.lblCurrentSWVersion.Size = new System.Drawing.Size(62, 16);
 			this.lblCurrentSWVersion.Text = "";
 			this.lblCurrentSWVersion.TabIndex = 6;
 			// 
 			// lblSwSerialCaption
 			// 
-			this.lblSwSerialCaption.Location = new System.Drawing.Point(290, 10);
+			this.lblSwSerialCaption.Location = new System.Drawing.Point(304, 10);
 			this.lblSwSerialCaption.Name = "lblSwSerialCaption";
-			this.lblSwSerialCaption.Size = new System.Drawing.Size(40, 16);
+			this.lblSwSerialCaption.Size = new System.Drawing.Size(45, 16);
 			this.lblSwSerialCaption.Text = "Serial:";
 			this.lblSwSerialCaption.TabIndex = 7;
 			// 
 			// lblSwSerial
 			// 
-			this.lblSwSerial.Location = new System.Drawing.Point(332, 10);
+			this.lblSwSerial.Location = new System.Drawing.Point(350, 10);
 			this.lblSwSerial.Name = "lblSwSerial";
-			this.lblSwSerial.Size = new System.Drawing.Size(100, 16);
+			this.lblSwSerial.Size = new System.Drawing.Size(90, 16);
 			this.lblSwSerial.Text = "";
 			this.lblSwSerial.TabIndex = 8;
 			// 
 			// lblCurrentFTPHostInUseCaption
 			// 
-			this.lblCurrentFTPHostInUseCaption.Location = new System.Drawing.Point(438, 10);
+			this.lblCurrentFTPHostInUseCaption.Location = new System.Drawing.Point(446, 10);
 			this.lblCurrentFTPHostInUseCaption.Name = "lblCurrentFTPHostInUseCaption";
-			this.lblCurrentFTPHostInUseCaption.Size = new System.Drawing.Size(42, 16);
+			this.lblCurrentFTPHostInUseCaption.Size = new System.Drawing.Size(48, 16);
 			this.lblCurrentFTPHostInUseCaption.Text = "Mirror:";
 			this.lblCurrentFTPHostInUseCaption.TabIndex = 9;
 			// 
 			// lblCurrentFTPHostInUse
 			// 
-			this.lblCurrentFTPHostInUse.Location = new System.Drawing.Point(482, 10);
+			this.lblCurrentFTPHostInUse.Location = new System.Drawing.Point(496, 10);
 			this.lblCurrentFTPHostInUse.Name = "lblCurrentFTPHostInUse";
 			this.lblCurrentFTPHostInUse.Size = new System.Drawing.Size(290, 16);
 			this.lblCurrentFTPHostInUse.Text = "";
