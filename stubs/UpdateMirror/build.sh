@@ -13,7 +13,7 @@ cp -R "$here/data/." "$out/"
 # This dependency file sits under a bin folder, which the repository ignores, so it is written here.
 mkdir -p "$out/HOUpdates/ThirdPartyLoose/WebUI/bin"
 echo "Helper file for the web UI; skipped by the updater from 12.8.0 on." > "$out/HOUpdates/ThirdPartyLoose/WebUI/bin/webui-helper.txt"
-for version in 012008000 012009000 012010000
+for version in 012008000 012009000 012010000 012011000
 do
     python3 - "$here/package" "$out/HOUpdates/SWUpdates/$version.zip" "$version" <<'PY'
 import os

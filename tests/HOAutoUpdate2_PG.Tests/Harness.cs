@@ -54,7 +54,9 @@ namespace HOAutoUpdate2_PG.Tests
                 Environment.CurrentDirectory = BinDir;
                 if (!File.Exists(Path.Combine(BinDir, "psql.exe")))
                 {
-                    Run("ln", "-s /usr/bin/psql " + Path.Combine(BinDir, "psql.exe"));
+                    // Debian's /usr/bin/psql is a wrapper that goes by the name it is called with.
+                    string psql = Directory.GetDirectories("/usr/lib/postgresql").Max() + "/bin/psql";
+                    Run("ln", "-s " + psql + " " + Path.Combine(BinDir, "psql.exe"));
                 }
                 _initialised = true;
             }
@@ -138,6 +140,7 @@ namespace HOAutoUpdate2_PG.Tests
         {
             var form = new TordarixUpdater();
             Set(form, "_licenseCheckDone", licenceChecked);
+            form.Show();
             return form;
         }
     }
