@@ -151,12 +151,11 @@ namespace HOAutoUpdate2_PG
                 Columns.Add("ServiceName", typeof(string));
                 Columns.Add("DisplayName", typeof(string));
                 Columns.Add("Status", typeof(string));
-                Columns.Add("StartupType", typeof(string));
             }
 
-            public void AddServicesRow(string serviceName, string displayName, string status, string startupType)
+            public void AddServicesRow(string serviceName, string displayName, string status)
             {
-                Rows.Add(0, serviceName, displayName, status, startupType);
+                Rows.Add(0, serviceName, displayName, status);
             }
 
             protected override Type GetRowType()

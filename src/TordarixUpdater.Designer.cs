@@ -119,7 +119,6 @@ namespace HOAutoUpdate2_PG
 			this.colServiceName = new System.Windows.Forms.DataGridViewTextBoxColumn();
 			this.colServiceDisplayName = new System.Windows.Forms.DataGridViewTextBoxColumn();
 			this.colServiceStatus = new System.Windows.Forms.DataGridViewTextBoxColumn();
-			this.colServiceStartup = new System.Windows.Forms.DataGridViewTextBoxColumn();
 			this.colProcessId = new System.Windows.Forms.DataGridViewTextBoxColumn();
 			this.colProcessName = new System.Windows.Forms.DataGridViewTextBoxColumn();
 			this.colProcessFile = new System.Windows.Forms.DataGridViewTextBoxColumn();
@@ -787,7 +786,7 @@ namespace HOAutoUpdate2_PG
 			// 
 			// dgvServices
 			// 
-			this.dgvServices.Columns.AddRange(new System.Windows.Forms.DataGridViewColumn[] { this.colServiceSelected, this.colServiceName, this.colServiceDisplayName, this.colServiceStatus, this.colServiceStartup });
+			this.dgvServices.Columns.AddRange(new System.Windows.Forms.DataGridViewColumn[] { this.colServiceSelected, this.colServiceName, this.colServiceDisplayName, this.colServiceStatus });
 			this.dgvServices.Location = new System.Drawing.Point(12, 32);
 			this.dgvServices.Name = "dgvServices";
 			this.dgvServices.Size = new System.Drawing.Size(626, 200);
@@ -1208,14 +1207,6 @@ namespace HOAutoUpdate2_PG
 			this.colServiceStatus.Width = 80;
 			this.colServiceStatus.ReadOnly = true;
 			// 
-			// colServiceStartup
-			// 
-			this.colServiceStartup.DataPropertyName = "StartupType";
-			this.colServiceStartup.HeaderText = "Startup";
-			this.colServiceStartup.Name = "colServiceStartup";
-			this.colServiceStartup.Width = 80;
-			this.colServiceStartup.ReadOnly = true;
-			// 
 			// colProcessId
 			// 
 			this.colProcessId.DataPropertyName = "ProcessId";
@@ -1404,7 +1395,6 @@ namespace HOAutoUpdate2_PG
 		private System.Windows.Forms.DataGridViewTextBoxColumn colServiceName;
 		private System.Windows.Forms.DataGridViewTextBoxColumn colServiceDisplayName;
 		private System.Windows.Forms.DataGridViewTextBoxColumn colServiceStatus;
-		private System.Windows.Forms.DataGridViewTextBoxColumn colServiceStartup;
 		private System.Windows.Forms.DataGridViewTextBoxColumn colProcessId;
 		private System.Windows.Forms.DataGridViewTextBoxColumn colProcessName;
 		private System.Windows.Forms.DataGridViewTextBoxColumn colProcessFile;

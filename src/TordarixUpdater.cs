@@ -180,7 +180,7 @@ namespace HOAutoUpdate2_PG
 				{
 					if (GetImagePath(service.ServiceName).IndexOf(AppContext.InstallPath, StringComparison.OrdinalIgnoreCase) >= 0)
 					{
-						_services.AddServicesRow(service.ServiceName, service.DisplayName, service.Status.ToString(), service.StartType.ToString());
+						_services.AddServicesRow(service.ServiceName, service.DisplayName, service.Status.ToString());
 					}
 				}
 			}
