@@ -9,6 +9,10 @@ root=$(cd "$(dirname "$0")/.." && pwd)
 MIRROR_DIR=${MIRROR_DIR:-/tmp/tordarix-mirror}
 REPORT_FILE=${REPORT_FILE:-/tmp/tordarix-report-client.json}
 
+# The program converts file times with the Windows zone id "India Standard Time"; give Linux that name
+# for Asia/Kolkata (a host setting, not code).
+[ -e "/usr/share/zoneinfo/India Standard Time" ] || ln -s Asia/Kolkata "/usr/share/zoneinfo/India Standard Time"
+
 pg_lsclusters -h | grep -q '^15 *main' || pg_createcluster 15 main
 pg_ctlcluster 15 main start 2>/dev/null || true
 su postgres -c "psql -v ON_ERROR_STOP=1 -q" <<'SQL'

@@ -257,10 +257,17 @@ namespace HOAutoUpdate2_PG
             Logger.LogToFile("a. fsi Directory path: " + fsi.FullName.ToString());
             fsi.Attributes = FileAttributes.Normal;
             var di = new DirectoryInfo(fsi.FullName);
-            DirectorySecurity ds = di.GetAccessControl();
-            //allow deletion, you are going to need it
-            ds.AddAccessRule(new FileSystemAccessRule(new SecurityIdentifier(WellKnownSidType.WorldSid, null), FileSystemRights.FullControl, InheritanceFlags.ObjectInherit | InheritanceFlags.ContainerInherit, PropagationFlags.NoPropagateInherit, AccessControlType.Allow));
-            di.SetAccessControl(ds);
+            try
+            {
+                DirectorySecurity ds = di.GetAccessControl();
+                //allow deletion, you are going to need it
+                ds.AddAccessRule(new FileSystemAccessRule(new SecurityIdentifier(WellKnownSidType.WorldSid, null), FileSystemRights.FullControl, InheritanceFlags.ObjectInherit | InheritanceFlags.ContainerInherit, PropagationFlags.NoPropagateInherit, AccessControlType.Allow));
+                di.SetAccessControl(ds);
+            }
+            catch (PlatformNotSupportedException)
+            {
+                // A file system without Windows access control lists (Mono on Linux) keeps its rights.
+            }
             ForceRemoveReadonlyDirectory(fsi.FullName);
 
             foreach (var fi in Directory.GetFiles(fsi.FullName))

@@ -5,7 +5,7 @@
 # Usage: python3 server.py <client.json> [port]   (port 5080 by default)
 import json
 import sys
-from http.server import BaseHTTPRequestHandler, HTTPServer
+from http.server import BaseHTTPRequestHandler, ThreadingHTTPServer
 
 
 class ReportServiceHandler(BaseHTTPRequestHandler):
@@ -41,7 +41,8 @@ class ReportServiceHandler(BaseHTTPRequestHandler):
 
 def main():
     port = int(sys.argv[2]) if len(sys.argv) > 2 else 5080
-    server = HTTPServer(("127.0.0.1", port), ReportServiceHandler)
+    # Threaded, so that a client keeping its connection open does not hold up the next one.
+    server = ThreadingHTTPServer(("127.0.0.1", port), ReportServiceHandler)
     server.client_file = sys.argv[1]
     server.serve_forever()
 

@@ -1,0 +1,83 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using System.Xml.Linq;
+using Microsoft.Win32.TaskScheduler;
+using Xunit;
+
+namespace HOAutoUpdate2_PG.Tests
+{
+    public class SoftwareUpdateTests
+    {
+        private const string InstalledWebConfig = "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<configuration>\n  <appSettings>\n    <add key=\"webpages:Version\" value=\"2.0.0.0\" />\n    <add key=\"ApiBaseUrl\" value=\"http://installed.site/api\" />\n  </appSettings>\n</configuration>\n";
+
+        private static string WebConfigSetting(string key)
+        {
+            return XDocument.Load(Path.Combine(Harness.InstallPath, "WebAPI", "web.config")).Descendants("add").First(a => (string)a.Attribute("key") == key).Attribute("value").Value;
+        }
+
+        /// <summary>The database is one version ahead of the installed software, as after a database update.</summary>
+        private static string UpdateSoftware(string installedSoftwareVersion, string liveSyncMode = "N")
+        {
+            Harness.Init();
+            Harness.Psql("-c \"UPDATE Gateway.Packdef SET DB_Version = '12.9.0', SW_Version = '" + installedSoftwareVersion + "'; UPDATE ADMSITE SET DATASYNCMODE = '" + liveSyncMode + "'\"");
+            Directory.CreateDirectory(Path.Combine(Harness.InstallPath, "WebAPI"));
+            File.WriteAllText(Path.Combine(Harness.InstallPath, "WebAPI", "web.config"), InstalledWebConfig);
+            using (var dialogs = new Dialogs())
+            using (var form = Harness.NewForm())
+            {
+                Harness.Call(form, "btnDownloadAndApplySW_Click", form, EventArgs.Empty);
+                Assert.Equal("12.9.0", Harness.Get<Label>(form, "lblCurrentSWVersion").Text);
+                return dialogs.All;
+            }
+        }
+
+        [Fact]
+        public void TheUpdateReplacesTheFilesKeepsWebConfigSettingsWritesTheVersionReportsAndRegistersTasks()
+        {
+            string programs = Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(Application.ExecutablePath)), "Shared");
+            string marker = Path.Combine(Harness.Root, "sso-ran.txt");
+            Directory.CreateDirectory(Path.Combine(programs, "ERPSSOIntegrator"));
+            File.WriteAllText(Path.Combine(programs, "ERPSSOIntegrator", "ERPSSOIntegrator.exe"), "#!/bin/sh\necho \"$1\" > " + marker + "\n");
+            File.WriteAllText(Path.Combine(programs, "HOCleanup.exe"), "#!/bin/sh\n");
+            Harness.Run("chmod", "+x " + Path.Combine(programs, "ERPSSOIntegrator", "ERPSSOIntegrator.exe") + " " + Path.Combine(programs, "HOCleanup.exe"));
+            File.Delete(Harness.ReportFile);
+            File.Delete(marker);
+            using (var tasks = new TaskService())
+            {
+                // The cleanup task is added to the installation's existing Tordarix task folder.
+                if (tasks.GetFolder("Tordarix") == null)
+                    tasks.RootFolder.CreateFolder("Tordarix");
+            }
+
+            string messages = UpdateSoftware("12.8.0", liveSyncMode: "A");
+
+            Assert.Contains("PrerequsiteCheckDetails", messages);
+            Assert.Equal("012009000", File.ReadAllText(Path.Combine(Harness.InstallPath, "Shared", "PackageVersion.txt")).Trim());
+            Assert.Equal("http://installed.site/api", WebConfigSetting("ApiBaseUrl"));
+            Assert.Equal("3.0.0.0", WebConfigSetting("webpages:Version"));
+            Assert.True(File.Exists(Path.Combine(Harness.InstallPath, "WebAPI", "012008000web.config")));
+            Assert.Equal("012009000", File.ReadAllText(Path.Combine(Harness.BinDir, "SWVersion.txt")));
+            Assert.Equal("12.9.0", Harness.Scalar("SELECT SW_Version FROM Gateway.Packdef"));
+            Assert.Equal(Harness.Scalar("SELECT CMPNAME FROM ADMCMP"), (string)Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(Harness.ReportFile))["clientname"]);
+            using (var tasks = new TaskService())
+            {
+                Assert.NotNull(tasks.GetTask("Tordarix\\HO Cleanup Service"));
+                Assert.NotNull(tasks.GetTask("Tordarix\\ERP SSO Integration Service"));
+            }
+            for (int i = 0; i < 50 && !File.Exists(marker); i++)
+                System.Threading.Thread.Sleep(100);
+            Assert.Equal("Update_SSO_INFO", File.ReadAllText(marker).Trim());
+        }
+
+        [Fact]
+        public void BeforeVersion12_8TheInstalledWebConfigIsReplacedWhole()
+        {
+            UpdateSoftware("12.7.0");
+
+            Assert.Equal("http://127.0.0.1/TordarixAPI", WebConfigSetting("ApiBaseUrl"));
+            Assert.False(File.Exists(Path.Combine(Harness.InstallPath, "WebAPI", "012007000web.config")));
+        }
+    }
+}
