@@ -15,6 +15,9 @@ REPORT_FILE=${REPORT_FILE:-/tmp/tordarix-report-client.json}
 
 pg_lsclusters -h | grep -q '^15 *main' || pg_createcluster 15 main
 pg_ctlcluster 15 main start 2>/dev/null || true
+# The connected-users check tells sessions apart by PG_STAT_ACTIVITY.CLIENT_HOSTNAME, which the server
+# fills only with log_hostname on.
+su postgres -c "psql -q -c 'ALTER SYSTEM SET log_hostname = on' -c 'SELECT pg_reload_conf()'" >/dev/null
 su postgres -c "psql -v ON_ERROR_STOP=1 -q" <<'SQL'
 DO $$ BEGIN IF NOT EXISTS (SELECT FROM pg_roles WHERE rolname = 'tordarix') THEN CREATE ROLE tordarix LOGIN PASSWORD 'tordarix'; END IF; END $$;
 DROP DATABASE IF EXISTS tordarix WITH (FORCE);

@@ -275,7 +275,7 @@ namespace HOAutoUpdate2_PG
 				string sql = null;
 				Logger.LogToFile(string.Format("Getting connected users and applications...", System.Array.Empty<object>()));
 				
-				sql = "SELECT * FROM PG_STAT_ACTIVITY WHERE UPPER(SUBSTR(APPLICATION_NAME,1,7)) LIKE 'TORDARIX%'";
+				sql = "SELECT * FROM PG_STAT_ACTIVITY WHERE UPPER(SUBSTR(APPLICATION_NAME,1,8)) LIKE 'TORDARIX%'";
 
 				Logger.LogToFile(string.Format("Query of connected users and applications...", System.Array.Empty<object>()));
 				Logger.LogToFile(string.Format(sql, System.Array.Empty<object>()));
