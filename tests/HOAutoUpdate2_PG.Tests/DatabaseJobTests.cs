@@ -49,6 +49,7 @@ namespace HOAutoUpdate2_PG.Tests
                 finally
                 {
                     pos.Kill();
+                    Harness.Psql("-c \"SELECT pg_terminate_backend(pid) FROM PG_STAT_ACTIVITY WHERE APPLICATION_NAME = 'TordarixPOS'\"");
                 }
             }
         }

@@ -55,6 +55,29 @@ namespace HOAutoUpdate2_PG.Tests
         }
 
         [Fact]
+        public void TheBlockAndWhiteListsHoldBackBlockedInstallationsAndLockedVersions()
+        {
+            Harness.Init();
+            using (var dialogs = new Dialogs())
+            {
+                Harness.Psql("-c \"UPDATE Gateway.Packdef SET SW_SERIAL = 'HO-0002'\"");
+                using (var form = Harness.NewForm())
+                {
+                    Harness.Call(form, "btnCheckForDBUpdates_Click", form, EventArgs.Empty);
+                    Assert.Equal(new[] { "012009000" }, Updates(form).Select(r => r.Version).ToArray());
+                }
+
+                Harness.Psql("-c \"UPDATE Gateway.Packdef SET SW_SERIAL = 'HO-0900'\"");
+                using (var form = Harness.NewForm())
+                {
+                    Harness.Call(form, "btnCheckForDBUpdates_Click", form, EventArgs.Empty);
+                    Assert.Contains("(Serial: 'HO-0900') has been blocked from recieving updates", dialogs.All);
+                    Assert.Equal(0, Updates(form).Rows.Count);
+                }
+            }
+        }
+
+        [Fact]
         public void ApplyingRunsEachScriptThroughPsqlAndRefreshesTheVersions()
         {
             Harness.Init();

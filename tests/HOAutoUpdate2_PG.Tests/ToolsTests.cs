@@ -36,6 +36,54 @@ namespace HOAutoUpdate2_PG.Tests
         }
 
         [Fact]
+        public void Mirror3DownloadsOverHttp()
+        {
+            Harness.Init();
+            using (new Dialogs())
+            using (var form = Harness.NewForm())
+            {
+                try
+                {
+                    Harness.Get<RadioButton>(form, "rbtnFTPMirror3").Checked = true;
+                    Assert.IsType<DownloaderHTTP>(Harness.Get<DownloaderBase>(form, "_downloader"));
+                    Assert.Equal("https://update-files.example/", Harness.Get<Label>(form, "lblCurrentFTPHostInUse").Text);
+                }
+                finally
+                {
+                    Harness.Get<RadioButton>(form, "rbtnFTPIniFile").Checked = true;
+                }
+            }
+
+            // The same downloader, pointed at a copy of the mirror served over HTTP on this machine.
+            var listener = new System.Net.HttpListener();
+            listener.Prefixes.Add("http://127.0.0.1:5081/");
+            listener.Start();
+            listener.BeginGetContext(result =>
+            {
+                var context = listener.EndGetContext(result);
+                byte[] file = File.ReadAllBytes(Path.Combine(Harness.MirrorDir, context.Request.Url.AbsolutePath.TrimStart('/')));
+                context.Response.ContentLength64 = file.Length;
+                context.Response.OutputStream.Write(file, 0, file.Length);
+                context.Response.Close();
+            }, null);
+            try
+            {
+                var downloader = new DownloaderHTTP("http://127.0.0.1:5081/", "", "");
+                long reported = 0;
+                downloader.DownloadProgress += (s, e) => reported = e.BytesDownloaded;
+                string local = Path.Combine(Harness.Root, "Tordarix.lst");
+                downloader.Download(@"HOUpdates\Tordarix.lst", local, showDownloadProgress: true);
+
+                Assert.Equal(File.ReadAllText(Path.Combine(Harness.MirrorDir, "HOUpdates", "Tordarix.lst")), File.ReadAllText(local));
+                Assert.Equal(new FileInfo(local).Length, reported);
+            }
+            finally
+            {
+                listener.Stop();
+            }
+        }
+
+        [Fact]
         public void TheTimeoutIsSavedAndUsedByTheDownloader()
         {
             Harness.Init();
