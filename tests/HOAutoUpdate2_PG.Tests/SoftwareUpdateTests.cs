@@ -27,8 +27,12 @@ namespace HOAutoUpdate2_PG.Tests
             using (var dialogs = new Dialogs())
             using (var form = Harness.NewForm())
             {
+                int progressReports = 0;
+                Harness.Get<DownloaderBase>(form, "_downloader").DownloadProgress += (s, e) => progressReports++;
                 Harness.Call(form, "btnDownloadAndApplySW_Click", form, EventArgs.Empty);
                 Assert.Equal("12.9.0", Harness.Get<Label>(form, "lblCurrentSWVersion").Text);
+                Assert.True(progressReports > 0);
+                Assert.Equal(100, Harness.Get<ProgressBar>(form, "pgrDownloadSW").Value);
                 return dialogs.All;
             }
         }
