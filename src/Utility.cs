@@ -1,9 +1,6 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using System.Net;
-using HOAutoUpdate2_PG.DBManager;
 using Microsoft.Win32;
 
 namespace HOAutoUpdate2_PG
@@ -14,7 +11,6 @@ namespace HOAutoUpdate2_PG
     /// </summary>
     public static class Utility
     {
-        // <owner-main>
         /// <summary>
         /// The name of this machine, used in the log folder path.
         /// </summary>
@@ -46,7 +42,6 @@ namespace HOAutoUpdate2_PG
             return true;
         }
 
-        // <owner-audit>
         /// <summary>
         /// Cleans a generated trigger script before it is run: Windows line ends become "\n", the tabs
         /// the generator puts into column lists become spaces, and a byte-order mark or no-break space
@@ -62,7 +57,6 @@ namespace HOAutoUpdate2_PG
                         .Replace("\uFEFF", "").Replace('\u00A0', ' ').Trim();
         }
 
-        // <owner-prerequisites>
         // The .NET 8 public API web app sits inside the "Tordarix" virtual directory of the Default Web Site
         // (/Tordarix/PublicAPI) and runs in its own app pool.
         public static readonly string virtualDirectoryName = "Tordarix";
