@@ -39,8 +39,7 @@ namespace HOAutoUpdate2_PG
             {
                 return File.ReadAllText(SoftwareVersionFile).Trim();
             }
-            string[] parts = Convert.ToString(GetVersionDetails().Tables[0].Rows[0]["SW_Version"]).Split('.');
-            return string.Concat(Array.ConvertAll(parts, p => p.PadLeft(3, '0'))).PadRight(9, '0');
+            return new PrerequisiteChecker().GetPaddedVersion(Convert.ToString(GetVersionDetails().Tables[0].Rows[0]["SW_Version"]));
         }
 
         public void WriteDBVersion(string version, string cp, string webCP)
