@@ -86,7 +86,7 @@ namespace HOAutoUpdate2_PG
 
                 var applicationTempPath = Path.Combine(
                     Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData),
-                    "TORDARIX\\" + AppContext.ApplicationName);
+                    Path.Combine("TORDARIX", AppContext.ApplicationName));
 
                 AppContext.ApplicationLogFileName = "HOAutoUpdate";
                 AppContext.ApplicationLogPath = applicationLogPath;

@@ -205,8 +205,8 @@ namespace HOAutoUpdate2_PG
                         {
                             string[] parts = line.Split(',');
                             name = parts[0];
-                            createdOn = DateTime.ParseExact(parts[1], "yyyyMMddhhmmss", System.Globalization.CultureInfo.InvariantCulture);
-                            lastModifiedOn = DateTime.ParseExact(parts[2], "yyyyMMddhhmmss", System.Globalization.CultureInfo.InvariantCulture);
+                            createdOn = DateTime.ParseExact(parts[1], "yyyyMMddHHmmss", System.Globalization.CultureInfo.InvariantCulture);
+                            lastModifiedOn = DateTime.ParseExact(parts[2], "yyyyMMddHHmmss", System.Globalization.CultureInfo.InvariantCulture);
                             localPath = System.IO.Path.Combine(AppContext.InstallPath, name);
 
                             size = (long.Parse(parts[3]) / 1024);
@@ -337,7 +337,7 @@ namespace HOAutoUpdate2_PG
                     row.Status = "Applying";
                     Logger.LogToFile(string.Format("#Check-12042020 : dgvUpdates row count = {0}, AppliedUpdatesCount = {1}, VerSion = {2}, Local file name = {3}", dgvUpdates.Rows.Count, _appliedUpdatesCount, row.Version, localUpdateFile));
                
-                    dgvUpdates.Rows[_appliedUpdatesCount].Selected = true;
+                    dgvUpdates.Rows[rowIndex].Selected = true;
                
                     Logger.LogToFile(string.Format("Before running SQL......"));
 
@@ -753,6 +753,10 @@ namespace HOAutoUpdate2_PG
             updateWasStarted = true;
 
             Logger.LogToFile("DownloadAndApplyDependency: CALLING Application Update Feasibility Check..." + _licenseCheckDone.ToString().ToUpper());
+            if (!CanApplicationBeUpdated(_licenseCheckDone))
+            {
+                return;
+            }
 
             DataTable connectedUsersAndApps;
             DialogResult retry = DialogResult.None;

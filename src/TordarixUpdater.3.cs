@@ -276,7 +276,7 @@ namespace HOAutoUpdate2_PG
                 // psql arguments syntax e.g. -d "dbname='postgres' user='postgres' host='localhost'" -f "file path"
                 // The password is passed through the PGPASSWORD environment variable.
 
-                sqlPlusArguments = " -d " + "\"" + "dbname='" + EscapeConnInfoValue(database) + "' user='" + EscapeConnInfoValue(userid) + "' host='" + EscapeConnInfoValue(server) + "'\"" + " -f \"" + patchFilePath + "\"";
+                sqlPlusArguments = " -d " + "\"" + "dbname='" + EscapeConnInfoValue(database) + "' user='" + EscapeConnInfoValue(userid) + "' host='" + EscapeConnInfoValue(server) + "' port='" + EscapeConnInfoValue(port) + "'\"" + " -f \"" + patchFilePath + "\"";
 
                 Logger.LogToFile("#PGL: sqlPlusArguments : '" + sqlPlusArguments);
 
@@ -331,8 +331,7 @@ namespace HOAutoUpdate2_PG
                 else
                 {
                     Logger.LogToFile("Script completed with ERRORS.");
-                    // This exception reaches the caller. The custom-patch button only logs it, so
-                    // no error message is shown to the user there.
+                    // This exception reaches the caller, which logs it and shows it to the user.
                     throw new Exception("Errors were encountered while running the script. Please see the log file for detail.");
                 }
 
@@ -890,6 +889,7 @@ namespace HOAutoUpdate2_PG
             catch (Exception ex)
             {
                 Logger.LogError(ex);
+                Program.ShowException("Error occured while applying the custom patch.", ex);
             }
         }
 
@@ -1017,12 +1017,10 @@ namespace HOAutoUpdate2_PG
 
         private void dgvUpdates_CellContentClick(object sender, DataGridViewCellEventArgs e)
         {
-            // Commits the pending checkbox edit so that the Selected value read below reflects the
-            // click.
-            if (dgvUpdates.IsCurrentRowDirty)
-            {
-                this.Validate();
-            }
+            // Commits the pending checkbox edit and ends the row's edit, so that the Selected value
+            // read below, and the rows that DataTable.Select finds, reflect the click.
+            dgvUpdates.CommitEdit(DataGridViewDataErrorContexts.Commit);
+            bsUpdates.EndEdit();
 
             // Checking a row marks every update up to that version, and unchecking unmarks them,
             // so the selection stays contiguous.
@@ -1047,10 +1045,29 @@ namespace HOAutoUpdate2_PG
             this.Close();
         }
 
+        /// <summary>
+        /// Looks in the mirror's HoUpdates\Migration folder for a patch whose name starts with the
+        /// current database version (e.g. 012007000_012008000.SQL). A mirror whose listing fails
+        /// counts as having none.
+        /// </summary>
         private bool CheckForMigrationPatch(out string migrationPatchFileName)
         {
-            // This always reports that no migration patch exists.
             migrationPatchFileName = string.Empty;
+            try
+            {
+                foreach (string fileName in _downloader.GetFileList(@"HoUpdates\Migration"))
+                {
+                    if (fileName.StartsWith(GetPaddedVersion(_dataVersion) + "_"))
+                    {
+                        migrationPatchFileName = fileName;
+                        return true;
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                Logger.LogError(ex);
+            }
             return false;
         }
 
@@ -1088,6 +1105,28 @@ namespace HOAutoUpdate2_PG
                         _isFolderShareRemoved = false;
                     }
                 }
+            }
+            catch (Exception ex)
+            {
+                Program.ShowMessage("Error occured: " + ex.Message, MessageBoxIcon.Error);
+            }
+        }
+
+        private void btnCreateShare_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                Logger.LogSeparator();
+                Logger.LogToFile("btnCreateShare_Click");
+                Logger.LogSeparator();
+
+                Utility.CreateShare(_shareName, _sharedPath);
+                _isFolderShareRemoved = false;
+
+                lnkRemoveFolderShare.Enabled = true;
+                lnkCreateFolderShare.Enabled = false;
+                lblSharedModeActive.Visible = true;
+                lblSharedModeNonActive.Visible = false;
             }
             catch (Exception ex)
             {

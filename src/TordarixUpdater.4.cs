@@ -140,9 +140,10 @@ namespace HOAutoUpdate2_PG {
 
                 string arguments = "active";
                 using (TaskService ts = new TaskService()) {
-                    // Unlike CreateSSOTaskScheduler, this does not create the Tordarix folder when
-                    // it is absent.
                     TaskFolder folder = ts.GetFolder("Tordarix");
+                    if (folder == null) {
+                        folder = ts.RootFolder.CreateFolder("Tordarix");
+                    }
                     var taskExists = folder.AllTasks.Any(task => task.Name == TASKSCHEDULER_HOCLEANUP_NAME);
                     if (!taskExists) {
                         // Two GetDirectoryName calls step up from the executable's folder to its

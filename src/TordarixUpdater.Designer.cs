@@ -896,6 +896,7 @@ namespace HOAutoUpdate2_PG
 			this.lnkCreateFolderShare.Text = "Start Folder Sharing";
 			this.lnkCreateFolderShare.Enabled = false;
 			this.lnkCreateFolderShare.TabIndex = 74;
+			this.lnkCreateFolderShare.Click += new System.EventHandler(this.btnCreateShare_Click);
 			// 
 			// grpMirror
 			// 
@@ -1089,6 +1090,7 @@ namespace HOAutoUpdate2_PG
 			this.colSelected.Width = 24;
 			this.colSelected.TrueValue = 1;
 			this.colSelected.FalseValue = 0;
+			this.colSelected.CellTemplate = new SelectedCheckBoxCell();
 			// 
 			// colVersion
 			// 
@@ -1227,6 +1229,14 @@ namespace HOAutoUpdate2_PG
 			this.colProcessFile.HeaderText = "File";
 			this.colProcessFile.Name = "colProcessFile";
 			this.colProcessFile.Width = 400;
+			// 
+			// bsUpdates
+			// 
+			this.bsUpdates.DataSource = this._availableDBUpdates;
+			// 
+			// bsThirdPartyFileList
+			// 
+			this.bsThirdPartyFileList.DataSource = this._availableThirdPartyUpdates;
 			// 
 			// bsServices
 			// 
@@ -1402,5 +1412,18 @@ namespace HOAutoUpdate2_PG
 		private System.Windows.Forms.BindingSource bsThirdPartyFileList;
 		private System.Windows.Forms.BindingSource bsServices;
 		private System.Windows.Forms.BindingSource bsRunningProcesses;
+
+		/// <summary>
+		/// The tick box of the Selected column, which holds 1 or 0. Mono paints a check box cell from
+		/// its value and ticks only a bool, so the cell hands the number on as one.
+		/// </summary>
+		private class SelectedCheckBoxCell : System.Windows.Forms.DataGridViewCheckBoxCell
+		{
+			protected override object GetValue(int rowIndex)
+			{
+				object value = base.GetValue(rowIndex);
+				return value is int ? (object)((int)value != 0) : value;
+			}
+		}
 	}
 }

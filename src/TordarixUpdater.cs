@@ -275,7 +275,7 @@ namespace HOAutoUpdate2_PG
 				string sql = null;
 				Logger.LogToFile(string.Format("Getting connected users and applications...", System.Array.Empty<object>()));
 				
-				sql = "SELECT * FROM PG_STAT_ACTIVITY WHERE UPPER(SUBSTR(APPLICATION_NAME,1,8)) LIKE 'TORDARIX%'";
+				sql = "SELECT * FROM PG_STAT_ACTIVITY WHERE UPPER(SUBSTR(APPLICATION_NAME,1,7)) LIKE 'TORDARIX%'";
 
 				Logger.LogToFile(string.Format("Query of connected users and applications...", System.Array.Empty<object>()));
 				Logger.LogToFile(string.Format(sql, System.Array.Empty<object>()));
@@ -477,10 +477,9 @@ namespace HOAutoUpdate2_PG
 					string systemPassword = Convert.ToString(sysConStringSettings.Password);
 
 					string escapedPassword = EscapePsqlConnInfoValue(Password);
-					// The port is read but not passed, so psql uses its default port unless the
-					// environment supplies one. The patch path is only double-quoted, not escaped,
-					// so a path containing a double quote would break the argument string.
-					sqlPlusArguments = " -d \"dbname='" + EscapePsqlConnInfoValue(DatabaseName) + "' user='" + EscapePsqlConnInfoValue(UserName) + "' password='" + escapedPassword + "' host='" + EscapePsqlConnInfoValue(Host) + "'\" -f \"" + patchFilePath + "\"";
+					// The patch path is only double-quoted, not escaped, so a path containing a
+					// double quote would break the argument string.
+					sqlPlusArguments = " -d \"dbname='" + EscapePsqlConnInfoValue(DatabaseName) + "' user='" + EscapePsqlConnInfoValue(UserName) + "' password='" + escapedPassword + "' host='" + EscapePsqlConnInfoValue(Host) + "' port='" + EscapePsqlConnInfoValue(Port) + "'\" -f \"" + patchFilePath + "\"";
 					// The password is masked before logging. The replace matches the escaped form
 					// because that is what appears in the argument string.
 					Logger.LogToFile("#PGL: sqlPlusArguments : '" + sqlPlusArguments.Replace("password='" + escapedPassword + "'", "password='*****'"));

@@ -39,6 +39,7 @@ namespace HOAutoUpdate2_PG.Tests
             string messages = ApplyCustomPatch("broken.sql", "UPDATE ADMCMP SET CMPNAME = 'Patched';\n");
 
             Assert.DoesNotContain("successfully executed", messages);
+            Assert.Contains("Error occured while applying the custom patch.", messages);
             Assert.Equal("0", Harness.Scalar("SELECT UpdStatus FROM DBUpdateStatus"));
         }
 

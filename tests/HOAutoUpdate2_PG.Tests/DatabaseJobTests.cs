@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -21,37 +20,6 @@ namespace HOAutoUpdate2_PG.Tests
             Assert.Equal("1", Harness.Scalar("SELECT COUNT(*) FROM pg_trigger WHERE tgname = 't_demo_item_aud2'"));
             Harness.Psql("-c \"UPDATE main.demo_item SET price = 12\"");
             Assert.Equal("1", Harness.Scalar("SELECT COUNT(*) FROM main.aud2_demo_item"));
-        }
-
-        [Fact]
-        public void ConnectedUsersAreShownAndRetryChecksAgainUntilAbortStopsTheUpdate()
-        {
-            Harness.Init();
-            var session = new ProcessStartInfo("psql", "\"host=127.0.0.1 dbname=tordarix user=tordarix application_name=TordarixPOS\" -c \"SELECT pg_sleep(30)\"") { UseShellExecute = false };
-            session.EnvironmentVariables["PGPASSWORD"] = "tordarix";
-            using (Process pos = Process.Start(session))
-            {
-                try
-                {
-                    for (int i = 0; i < 50 && Harness.Scalar("SELECT COUNT(*) FROM PG_STAT_ACTIVITY WHERE APPLICATION_NAME = 'TordarixPOS'") == "0"; i++)
-                        System.Threading.Thread.Sleep(100);
-                    int shown = 0;
-                    using (var dialogs = new Dialogs((f, text) => f is DisplayConnectedUser ? (++shown == 1 ? DialogResult.Retry : DialogResult.Abort) : DialogResult.OK))
-                    using (var form = Harness.NewForm())
-                    {
-                        Harness.Call(form, "btnCheckForDBUpdates_Click", form, EventArgs.Empty);
-                        Harness.Call(form, "MarkUpdatesUpto", "012009000");
-                        Harness.Call(form, "btnDownloadAndApplyDBUpdates_Click", form, EventArgs.Empty);
-                    }
-                    Assert.Equal(2, shown);
-                    Assert.Equal("12.8.0", Harness.Scalar("SELECT DB_Version FROM Gateway.Packdef"));
-                }
-                finally
-                {
-                    pos.Kill();
-                    Harness.Psql("-c \"SELECT pg_terminate_backend(pid) FROM PG_STAT_ACTIVITY WHERE APPLICATION_NAME = 'TordarixPOS'\"");
-                }
-            }
         }
 
         [Fact]

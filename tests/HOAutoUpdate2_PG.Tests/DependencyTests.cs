@@ -30,8 +30,29 @@ namespace HOAutoUpdate2_PG.Tests
             {
                 Assert.Equal(3, CheckDependencies(form, allFiles: true).Length);
                 Assert.Equal("3", Harness.Get<Label>(form, "lblApplicableTPUpdateCount").Text);
+                Assert.Equal(@"Shared\ThirdParty\fonts.txt", Harness.Get<DataGridView>(form, "dgvTP")[0, 1].Value);
+                // The list gives times on a 24-hour clock: fonts.txt was changed at 15:30.
+                Assert.Equal(new DateTime(2023, 6, 12, 15, 30, 0).ToLocalTime(), Harness.Get<AutoUpdateCollection.ThirdPartyFileListDataTable>(form, "_availableThirdPartyUpdates").First(r => r.Name.EndsWith("fonts.txt")).LastModifiedOn);
 
                 Assert.Equal(new[] { @"Shared\ThirdParty\thirdparty-readme.txt", @"WebUI\bin\webui-helper.txt" }, CheckDependencies(form, allFiles: false));
+            }
+        }
+
+        [Fact]
+        public void WithoutLicenceDataNoDependencyFileIsDownloadedOrCopied()
+        {
+            Harness.Init();
+            using (var dialogs = new Dialogs())
+            using (var form = Harness.NewForm(licenceChecked: false))
+            {
+                CheckDependencies(form, allFiles: true);
+                Harness.Get<CheckBox>(form, "chkTPFiles").Checked = false;
+
+                Harness.Call(form, "btnDownloadAndApplyThirdParty_Click", form, EventArgs.Empty);
+
+                Assert.Contains("No valid licence", dialogs.All);
+                Assert.Empty(Directory.GetFiles(AppContext.DownloadedThirdPartyAssembliesPathLoose, "*", SearchOption.AllDirectories));
+                Assert.Empty(Directory.GetFiles(Harness.InstallPath, "*", SearchOption.AllDirectories));
             }
         }
 

@@ -26,39 +26,35 @@ namespace HOAutoUpdate2_PG.Tests
         public static readonly string MirrorDir = Environment.GetEnvironmentVariable("MIRROR_DIR") ?? "/tmp/tordarix-mirror";
         public static readonly string ReportFile = Environment.GetEnvironmentVariable("REPORT_FILE") ?? "/tmp/tordarix-report-client.json";
         public static readonly string RepoDir = Path.GetFullPath(Path.Combine(BinDir, "..", "..", "..", "..", ".."));
-        private static bool _initialised;
 
         public static void Init()
         {
-            if (!_initialised)
+            // Set on every call: a test that runs Program.Main leaves its own paths behind.
+            AppContext.ApplicationName = "AutomaticUpdates";
+            AppContext.WinFormErrorMessageCaption = "Automatic Updates - Error";
+            AppContext.WinFormWarningMessageCaption = "Automatic Updates - Warning";
+            AppContext.WinFormDefaultMessageCaption = "Automatic Updates";
+            AppContext.ApplicationLogFileName = "HOAutoUpdate";
+            AppContext.ApplicationLogPath = Path.Combine(Root, "Logs");
+            AppContext.ApplicationTempPath = Path.Combine(Root, "Temp");
+            AppContext.DownloadedDBUpdatesPath = Path.Combine(AppContext.ApplicationTempPath, "DBUpdates");
+            AppContext.DownloadedSWUpdatesPath = Path.Combine(AppContext.ApplicationTempPath, "SWUpdates");
+            AppContext.DownloadedThirdPartyAssembliesPathLoose = Path.Combine(AppContext.ApplicationTempPath, "ThirdPartyAssembliesLoose");
+            AppContext.DownloadedThirdPartyAssembliesPathFull = Path.Combine(AppContext.ApplicationTempPath, "ThirdPartyAssembliesFull");
+            AppContext.SWExtractPath = Path.Combine(AppContext.ApplicationTempPath, "SWUpdates", "Extract");
+            AppContext.ScriptRunOutputPath = Path.Combine(Root, "ScriptOutput");
+            AppContext.RemoteAutoUpdatePath = "\\HOUpdates\\AutoUpdate";
+            AppContext.RemoteDBUpdatesPath = "\\HOUpdates\\DBUpdatesPG";
+            AppContext.RemoteSWUpdatesPath = "\\HOUpdates\\SWUpdates";
+            AppContext.RemoteThirdPartyAssembliesPathLoose = "\\HOUpdates\\ThirdPartyLoose";
+            AppContext.RemoteThirdPartyAssembliesPathFull = "\\HOUpdates\\ThirdPartyFull";
+            AppContext.InstallPath = InstallPath;
+            Environment.CurrentDirectory = BinDir;
+            if (!File.Exists(Path.Combine(BinDir, "psql.exe")))
             {
-                AppContext.ApplicationName = "AutomaticUpdates";
-                AppContext.WinFormErrorMessageCaption = "Automatic Updates - Error";
-                AppContext.WinFormWarningMessageCaption = "Automatic Updates - Warning";
-                AppContext.WinFormDefaultMessageCaption = "Automatic Updates";
-                AppContext.ApplicationLogFileName = "HOAutoUpdate";
-                AppContext.ApplicationLogPath = Path.Combine(Root, "Logs");
-                AppContext.ApplicationTempPath = Path.Combine(Root, "Temp");
-                AppContext.DownloadedDBUpdatesPath = Path.Combine(AppContext.ApplicationTempPath, "DBUpdates");
-                AppContext.DownloadedSWUpdatesPath = Path.Combine(AppContext.ApplicationTempPath, "SWUpdates");
-                AppContext.DownloadedThirdPartyAssembliesPathLoose = Path.Combine(AppContext.ApplicationTempPath, "ThirdPartyAssembliesLoose");
-                AppContext.DownloadedThirdPartyAssembliesPathFull = Path.Combine(AppContext.ApplicationTempPath, "ThirdPartyAssembliesFull");
-                AppContext.SWExtractPath = Path.Combine(AppContext.ApplicationTempPath, "SWUpdates", "Extract");
-                AppContext.ScriptRunOutputPath = Path.Combine(Root, "ScriptOutput");
-                AppContext.RemoteAutoUpdatePath = "\\HOUpdates\\AutoUpdate";
-                AppContext.RemoteDBUpdatesPath = "\\HOUpdates\\DBUpdatesPG";
-                AppContext.RemoteSWUpdatesPath = "\\HOUpdates\\SWUpdates";
-                AppContext.RemoteThirdPartyAssembliesPathLoose = "\\HOUpdates\\ThirdPartyLoose";
-                AppContext.RemoteThirdPartyAssembliesPathFull = "\\HOUpdates\\ThirdPartyFull";
-                AppContext.InstallPath = InstallPath;
-                Environment.CurrentDirectory = BinDir;
-                if (!File.Exists(Path.Combine(BinDir, "psql.exe")))
-                {
-                    // Debian's /usr/bin/psql is a wrapper that goes by the name it is called with.
-                    string psql = Directory.GetDirectories("/usr/lib/postgresql").Max() + "/bin/psql";
-                    Run("ln", "-s " + psql + " " + Path.Combine(BinDir, "psql.exe"));
-                }
-                _initialised = true;
+                // Debian's /usr/bin/psql is a wrapper that goes by the name it is called with.
+                string psql = Directory.GetDirectories("/usr/lib/postgresql").Max() + "/bin/psql";
+                Run("ln", "-s " + psql + " " + Path.Combine(BinDir, "psql.exe"));
             }
             foreach (string dir in new[] { AppContext.ApplicationTempPath, InstallPath, AppContext.ScriptRunOutputPath })
             {
@@ -135,6 +131,57 @@ namespace HOAutoUpdate2_PG.Tests
             target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
         }
 
+        /// <summary>
+        /// Runs Program.Main as the launcher starts it and, once its form is open, passes the licence
+        /// check (as shared/try does), runs the job on the form and closes it. A failure inside the job
+        /// is thrown here. The single-instance lock that Main keeps for the life of the process is
+        /// let go afterwards.
+        /// </summary>
+        public static void RunProgram(Action<TordarixUpdater> job)
+        {
+            Exception failure = null;
+            bool ran = false;
+            var timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                TordarixUpdater form = Application.OpenForms.OfType<TordarixUpdater>().FirstOrDefault(f => f.Visible);
+                if (form == null)
+                    return;
+                timer.Stop();
+                Set(form, "_licenseCheckDone", true);
+                // Run from the form's message loop, not inside this tick, so that the timer that
+                // answers the job's dialogs keeps ticking.
+                form.BeginInvoke(new Action(() =>
+                {
+                    ran = true;
+                    try
+                    {
+                        job(form);
+                    }
+                    catch (Exception ex)
+                    {
+                        failure = ex;
+                    }
+                    form.Close();
+                }));
+            };
+            timer.Start();
+            try
+            {
+                Call(typeof(TordarixUpdater).Assembly.GetType("HOAutoUpdate2_PG.Program"), "Main", new object[] { new[] { "HOAutoUpdate1" } });
+            }
+            finally
+            {
+                timer.Dispose();
+                FieldInfo lockFile = typeof(SingleInstance).GetField("_lockFile", BindingFlags.Static | BindingFlags.NonPublic);
+                ((IDisposable)lockFile.GetValue(null))?.Dispose();
+                lockFile.SetValue(null, null);
+            }
+            Assert.True(ran, "Program.Main did not open its form.");
+            if (failure != null)
+                System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(failure).Throw();
+        }
+
         /// <summary>The main form as the program makes it, with the licence check already passed.</summary>
         public static TordarixUpdater NewForm(bool licenceChecked = true)
         {
@@ -171,7 +218,7 @@ namespace HOAutoUpdate2_PG.Tests
         {
             foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
             {
-                if (!form.Modal || !form.Visible)
+                if (!form.Modal || !form.Visible || form is TordarixUpdater)
                     continue;
                 FieldInfo textField = form.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
                 string text = textField != null ? (string)textField.GetValue(form) : form.GetType().Name;

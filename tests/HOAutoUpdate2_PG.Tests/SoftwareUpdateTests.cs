@@ -18,10 +18,10 @@ namespace HOAutoUpdate2_PG.Tests
         }
 
         /// <summary>The database is one version ahead of the installed software, as after a database update.</summary>
-        private static string UpdateSoftware(string installedSoftwareVersion, string liveSyncMode = "N")
+        private static string UpdateSoftware(string installedSoftwareVersion)
         {
             Harness.Init();
-            Harness.Psql("-c \"UPDATE Gateway.Packdef SET DB_Version = '12.9.0', SW_Version = '" + installedSoftwareVersion + "'; UPDATE ADMSITE SET DATASYNCMODE = '" + liveSyncMode + "'\"");
+            Harness.Psql("-c \"UPDATE Gateway.Packdef SET DB_Version = '12.9.0', SW_Version = '" + installedSoftwareVersion + "'\"");
             Directory.CreateDirectory(Path.Combine(Harness.InstallPath, "WebAPI"));
             File.WriteAllText(Path.Combine(Harness.InstallPath, "WebAPI", "web.config"), InstalledWebConfig);
             using (var dialogs = new Dialogs())
@@ -38,24 +38,11 @@ namespace HOAutoUpdate2_PG.Tests
         }
 
         [Fact]
-        public void TheUpdateReplacesTheFilesKeepsWebConfigSettingsWritesTheVersionReportsAndRegistersTasks()
+        public void TheUpdateReplacesTheFilesKeepsWebConfigSettingsWritesTheVersionAndReports()
         {
-            string programs = Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(Application.ExecutablePath)), "Shared");
-            string marker = Path.Combine(Harness.Root, "sso-ran.txt");
-            Directory.CreateDirectory(Path.Combine(programs, "ERPSSOIntegrator"));
-            File.WriteAllText(Path.Combine(programs, "ERPSSOIntegrator", "ERPSSOIntegrator.exe"), "#!/bin/sh\necho \"$1\" > " + marker + "\n");
-            File.WriteAllText(Path.Combine(programs, "HOCleanup.exe"), "#!/bin/sh\n");
-            Harness.Run("chmod", "+x " + Path.Combine(programs, "ERPSSOIntegrator", "ERPSSOIntegrator.exe") + " " + Path.Combine(programs, "HOCleanup.exe"));
             File.Delete(Harness.ReportFile);
-            File.Delete(marker);
-            using (var tasks = new TaskService())
-            {
-                // The cleanup task is added to the installation's existing Tordarix task folder.
-                if (tasks.GetFolder("Tordarix") == null)
-                    tasks.RootFolder.CreateFolder("Tordarix");
-            }
 
-            string messages = UpdateSoftware("12.8.0", liveSyncMode: "A");
+            string messages = UpdateSoftware("12.8.0");
 
             Assert.Contains("PrerequsiteCheckDetails", messages);
             Assert.Equal("012009000", File.ReadAllText(Path.Combine(Harness.InstallPath, "Shared", "PackageVersion.txt")).Trim());
@@ -65,14 +52,36 @@ namespace HOAutoUpdate2_PG.Tests
             Assert.Equal("012009000", File.ReadAllText(Path.Combine(Harness.BinDir, "SWVersion.txt")));
             Assert.Equal("12.9.0", Harness.Scalar("SELECT SW_Version FROM Gateway.Packdef"));
             Assert.Equal(Harness.Scalar("SELECT CMPNAME FROM ADMCMP"), (string)Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(Harness.ReportFile))["clientname"]);
+        }
+
+        [Fact]
+        public void AFirstUpdateWithALiveSyncStoreRegistersBothTasksAndRunsThePackagedSsoProgram()
+        {
+            Harness.Init();
+            Harness.Psql("-c \"UPDATE Gateway.Packdef SET DB_Version = '12.9.0'; UPDATE ADMSITE SET DATASYNCMODE = 'A'\"");
+            File.Delete(Environment.GetEnvironmentVariable("TASKSCHEDULER_STORE"));
+            string ssoRuns = null;
+            using (new Dialogs())
+            {
+                // The tasks run the programs of the installation that Program.Main finds.
+                Harness.RunProgram(form =>
+                {
+                    // The programs come with the package: the installation starts without them.
+                    string shared = Path.Combine(AppContext.InstallPath, "Shared");
+                    if (Directory.Exists(shared))
+                        Directory.Delete(shared, true);
+                    ssoRuns = Path.Combine(shared, "ERPSSOIntegrator", "ERPSSOIntegrator.runs.txt");
+                    Harness.Call(form, "btnDownloadAndApplySW_Click", form, EventArgs.Empty);
+                });
+            }
             using (var tasks = new TaskService())
             {
                 Assert.NotNull(tasks.GetTask("Tordarix\\HO Cleanup Service"));
                 Assert.NotNull(tasks.GetTask("Tordarix\\ERP SSO Integration Service"));
             }
-            for (int i = 0; i < 50 && !File.Exists(marker); i++)
+            for (int i = 0; i < 50 && !File.Exists(ssoRuns); i++)
                 System.Threading.Thread.Sleep(100);
-            Assert.Equal("Update_SSO_INFO", File.ReadAllText(marker).Trim());
+            Assert.Equal("Update_SSO_INFO", File.ReadAllText(ssoRuns).Trim());
         }
 
         [Fact]
