@@ -115,6 +115,7 @@ namespace HOAutoUpdate2_PG
             try
             {
                 isFTPBusy = true;
+                isAbortCalled = false;
                 //Use the root directory if specified
                 // Root directory is used for redirecting application to a different server root path
 
@@ -371,8 +372,10 @@ namespace HOAutoUpdate2_PG
                 ftpRequest.Method = WebRequestMethods.Ftp.GetDateTimestamp;
 
                 ftpResponse = (FtpWebResponse)ftpRequest.GetResponse();
-
-                return ftpResponse.LastModified;
+                DateTime lastModified = ftpResponse.LastModified;
+                ftpResponse.Close();
+                ftpRequest = null;
+                return lastModified;
             }
             catch (Exception) { throw; }
             finally
@@ -446,7 +449,7 @@ namespace HOAutoUpdate2_PG
                 ftpStream = ftpResponse.GetResponseStream();
 
                 StreamReader streamReader = new StreamReader(ftpStream);
-                string res = null;
+                string res = ftpResponse.ContentLength.ToString();
                 try
                 {
                     while (streamReader.Peek() != -1)
@@ -498,7 +501,7 @@ namespace HOAutoUpdate2_PG
                 ftpStream = ftpResponse.GetResponseStream();
 
                 StreamReader streamReader = new StreamReader(ftpStream);
-                string res = null;
+                string res = string.Empty;
                 try
                 {
                     while (streamReader.Peek() != -1)
@@ -555,7 +558,7 @@ namespace HOAutoUpdate2_PG
                 ftpStream = ftpResponse.GetResponseStream();
 
                 StreamReader streamReader = new StreamReader(ftpStream);
-                string res = null;
+                string res = string.Empty;
                 try
                 {
                     while (streamReader.Peek() != -1)

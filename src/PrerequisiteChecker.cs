@@ -184,8 +184,8 @@ namespace HOAutoUpdate2_PG
         }
 
         /// <summary>
-        /// The Redis check looks for the WebAPI Web.config one level above the current working
-        /// directory. Redis counts as installed only when that file has a connectionStrings entry
+        /// The Redis check looks for the WebAPI Web.config one level above the executable's
+        /// folder. Redis counts as installed only when that file has a connectionStrings entry
         /// named "Tordarix.Redis.Cache" with a non-empty connectionString. A missing file shows a
         /// message box and returns false. Any exception is logged and rethrown as a new Exception
         /// whose message names the version.
@@ -194,10 +194,7 @@ namespace HOAutoUpdate2_PG
         {
             try
             {
-                // This path depends on the process working directory, not on the executable
-                // location. Starting the tool from another directory changes which Web.config is
-                // read.
-                var streamUrl = Directory.GetCurrentDirectory();
+                var streamUrl = AppContext.ApplicationPath;
                 DirectoryInfo directoryInfo = new DirectoryInfo(streamUrl);
                 var webConfigPath = Path.Combine(directoryInfo.Parent.FullName, @"WebAPI\Web.config");
 
@@ -220,7 +217,7 @@ namespace HOAutoUpdate2_PG
             }
             catch (Exception ex)
             {
-                var message = string.Format("Prerequisite checking of redis installation cannot be done for version {0}.\n\nReason:\n" + ex.Message, version);
+                var message = string.Format("Prerequisite checking of redis installation cannot be done for version {0}.\n\nReason:\n{1}", version, ex.Message);
                 Logger.LogToFile(message);
                 throw new Exception(message);
             }
@@ -259,7 +256,7 @@ namespace HOAutoUpdate2_PG
             }
             catch (Exception ex)
             {
-                var message = string.Format("Prerequisite checking of VC++ installation cannot be done for version {0}.\n\nReason:\n" + ex.Message, version);
+                var message = string.Format("Prerequisite checking of VC++ installation cannot be done for version {0}.\n\nReason:\n{1}", version, ex.Message);
                 Logger.LogToFile(message);
                 throw new Exception(message);
             }
@@ -798,7 +795,7 @@ namespace HOAutoUpdate2_PG
             DotNetCoreInfraHandler dotNetCoreInfraHandler = new DotNetCoreInfraHandler(Version);
             // The pass depends only on an app pool with this exact name existing. Its settings are
             // not inspected.
-            if (!dotNetCoreInfraHandler.CheckAppPoolExistence("TordarixDotNetCore"))
+            if (!dotNetCoreInfraHandler.CheckAppPoolExistence("TordarixPOS"))
             {
                 result = new CheckResult()
                 {
@@ -830,7 +827,7 @@ namespace HOAutoUpdate2_PG
                             "If you receive any error messages while installing the feature or the prerequisite check status remains 'Failed', then please refer to the KB article 'How To: Setup .NET Core 3.1 (x64) Infrastructure manually' on kb.example or click on 'View Article'.";
 
             DotNetCoreInfraHandler dotNetCoreInfraHandler = new DotNetCoreInfraHandler(Version);
-            if (!dotNetCoreInfraHandler.CheckAppPoolExistence("TordarixDotNetCoreFinance"))
+            if (!dotNetCoreInfraHandler.CheckAppPoolExistence("TordarixFinance"))
             {
                 result = new CheckResult()
                 {
@@ -1249,9 +1246,6 @@ namespace HOAutoUpdate2_PG
                     break;
                 // POS
                 case "COREAPPPOOL":
-                    // The pool name checked here is not the one used by
-                    // PerformRequirementCheckForDotNetCoreAppPoolForPOS. That check uses
-                    // "TordarixDotNetCore", so the two paths can disagree on the same server.
                     success = dotNetCoreInfraHandler.CheckAppPoolExistence("TordarixPOS");
                     break;
                 case "POSWEBAPP":
@@ -1259,8 +1253,6 @@ namespace HOAutoUpdate2_PG
                     break;
                 // Finance
                 case "COREAPPPOOL_FINANCE":
-                    // This also differs from the check path, which looks for
-                    // "TordarixDotNetCoreFinance".
                     success = dotNetCoreInfraHandler.CheckAppPoolExistence("TordarixFinance");
                     break;
                 case "FINANCEAPI":

@@ -113,7 +113,7 @@ namespace HOAutoUpdate2_PG
             {
                 string redisSrc = "RedisSetup_1.0.zip";
                 string redisDest = System.IO.Path.Combine(AppContext.ApplicationTempPath, "RedisSetup_1.0.zip");
-                DownloaderHTTP downloader = new DownloaderHTTP(@"http://support.tordarix.in/downloads/current/", "", "");
+                DownloaderHTTP downloader = new DownloaderHTTP(@"https://support.tordarix.in/downloads/current/", "", "");
                 downloader.ResponseTimeout = 120;
                 downloader.ActionTimeout = 1800; //30 minutes
                 try
@@ -149,7 +149,7 @@ namespace HOAutoUpdate2_PG
                     exeProcess.WaitForExit();
                     Logger.LogToFile("Redis installation exited.");
 
-                    DirectoryInfo parentInfo = new DirectoryInfo(Directory.GetCurrentDirectory());
+                    DirectoryInfo parentInfo = new DirectoryInfo(AppContext.ApplicationPath);
                     string parentDir = parentInfo.Parent.FullName;
 
                     string filePath = System.IO.Path.Combine(parentDir, "WebAPI\\Web.config");
@@ -188,7 +188,7 @@ namespace HOAutoUpdate2_PG
                     "Please download the file manually from following locations, " +
                     "unzip to application location (\\Shared folder) and then restart AutoUpdate." +
                     "\n\n" +
-                    "http://support.tordarix.in/downloads/current/RedisSetup_1.0.zip" +
+                    "https://support.tordarix.in/downloads/current/RedisSetup_1.0.zip" +
                     "\n\n" +
                     "Click CTRL+C to copy this message and paste into Notepad to copy the locations."), MessageBoxIcon.Exclamation);
                     result = false;
@@ -199,7 +199,7 @@ namespace HOAutoUpdate2_PG
                 this.lblStatus.Text = "";
                 string vcSrc = "vcredist_x64.exe";
                 string vcDest = System.IO.Path.Combine(AppContext.ApplicationTempPath, "vcredist_x64.exe");
-                DownloaderHTTP downloader = new DownloaderHTTP(@"http://support.tordarix.in/downloads/current/", "", "");
+                DownloaderHTTP downloader = new DownloaderHTTP(@"https://support.tordarix.in/downloads/current/", "", "");
                 downloader.ResponseTimeout = 120;
                 downloader.ActionTimeout = 1800; //30 minutes
                 try
@@ -239,7 +239,7 @@ namespace HOAutoUpdate2_PG
                     "Please download the file manually from following locations, " +
                     "unzip to application location (\\Shared folder) and then restart AutoUpdate." +
                     "\n\n" +
-                    "http://support.tordarix.in/downloads/current/vcredist_x64.exe" +
+                    "https://support.tordarix.in/downloads/current/vcredist_x64.exe" +
                     "\n\n" +
                     "Click CTRL+C to copy this message and paste into Notepad to copy the locations."), MessageBoxIcon.Exclamation);
                 }
@@ -249,7 +249,7 @@ namespace HOAutoUpdate2_PG
                 this.lblStatus.Text = "";
                 string vcSrc = "vc2015redist_x64.exe";
                 string vcDest = System.IO.Path.Combine(AppContext.ApplicationTempPath, "vc2015redist_x64.exe");
-                DownloaderHTTP downloader = new DownloaderHTTP(@"http://support.tordarix.in/downloads/current/", "", "");
+                DownloaderHTTP downloader = new DownloaderHTTP(@"https://support.tordarix.in/downloads/current/", "", "");
                 downloader.ResponseTimeout = 120;
                 downloader.ActionTimeout = 1800; //30 minutes
                 try
@@ -287,7 +287,7 @@ namespace HOAutoUpdate2_PG
                     "Please download the file manually from following locations, " +
                     "unzip to application location (\\Shared folder) and then restart AutoUpdate." +
                     "\n\n" +
-                    "http://support.tordarix.in/downloads/current/vc2015redist_x64.exe" +
+                    "https://support.tordarix.in/downloads/current/vc2015redist_x64.exe" +
                     "\n\n" +
                     "Click CTRL+C to copy this message and paste into Notepad to copy the locations."), MessageBoxIcon.Exclamation);
                 }
@@ -335,7 +335,7 @@ namespace HOAutoUpdate2_PG
                     dotNetCoreHandler.ValidateVCPlusPlus2015Installation() &&
                     dotNetCoreHandler.ValidateDotNetCore3Version() &&
                     dotNetCoreHandler.ValidateIISDotNetCoreHostingBundleInstallation() &&
-                    dotNetCoreHandler.CheckAppPoolExistence("TordarixDotNetCore"))
+                    dotNetCoreHandler.CheckAppPoolExistence("TordarixPOS"))
                 {
                     Logger.LogToFile("Start creating web application...");
                     //Create Web Application
@@ -355,7 +355,7 @@ namespace HOAutoUpdate2_PG
                 }
                 else
                 {
-                    Logger.LogToFile($"Failed to Create Web App setup. OS {dotNetCoreHandler.ValidateOSVersion()} IIS {dotNetCoreHandler.ValidateIISVersion()} .NET{dotNetCoreHandler.ValidateDotNetCore3Version()} Hosting Bundle{dotNetCoreHandler.ValidateIISDotNetCoreHostingBundleInstallation()} App Pool Existence {dotNetCoreHandler.CheckAppPoolExistence("TordarixDotNetCore")}");
+                    Logger.LogToFile($"Failed to Create Web App setup. OS {dotNetCoreHandler.ValidateOSVersion()} IIS {dotNetCoreHandler.ValidateIISVersion()} .NET{dotNetCoreHandler.ValidateDotNetCore3Version()} Hosting Bundle{dotNetCoreHandler.ValidateIISDotNetCoreHostingBundleInstallation()} App Pool Existence {dotNetCoreHandler.CheckAppPoolExistence("TordarixPOS")}");
 
                     this.lblStatus.Text = "Some dependencies for installing this pre-requisite were not found in your system. Installation failed. \n\nPlease visit KB link or contact Support.";
                 }
@@ -404,7 +404,7 @@ namespace HOAutoUpdate2_PG
                     dotNetCoreHandler.ValidateVCPlusPlus2015Installation() &&
                     dotNetCoreHandler.ValidateDotNetCore3Version() &&
                     dotNetCoreHandler.ValidateIISDotNetCoreHostingBundleInstallation() &&
-                    dotNetCoreHandler.CheckAppPoolExistence("TordarixDotNetCore"))
+                    dotNetCoreHandler.CheckAppPoolExistence("TordarixFinance"))
                 {
                     Logger.LogToFile("Start creating web application...");
                     //Create Web Application
@@ -424,7 +424,7 @@ namespace HOAutoUpdate2_PG
                 }
                 else
                 {
-                    Logger.LogToFile($"Failed to Create Finance Web App setup. OS {dotNetCoreHandler.ValidateOSVersion()} IIS {dotNetCoreHandler.ValidateIISVersion()} .NET{dotNetCoreHandler.ValidateDotNetCore3Version()} Hosting Bundle{dotNetCoreHandler.ValidateIISDotNetCoreHostingBundleInstallation()} App Pool Existence {dotNetCoreHandler.CheckAppPoolExistence("TordarixDotNetCore")}");
+                    Logger.LogToFile($"Failed to Create Finance Web App setup. OS {dotNetCoreHandler.ValidateOSVersion()} IIS {dotNetCoreHandler.ValidateIISVersion()} .NET{dotNetCoreHandler.ValidateDotNetCore3Version()} Hosting Bundle{dotNetCoreHandler.ValidateIISDotNetCoreHostingBundleInstallation()} App Pool Existence {dotNetCoreHandler.CheckAppPoolExistence("TordarixFinance")}");
 
                     this.lblStatus.Text = "Some dependencies for installing this pre-requisite were not found in your system. Installation failed. \n\nPlease visit KB link or contact Support.";
                 }
@@ -713,7 +713,7 @@ namespace HOAutoUpdate2_PG
                 this.lblStatus.Text = "";
                 string vcSrc = "dotnet-hosting-8.0.22-win.exe";
                 string vcDest = System.IO.Path.Combine(AppContext.ApplicationTempPath, "dotnet-hosting-8.0.22-win.exe");
-                DownloaderHTTP downloader = new DownloaderHTTP(@"http://support.tordarix.in/downloads/current/", "", "");
+                DownloaderHTTP downloader = new DownloaderHTTP(@"https://support.tordarix.in/downloads/current/", "", "");
                 downloader.ResponseTimeout = 120;
                 downloader.ActionTimeout = 1800; //30 minutes
                 try
@@ -752,7 +752,7 @@ namespace HOAutoUpdate2_PG
                     "Please download the file manually from following locations, " +
                     "unzip to application location (\\Shared folder) and then restart AutoUpdate." +
                     "\n\n" +
-                    "http://support.tordarix.in/downloads/current/dotnet-hosting-8.0.22-win.exe" +
+                    "https://support.tordarix.in/downloads/current/dotnet-hosting-8.0.22-win.exe" +
                     "\n\n" +
                     "Click CTRL+C to copy this message and paste into Notepad to copy the locations."), MessageBoxIcon.Exclamation);
                 }

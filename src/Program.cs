@@ -141,7 +141,7 @@ namespace HOAutoUpdate2_PG
                 {
                     MessageBox.Show("PostGreSQL compatible support files are not found in local installation.\n" +
                                     "\nAutoUpdate will attempt to download the files now. Please be patience.","AutoUpdate", MessageBoxButtons.OK, MessageBoxIcon.Information);
-                    var downloader = new DownloaderHTTP("http://support.updates.example/downloads/current/","","");
+                    var downloader = new DownloaderHTTP("https://support.updates.example/downloads/current/","","");
                     downloader.ResponseTimeout = 120;
                     downloader.ActionTimeout = 300;
                     try
@@ -153,7 +153,7 @@ namespace HOAutoUpdate2_PG
                     { //download failed
                         ShowMessage($"Could not download PostGreSQL compatible support files. Cannot use Mirror 3.\n" +
                                     $"\nPlease download the all files manually from following locations, unzip to application location (\\Shared folder) and then restart AutoUpdate.\n" +
-                                    $"\nhttp://support.updates.example/downloads/current/Postgres_Compatible.zip" +
+                                    $"\nhttps://support.updates.example/downloads/current/Postgres_Compatible.zip" +
                                     $"\n\nClick CTRL+C to copy this message and paste into Notepad to copy the locations.", MessageBoxIcon.Warning);
                     }
                 }

@@ -93,7 +93,7 @@ namespace HOAutoUpdate2_PG
                             if (fields.Length < 7)
                                 autoUpdateVersion = 1;
                             else
-                                autoUpdateVersion = decimal.Parse(fields[6]);
+                                autoUpdateVersion = decimal.Parse(fields[6], CultureInfo.InvariantCulture);
 
                             webCP = fields.Length == 8 ? fields[7] : "";
                             if (string.Compare(version, baseVersion, true, CultureInfo.InvariantCulture) > 0 && autoUpdateVersion <= 76.0M)
@@ -194,6 +194,7 @@ namespace HOAutoUpdate2_PG
 
             try
             {
+                Logger.IndentLevel++;
                 autoUpdateFileRemotePath = "HOUpdates\\AutoUpdate\\HOAutoUpdate2_PG.exe";
                 autoUpdateFileLocalPath = Path.Combine(
                     Directory.GetParent(AppContext.ApplicationPath).FullName,
@@ -236,7 +237,7 @@ namespace HOAutoUpdate2_PG
                 throw new Exception("TORDARIX AutoUpdate version information is damaged.");
             }
 
-            return decimal.Parse(line);
+            return decimal.Parse(line, CultureInfo.InvariantCulture);
         }
 
         #endregion
@@ -530,8 +531,9 @@ namespace HOAutoUpdate2_PG
                     DownloadAndApplyDBUpdates(selectedRows, out isHOOnlyUpdate);
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Logger.LogError(ex);
                 return;
             }
             finally

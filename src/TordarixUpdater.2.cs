@@ -621,6 +621,7 @@ namespace HOAutoUpdate2_PG
                 try
                 {
                     zipFile = Ionic.Zip.ZipFile.Read(localUpdateFile);
+                    zipFile.ExtractProgress += new EventHandler<Ionic.Zip.ExtractProgressEventArgs>(zipFile_ExtractProgress);
 
                     ResetApplyProgressBar(zipFile.Entries.Count, "Extracting files...");
 
@@ -831,6 +832,7 @@ namespace HOAutoUpdate2_PG
                 ResetTPDownloadProgressBar(100, string.Format("Downloading file {0} failed.", realName));
                 Logger.LogError(exx);
                 Program.ShowException("Error occured while extracting update package.", exx);
+                _updateInProgress = false;
                 throw;
             }
 
@@ -845,7 +847,7 @@ namespace HOAutoUpdate2_PG
                                        MessageBoxIcon.Warning);
 
                     CopyThirdPartyAssemblies();
-                    _availableDBUpdates.Clear();
+                    _availableThirdPartyUpdates.Clear();
                     Application.DoEvents();
                 }
             }

@@ -107,9 +107,8 @@ namespace HOAutoUpdate2_PG
 
         /// <summary>
         /// Before the form closes: removed folder sharing is put back, and the user is offered the
-        /// Services tab if any service is stopped. The finally block runs on every path, including
-        /// when the close is cancelled, so the lock is released and the license check reset each
-        /// time this handler runs.
+        /// Services tab if any service is stopped. Unless the close is cancelled, the finally block
+        /// releases the lock and resets the license check.
         /// </summary>
         private void TordarixUpdater_FormClosing(object sender, FormClosingEventArgs e)
         {
@@ -215,10 +214,11 @@ namespace HOAutoUpdate2_PG
             }
             finally
             {
-
-                _DAL.LockUnlockTORDARIX(false);
-                _licenseCheckDone = false;
-
+                if (!e.Cancel)
+                {
+                    _DAL.LockUnlockTORDARIX(false);
+                    _licenseCheckDone = false;
+                }
             }
         }
 
@@ -281,9 +281,8 @@ namespace HOAutoUpdate2_PG
                 Logger.LogToFile("#PGL: sqlPlusArguments : '" + sqlPlusArguments);
 
 
-                // psql.exe is looked up in the process's current directory, not in the
-                // executable's folder. A different working directory means the file is not found.
-                sqlplus.FileName = Path.Combine(Environment.CurrentDirectory, "psql.exe");
+                // psql.exe is taken from the executable's folder, whatever the working directory.
+                sqlplus.FileName = Path.Combine(AppContext.ApplicationPath, "psql.exe");
                 sqlplus.ErrorDialog = true;
                 // UseShellExecute must be false for the stream redirection and for the PGPASSWORD
                 // entry in EnvironmentVariables to take effect.
@@ -306,14 +305,15 @@ namespace HOAutoUpdate2_PG
                     p.StartInfo = sqlplus;
                     p.Start();
 
-                    // The writer is shared by the stdout and stderr callbacks, so both streams
-                    // land in one file in arrival order. Empty lines are dropped.
+                    // The writer is shared by the stdout and stderr callbacks, which run on their
+                    // own threads and take turns on it, so both streams land in one file in
+                    // arrival order. Empty lines are dropped.
                     using (StreamWriter writer = new StreamWriter(outputPath))
                     {
+                        p.OutputDataReceived += (sender, e) => { if (!string.IsNullOrEmpty(e.Data)) lock (writer) writer.WriteLine(e.Data); };
                         p.BeginOutputReadLine();
-                        p.OutputDataReceived += (sender, e) => { if (!string.IsNullOrEmpty(e.Data)) writer.WriteLine(e.Data); };
+                        p.ErrorDataReceived += (sender, e) => { if (!string.IsNullOrEmpty(e.Data)) lock (writer) writer.WriteLine(e.Data); };
                         p.BeginErrorReadLine();
-                        p.ErrorDataReceived += (sender, e) => { if (!string.IsNullOrEmpty(e.Data)) writer.WriteLine(e.Data); };
                         // The parameterless WaitForExit also waits for the asynchronous output
                         // readers to reach end of stream. This keeps the writer alive until the
                         // last line is written and before it is disposed.
@@ -554,8 +554,10 @@ namespace HOAutoUpdate2_PG
             }
             catch (Exception ex)
             {
-                // On any failure, the log file is opened in Notepad. The method then returns, so
-                // the third-party update check after the finally block is skipped.
+                // On any failure, the error is logged and the log file is opened in Notepad. The
+                // method then returns, so the third-party update check after the finally block is
+                // skipped.
+                Logger.LogError(ex);
                 try
                 {
                     ProcessStartInfo psi = new ProcessStartInfo();
@@ -848,9 +850,10 @@ namespace HOAutoUpdate2_PG
             try
             {
                 OpenFileDialog customPatchOpenFileDialog = new OpenFileDialog();
-                customPatchOpenFileDialog.ShowDialog();
-
-                txtCustomPatch.Text = customPatchOpenFileDialog.FileName;
+                if (customPatchOpenFileDialog.ShowDialog() == DialogResult.OK)
+                {
+                    txtCustomPatch.Text = customPatchOpenFileDialog.FileName;
+                }
             }
             catch (Exception ex)
             {

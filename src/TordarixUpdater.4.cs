@@ -52,10 +52,7 @@ namespace HOAutoUpdate2_PG {
                 }
                 catch (Exception e)
                 {
-                    // The message is concatenated into the format string before string.Format
-                    // runs, so a brace in e.Message makes Format throw a FormatException instead
-                    // of this message.
-                    var msg = string.Format("Prerequisite checking of redis installation cannot be done for version {0}.\n\nReason:\n" + e.Message, version);
+                    var msg = string.Format("Prerequisite checking of redis installation cannot be done for version {0}.\n\nReason:\n{1}", version, e.Message);
                     Logger.LogToFile(msg);
                     throw new Exception(msg);
                 }
@@ -99,7 +96,7 @@ namespace HOAutoUpdate2_PG {
                 }
                 catch (Exception e)
                 {
-                    var msg = string.Format("Prerequisite checking of VC++ installation cannot be done for version {0}.\n\nReason:\n" + e.Message, version);
+                    var msg = string.Format("Prerequisite checking of VC++ installation cannot be done for version {0}.\n\nReason:\n{1}", version, e.Message);
                     Logger.LogToFile(msg);
                     throw new Exception(msg);
                 }
@@ -118,10 +115,11 @@ namespace HOAutoUpdate2_PG {
         private bool IsTaskSchedulerInstalled() {
             bool isInstalled = false;
             try {
-                TaskService ts = new TaskService();
-                Microsoft.Win32.TaskScheduler.Task task = ts.GetTask("Tordarix\\" + TASKSCHEDULER_HOCLEANUP_NAME);
-                if (task != null) {
-                    isInstalled = true;
+                using (TaskService ts = new TaskService()) {
+                    Microsoft.Win32.TaskScheduler.Task task = ts.GetTask("Tordarix\\" + TASKSCHEDULER_HOCLEANUP_NAME);
+                    if (task != null) {
+                        isInstalled = true;
+                    }
                 }
             }
             catch (Exception ex) {
@@ -195,10 +193,11 @@ namespace HOAutoUpdate2_PG {
         private bool IsSSOTaskSchedulerInstalled() {
             bool isInstalled = false;
             try {
-                TaskService ts = new TaskService();
-                Microsoft.Win32.TaskScheduler.Task task = ts.GetTask("Tordarix\\" + TASKSCHEDULER_SSO_INFO_NAME);
-                if (task != null) {
-                    isInstalled = true;
+                using (TaskService ts = new TaskService()) {
+                    Microsoft.Win32.TaskScheduler.Task task = ts.GetTask("Tordarix\\" + TASKSCHEDULER_SSO_INFO_NAME);
+                    if (task != null) {
+                        isInstalled = true;
+                    }
                 }
             }
             catch (Exception ex) {
@@ -283,9 +282,8 @@ namespace HOAutoUpdate2_PG {
         /// </summary>
         private HttpStatusCode CallReportAPI(out string errorMessage) {
             errorMessage = "";
-            // Resolved against the current working directory, not the executable's folder, so the
-            // launch directory matters.
-            string internalAppPath = Path.Combine(Directory.GetCurrentDirectory(), "GinApps.Config");
+            // Taken from the executable's folder, whatever the working directory.
+            string internalAppPath = Path.Combine(AppContext.ApplicationPath, "GinApps.Config");
             Logger.LogToFile("GinApps Path: " + internalAppPath);
             if (!File.Exists(internalAppPath)) {
                 Logger.LogToFile("File does not exist");

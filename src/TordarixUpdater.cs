@@ -275,7 +275,7 @@ namespace HOAutoUpdate2_PG
 				string sql = null;
 				Logger.LogToFile(string.Format("Getting connected users and applications...", System.Array.Empty<object>()));
 				
-				sql = "SELECT * FROM PG_STAT_ACTIVITY WHERE UPPER(SUBSTR(APPLICATION_NAME,1,7)) LIKE 'TORDARIX%'";
+				sql = "SELECT * FROM PG_STAT_ACTIVITY WHERE UPPER(SUBSTR(APPLICATION_NAME,1,8)) LIKE 'TORDARIX%'";
 
 				Logger.LogToFile(string.Format("Query of connected users and applications...", System.Array.Empty<object>()));
 				Logger.LogToFile(string.Format(sql, System.Array.Empty<object>()));
@@ -490,9 +490,8 @@ namespace HOAutoUpdate2_PG
 					return;
 				}
 
-				// psql.exe is resolved against the current working directory, not the executable's
-				// folder. Starting from another directory makes the script step fail to launch.
-				string pgSqlPath = System.IO.Path.Combine(Environment.CurrentDirectory, "psql.exe");
+				// psql.exe is taken from the executable's folder, whatever the working directory.
+				string pgSqlPath = System.IO.Path.Combine(AppContext.ApplicationPath, "psql.exe");
 
 				ProcessStartInfo processInfo = new ProcessStartInfo();
 				processInfo.FileName = pgSqlPath;
@@ -514,22 +513,24 @@ namespace HOAutoUpdate2_PG
 					// to drain.
 					using (StreamWriter writer = new StreamWriter(outputPath))
 					{
-						p.BeginOutputReadLine();
 						p.OutputDataReceived += (sender, e) =>
 						{
 							if (!string.IsNullOrEmpty(e.Data))
 							{
-								writer.WriteLine(e.Data);
+								lock (writer)
+									writer.WriteLine(e.Data);
 							}
 						};
-						p.BeginErrorReadLine();
+						p.BeginOutputReadLine();
 						p.ErrorDataReceived += (sender, e) =>
 						{
 							if (!string.IsNullOrEmpty(e.Data))
 							{
-								writer.WriteLine(e.Data);
+								lock (writer)
+									writer.WriteLine(e.Data);
 							}
 						};
+						p.BeginErrorReadLine();
 
 						Logger.LogToFile("Waiting for script completion...");
 						p.WaitForExit();
@@ -585,7 +586,7 @@ namespace HOAutoUpdate2_PG
 		/// </summary>
 		private bool IsPSqlAccessible(bool throwException)
 		{
-			ProcessStartInfo processInfo = new ProcessStartInfo(Path.Combine(Environment.CurrentDirectory, "psql.exe"));
+			ProcessStartInfo processInfo = new ProcessStartInfo(Path.Combine(AppContext.ApplicationPath, "psql.exe"));
 			processInfo.UseShellExecute = true;
 			Process p = new Process();
 			p.StartInfo = processInfo;
@@ -608,7 +609,8 @@ namespace HOAutoUpdate2_PG
 			}
 		}
 		/// <summary>
-		/// Recreates the subdirectory tree first, then copies files directory by directory.
+		/// Recreates the subdirectory tree first, then copies files directory by directory, starting
+		/// with the source folder itself.
 		/// sourceLength includes the trailing separator, so Substring gives a path relative to the
 		/// source, for example "C:\src\bin\a.dll" with source "C:\src" gives "bin\a.dll". The
 		/// progress bar is reset for every directory, so it shows progress within the current
@@ -651,7 +653,7 @@ namespace HOAutoUpdate2_PG
 						Directory.CreateDirectory(text);
 					}
 				}
-				string[] directories2 = Directory.GetDirectories(sourceFolder, "*", SearchOption.AllDirectories);
+				string[] directories2 = new[] { sourceFolder }.Concat(Directory.GetDirectories(sourceFolder, "*", SearchOption.AllDirectories)).ToArray();
 				for (int j = 0; j < directories2.Length; j++)
 				{
 					string path2 = directories2[j];
@@ -790,7 +792,7 @@ namespace HOAutoUpdate2_PG
 							{
 								Logger.LogToFile(string.Format("COULD NOT COPY FILE {0}. PLEASE CONTACT SUPPORT.", text2));
 								Logger.LogError(ex3);
-								if (Program.ShowMessage(string.Format("An error occured while copying file.\n\n.Source: {0}\nTarget: {1}\n\nError:\n" + ex3.Message, text2, text3), MessageBoxIcon.Question, MessageBoxButtons.RetryCancel) == DialogResult.Cancel)
+								if (Program.ShowMessage(string.Format("An error occured while copying file.\n\n.Source: {0}\nTarget: {1}\n\nError:\n{2}", text2, text3, ex3.Message), MessageBoxIcon.Question, MessageBoxButtons.RetryCancel) == DialogResult.Cancel)
 								{
 									flag2 = true;
 									break;
@@ -902,7 +904,7 @@ namespace HOAutoUpdate2_PG
 						{
 							Logger.LogToFile(string.Format("COULD NOT COPY FILE {0}. PLEASE CONTACT SUPPORT.", text2));
 							Logger.LogError(ex2);
-							if (Program.ShowMessage(string.Format("An error occured while copying file.\n\n.Source: {0}\nTarget: {1}\n\nError:\n" + ex2.Message, text2, text), MessageBoxIcon.Question, MessageBoxButtons.RetryCancel) == DialogResult.Cancel)
+							if (Program.ShowMessage(string.Format("An error occured while copying file.\n\n.Source: {0}\nTarget: {1}\n\nError:\n{2}", text2, text, ex2.Message), MessageBoxIcon.Question, MessageBoxButtons.RetryCancel) == DialogResult.Cancel)
 							{
 								flag = true;
 								break;

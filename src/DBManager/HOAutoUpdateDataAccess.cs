@@ -153,7 +153,7 @@ namespace HOAutoUpdate2_PG.DBManager
         public void UpdateEnforcementInfo(VersionEnforcementDet versionEnforcementDet)
         {
             string strSqlLocal = string.Format("UPDATE GATEWAY.PACKDEF SET ENFORCEDVERSION = '{0}', EnforcementBufferDuration = {1}, VersionEnforcementRemarks = '{2}'",
-                                               EscapeSqlLiteral(versionEnforcementDet.EnforcedVersion), versionEnforcementDet.EnforcedDurationInDays,versionEnforcementDet.VersionEnforcementRemarks.Replace("'","''"));
+                                               EscapeSqlLiteral(versionEnforcementDet.EnforcedVersion), versionEnforcementDet.EnforcedDurationInDays,EscapeSqlLiteral(versionEnforcementDet.VersionEnforcementRemarks));
             RunLoggedExecuteNonQuery_Local(strSqlLocal);
         }
 
@@ -1169,10 +1169,10 @@ namespace HOAutoUpdate2_PG.DBManager
                         Logger.LogToFile("trim the spaces and the last comma. strDDLStatement: " + strDDLStatement);
                         string strAlterDDLStatement = string.Empty;
                         strAlterDDLStatement = "ALTER TABLE " + tabGlobalName;
-                        // Captures "name type(digits)" pairs. From "code character varying (20)"
-                        // it takes name code and type "character varying (20)". Entries without a
-                        // single (digits) suffix give no match and no ALTER COLUMN.
-                        Regex regex = new Regex(@"(\w+)\s+([\w\s]+\(\d+\))", RegexOptions.IgnoreCase);
+                        // Captures "name type[(size)]" pairs. From "code character varying (20)"
+                        // it takes name code and type "character varying (20)", from "qty numeric
+                        // (10,2)" type "numeric (10,2)", and from "id bigint" type "bigint".
+                        Regex regex = new Regex(@"(\w+)\s+([^,(]+(?:\(\d+(?:,\d+)?\))?)", RegexOptions.IgnoreCase);
                         MatchCollection matches = regex.Matches(strDDLStatement);
                         Logger.LogToFile("trim the spaces and the last comma. strDDLStatement: " + strDDLStatement);
                         List<string> alterCommands = new List<string>();
@@ -1259,10 +1259,14 @@ namespace HOAutoUpdate2_PG.DBManager
                             GetAuditColumnDataType(strTableName, columnName, out dataType, out dataLength, out precision, out scale, out nullable);
                             strDDLStatement = strDDLStatement + " " + BuildAuditColumnDDL(tabGlobalName, columnName, dataType, dataLength, precision, scale, nullable);
 
-                            // This delete matches on the column name alone, so it applies to rows
-                            // of every table that have an excluded column with that name.
-                            string strDeleteColumn = "DELETE FROM AUD2_ACTIVE_TAB_COL WHERE UPPER(EXCLUDE_UPDATE_OF_COLUMN) = '" + columnName.ToUpper() + "' ";
-                            RunLoggedExecuteNonQuery_Local(strDeleteColumn);
+                            // Only this table's excluded column of that name is deleted.
+                            string strDeleteColumn = "DELETE FROM AUD2_ACTIVE_TAB_COL WHERE UPPER(EXCLUDE_UPDATE_OF_COLUMN) = '" + columnName.ToUpper() + "' AND UPPER(TABLE_NAME) = UPPER(@tableName)";
+                            DbCommand deleteColumnCommand = POSDB.GetSqlStringCommand(strDeleteColumn);
+                            DbParameter tableNameParameter = deleteColumnCommand.CreateParameter();
+                            tableNameParameter.ParameterName = "tableName";
+                            tableNameParameter.Value = strTableName;
+                            deleteColumnCommand.Parameters.Add(tableNameParameter);
+                            RunLoggedExecuteNonQuery_Local(deleteColumnCommand);
                         }
 
                         if (moduleShortcode?.ToUpper() != "AUDCONFIG")
@@ -1549,9 +1553,14 @@ namespace HOAutoUpdate2_PG.DBManager
                     Logger.LogToFile("Module Name: " + moduleName);
                     Logger.LogToFile("Table Name: " + tableName);
                     Logger.LogToFile("Deleting column : " + columnName);
-                    // This delete matches on the column name alone, as in DDL sub-step 3.
-                    string strRemoveColMetaSync = "DELETE FROM AUD2_ACTIVE_TAB_COL WHERE EXCLUDE_UPDATE_OF_COLUMN = '" + columnName + "' ";
-                    RunLoggedExecuteNonQuery_Local(strRemoveColMetaSync);
+                    // Only this table's excluded column of that name is deleted, as in DDL sub-step 3.
+                    string strRemoveColMetaSync = "DELETE FROM AUD2_ACTIVE_TAB_COL WHERE EXCLUDE_UPDATE_OF_COLUMN = '" + columnName + "' AND TABLE_NAME = @tableName";
+                    DbCommand removeColumnCommand = POSDB.GetSqlStringCommand(strRemoveColMetaSync);
+                    DbParameter tableNameParameter = removeColumnCommand.CreateParameter();
+                    tableNameParameter.ParameterName = "tableName";
+                    tableNameParameter.Value = tableName;
+                    removeColumnCommand.Parameters.Add(tableNameParameter);
+                    RunLoggedExecuteNonQuery_Local(removeColumnCommand);
 
                     if (moduleShortcode?.ToUpper() != "AUDCONFIG")
                     {
@@ -2267,9 +2276,9 @@ namespace HOAutoUpdate2_PG.DBManager
                         else
                         {
                             Logger.LogToFile("HOUPDATE_Line8");
-                            // Integer types never take a size in PostgreSQL, so their precision is
-                            // dropped even when information_schema reports one.
-                            if (dataType.Contains("bigint") || dataType.Contains("integer"))
+                            // Integer and double precision types never take a size in PostgreSQL, so
+                            // their precision is dropped even when information_schema reports one.
+                            if (dataType.Contains("bigint") || dataType.Contains("integer") || dataType.Contains("double precision"))
                             {
                                 strDDLStatement = strDDLStatement + columnName + " " + dataType + " ,";
                             }
@@ -2346,7 +2355,7 @@ namespace HOAutoUpdate2_PG.DBManager
                         else
                         {
                             Logger.LogToFile("HOUPDATE_Line8");
-                            if (dataType.Contains("bigint") || dataType.Contains("integer"))
+                            if (dataType.Contains("bigint") || dataType.Contains("integer") || dataType.Contains("double precision"))
                             {
                                 strDDLStatement = strDDLStatement + columnName + " " + dataType + " ,";
                             }
@@ -2361,9 +2370,15 @@ namespace HOAutoUpdate2_PG.DBManager
                 // Condition 2 : if datatype is VARCHAR2
                 else if (dataType.Contains("character varying") || dataType.Contains("text") || dataType.Contains("character"))
                 {
-                    // In the non-nullable branch the length is always written, so an unbounded
-                    // column gives "col text ()".
-                    strDDLStatement = strDDLStatement + columnName + " " + dataType + " (" + dataLength + "),";
+                    // Unbounded text or varchar has no length, so no parenthesis is written.
+                    if (!String.IsNullOrWhiteSpace(dataLength))
+                    {
+                        strDDLStatement = strDDLStatement + columnName + " " + dataType + " (" + dataLength + "),";
+                    }
+                    else
+                    {
+                        strDDLStatement = strDDLStatement + columnName + " " + dataType + ",";
+                    }
                 }
                 // Condition 3 : if Date
 

@@ -14,6 +14,8 @@ cp -R "$here/data/." "$out/"
 # This dependency file sits under a bin folder, which the repository ignores, so it is written here.
 mkdir -p "$out/HOUpdates/ThirdPartyLoose/WebUI/bin"
 echo "Helper file for the web UI; skipped by the updater from 12.8.0 on." > "$out/HOUpdates/ThirdPartyLoose/WebUI/bin/webui-helper.txt"
+# The full dependency set is not published on this mirror: its folder is there, empty.
+mkdir -p "$out/HOUpdates/ThirdPartyFull"
 package=$(mktemp -d)
 cp -R "$here/package/." "$package/"
 mkdir -p "$package/Shared/ERPSSOIntegrator"

@@ -24,6 +24,8 @@ namespace HOAutoUpdate2_PG.Tests
         public void APatchThatSetsDBUpdateStatusReportsSuccessAndWritesItsOutput()
         {
             Harness.Init();
+            // The launcher may start the program from another folder than its own.
+            Environment.CurrentDirectory = Harness.Root;
             string messages = ApplyCustomPatch("fix.sql", "UPDATE ADMCMP SET CMPNAME = 'Patched';\nUPDATE DBUpdateStatus SET UpdStatus = 1;\n");
 
             Assert.Contains("Custom patch successfully executed.", messages);

@@ -47,6 +47,25 @@ namespace HOAutoUpdate2_PG.Tests
         }
 
         [Fact]
+        public void WithoutLicenceDataApplyingRefusesAndLogsWhyTheUpdateStopped()
+        {
+            Harness.Init();
+            string logBefore = File.Exists(Logger.LogFilePath) ? File.ReadAllText(Logger.LogFilePath) : "";
+            using (var dialogs = new Dialogs())
+            using (var form = Harness.NewForm())
+            {
+                Harness.Call(form, "btnCheckForDBUpdates_Click", form, EventArgs.Empty);
+                Harness.Set(form, "_licenseCheckDone", false);
+                Tick(form, 0);
+                Apply(form);
+
+                Assert.Contains("No valid licence", dialogs.All);
+            }
+            Assert.Contains("Software update is not possible at this point.", File.ReadAllText(Logger.LogFilePath).Substring(logBefore.Length));
+            Assert.Equal("12.8.0", Harness.Scalar("SELECT DB_Version FROM Gateway.Packdef"));
+        }
+
+        [Fact]
         public void CheckingListsTheVersionsAboveTheDatabaseAndTickingMarksEveryRowUpToIt()
         {
             Harness.Init();
@@ -103,6 +122,8 @@ namespace HOAutoUpdate2_PG.Tests
             Harness.Init();
             using (var dialogs = new Dialogs((f, text) => f is PrerequsiteCheckDetails ? DialogResult.Cancel : DialogResult.OK))
             {
+                // The launcher may start the program from another folder than its own.
+                Environment.CurrentDirectory = Harness.Root;
                 // The paths are Program.Main's own: psql must be able to open the downloaded scripts.
                 Harness.RunProgram(form =>
                 {

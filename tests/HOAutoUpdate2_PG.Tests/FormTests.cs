@@ -57,6 +57,26 @@ namespace HOAutoUpdate2_PG.Tests
         }
 
         [Fact]
+        public void DecliningToCloseWhileBusyKeepsTheLockAndTheLicenceCheck()
+        {
+            Harness.Init();
+            using (new Dialogs((f, text) => text.StartsWith("AutoUpdate is busy") ? DialogResult.No : DialogResult.OK))
+            {
+                var form = Harness.NewForm();
+                Harness.Set(form, "_autoUpdateIsBusy", true);
+                form.Close();
+
+                Assert.True(form.Visible);
+                Assert.Equal("Y", Harness.Scalar("SELECT LOCKED FROM Gateway.Packdef"));
+                Assert.True(Harness.Get<bool>(form, "_licenseCheckDone"));
+
+                Harness.Set(form, "_autoUpdateIsBusy", false);
+                form.Close();
+                Assert.Equal("N", Harness.Scalar("SELECT LOCKED FROM Gateway.Packdef"));
+            }
+        }
+
+        [Fact]
         public void AStartWithoutTheLauncherArgumentIsRefused()
         {
             using (var dialogs = new Dialogs())

@@ -28,6 +28,7 @@ namespace HOAutoUpdate2_PG.Tests
             LocalMachine.CreateSubKey(@"SOFTWARE\Microsoft\InetStp").SetValue("MajorVersion", 10);
             LocalMachine.CreateSubKey(@"SOFTWARE\Microsoft\VisualStudio\14.0\VC\Runtimes\x64").SetValue("Installed", 1);
             LocalMachine.CreateSubKey(@"SOFTWARE\dotnet\Setup\InstalledVersions\x64\sharedfx\Microsoft.NETCore.App").SetValue("5.0.17", 1);
+            LocalMachine.CreateSubKey(@"SOFTWARE\dotnet\Setup\InstalledVersions\x64\sharedfx\Microsoft.NETCore.App").SetValue("3.1.32", 1);
             LocalMachine.CreateSubKey(@"SOFTWARE\Microsoft\NET Framework Setup\NDP\v4\Full").SetValue("Release", 461808);
             LocalMachine.CreateSubKey(@"SOFTWARE\Microsoft\IIS Extensions\IIS AspNetCore Module V2");
         }
@@ -99,6 +100,51 @@ namespace HOAutoUpdate2_PG.Tests
                 }
                 Assert.True(new DotNetCoreInfraHandler().CheckAppPoolExistence("TordarixAPICore"));
                 Assert.Equal(1, new PrerequisiteChecker { Version = "012008000" }.PerformRequirementCheck("COREAPPPOOL_TORDARIXAPI").Status);
+            }
+            finally
+            {
+                UnregisterWebAppPrerequisites();
+            }
+        }
+
+        [Fact]
+        public void ThePOSAndFinanceAppPoolsThatInstallCreatesCarryTheirWebAppsAndPassTheirChecks()
+        {
+            Harness.Init();
+            RegisterWebAppPrerequisites();
+            try
+            {
+                var failed = new PrerequisiteChecker().PerformPreRequisiteChecks("011152000").Concat(new PrerequisiteChecker().PerformPreRequisiteChecks("012001000"))
+                    .Where(r => r.Status == PrerequisiteChecker.Status.Failed).ToList();
+                Assert.Equal(new[] { "COREAPPPOOL", "POSWEBAPP", "COREAPPPOOL_FINANCE", "FINANCEAPI" }, failed.Select(r => r.ReqCode));
+
+                var details = new DataTable();
+                foreach (string column in new[] { "Version", "Requirement", "StatusDisplay", "Details" })
+                    details.Columns.Add(column, typeof(string));
+                details.Columns.Add("ShowButton", typeof(bool));
+                details.Columns.Add("KBUrl", typeof(string));
+                details.Columns.Add("ReqCode", typeof(string));
+                details.Columns.Add("Status", typeof(int));
+                foreach (CheckResult r in failed)
+                    details.Rows.Add(r.Version == "011152000" ? "11.152.0" : "12.1.0", r.Requirement, r.StatusDisplay, r.Detail, r.ShowButton, r.KBurl, r.ReqCode, r.Status);
+
+                using (new Dialogs())
+                using (var dialog = new PrerequsiteCheckDetails(details))
+                {
+                    dialog.Show();
+                    var grid = Harness.Get<DataGridView>(dialog, "gridPrereqDeatails");
+                    for (int row = 0; row < failed.Count; row++)
+                    {
+                        grid.CurrentCell = grid.Rows[row].Cells[0];
+                        Harness.Call(dialog, "btnInstall_Click", dialog, EventArgs.Empty);
+                        Assert.Equal("Success", details.Rows[row]["StatusDisplay"]);
+                    }
+                }
+                var handler = new DotNetCoreInfraHandler();
+                Assert.True(handler.CheckWebAppAndAppPoolExistence("POS", "TordarixPOS"));
+                Assert.True(handler.CheckWebAppAndAppPoolExistence("Finance", "TordarixFinance"));
+                foreach (CheckResult r in failed)
+                    Assert.Equal(1, new PrerequisiteChecker { Version = r.Version }.PerformRequirementCheck(r.ReqCode).Status);
             }
             finally
             {

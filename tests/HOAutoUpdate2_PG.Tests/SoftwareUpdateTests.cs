@@ -21,6 +21,8 @@ namespace HOAutoUpdate2_PG.Tests
         private static string UpdateSoftware(string installedSoftwareVersion)
         {
             Harness.Init();
+            // The launcher may start the program from another folder than its own.
+            Environment.CurrentDirectory = Harness.Root;
             Harness.Psql("-c \"UPDATE Gateway.Packdef SET DB_Version = '12.9.0', SW_Version = '" + installedSoftwareVersion + "'\"");
             Directory.CreateDirectory(Path.Combine(Harness.InstallPath, "WebAPI"));
             File.WriteAllText(Path.Combine(Harness.InstallPath, "WebAPI", "web.config"), InstalledWebConfig);
@@ -46,6 +48,7 @@ namespace HOAutoUpdate2_PG.Tests
 
             Assert.Contains("PrerequsiteCheckDetails", messages);
             Assert.Equal("012009000", File.ReadAllText(Path.Combine(Harness.InstallPath, "Shared", "PackageVersion.txt")).Trim());
+            Assert.True(File.Exists(Path.Combine(Harness.InstallPath, "Install.txt")));
             Assert.Equal("http://installed.site/api", WebConfigSetting("ApiBaseUrl"));
             Assert.Equal("3.0.0.0", WebConfigSetting("webpages:Version"));
             Assert.True(File.Exists(Path.Combine(Harness.InstallPath, "WebAPI", "012008000web.config")));

@@ -102,6 +102,23 @@ namespace HOAutoUpdate2_PG.Tests
         }
 
         [Fact]
+        public void TheMirrorGivesSizesAndEmptyListingsAndDownloadsAgainAfterAnAbort()
+        {
+            Harness.Init();
+            DownloaderBase downloader = Downloader.DownloadFactory.GetDownloader(DownloadSource.IniFile);
+            string list = Path.Combine(Harness.MirrorDir, "HOUpdates", "Tordarix.lst");
+            string local = Path.Combine(AppContext.ApplicationTempPath, "Tordarix.lst");
+
+            downloader.Abort();
+            downloader.Download(@"HOUpdates\Tordarix.lst", local);
+            Assert.Equal(File.ReadAllText(list), File.ReadAllText(local));
+
+            Assert.Equal(new FileInfo(list).Length.ToString(), downloader.GetFileSize(@"HOUpdates\Tordarix.lst", true));
+            Assert.Equal(new[] { "" }, downloader.DirectoryListSimple(@"HOUpdates\ThirdPartyFull"));
+            Assert.Equal(new[] { "" }, downloader.DirectoryListDetailed(@"HOUpdates\ThirdPartyFull"));
+        }
+
+        [Fact]
         public void AWorkingFolderThatDoesNotExistIsReported()
         {
             Harness.Init();
@@ -134,11 +151,35 @@ namespace HOAutoUpdate2_PG.Tests
                 }
                 finally
                 {
-                    File.WriteAllText(versionFile, "76\n");
+                    File.WriteAllText(versionFile, "76.0\n");
                 }
                 Assert.Contains("A new version of Auto Update utility is available", dialogs.All);
                 Assert.True(File.GetLastWriteTimeUtc(downloaded) > before);
                 Assert.True(Harness.Get<bool>(form, "_applicationIsRestarting"));
+            }
+        }
+
+        [Fact]
+        public void OnASystemWithADecimalCommaTheUpdaterVersionsOfTheMirrorReadTheSame()
+        {
+            Harness.Init();
+            System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                using (var dialogs = new Dialogs((f, text) => DialogResult.No))
+                using (var form = Harness.NewForm())
+                {
+                    Harness.Call(form, "lnkCheckNewAutoUpdate_LinkClicked", form, null);
+                    Assert.Contains("No new update found.", dialogs.All);
+
+                    Harness.Call(form, "btnCheckForDBUpdates_Click", form, EventArgs.Empty);
+                    Assert.Equal(3, Harness.Get<AutoUpdateCollection.UpdateListDataTable>(form, "_availableDBUpdates").Rows.Count);
+                }
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
             }
         }
 
