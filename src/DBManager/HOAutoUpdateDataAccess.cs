@@ -1262,10 +1262,7 @@ namespace HOAutoUpdate2_PG.DBManager
                             // Only this table's excluded column of that name is deleted.
                             string strDeleteColumn = "DELETE FROM AUD2_ACTIVE_TAB_COL WHERE UPPER(EXCLUDE_UPDATE_OF_COLUMN) = '" + columnName.ToUpper() + "' AND UPPER(TABLE_NAME) = UPPER(@tableName)";
                             DbCommand deleteColumnCommand = POSDB.GetSqlStringCommand(strDeleteColumn);
-                            DbParameter tableNameParameter = deleteColumnCommand.CreateParameter();
-                            tableNameParameter.ParameterName = "tableName";
-                            tableNameParameter.Value = strTableName;
-                            deleteColumnCommand.Parameters.Add(tableNameParameter);
+                            POSDB.AddInParameter(deleteColumnCommand, "tableName", DbType.String, strTableName);
                             RunLoggedExecuteNonQuery_Local(deleteColumnCommand);
                         }
 
@@ -1556,10 +1553,7 @@ namespace HOAutoUpdate2_PG.DBManager
                     // Only this table's excluded column of that name is deleted, as in DDL sub-step 3.
                     string strRemoveColMetaSync = "DELETE FROM AUD2_ACTIVE_TAB_COL WHERE EXCLUDE_UPDATE_OF_COLUMN = '" + columnName + "' AND TABLE_NAME = @tableName";
                     DbCommand removeColumnCommand = POSDB.GetSqlStringCommand(strRemoveColMetaSync);
-                    DbParameter tableNameParameter = removeColumnCommand.CreateParameter();
-                    tableNameParameter.ParameterName = "tableName";
-                    tableNameParameter.Value = tableName;
-                    removeColumnCommand.Parameters.Add(tableNameParameter);
+                    POSDB.AddInParameter(removeColumnCommand, "tableName", DbType.String, tableName);
                     RunLoggedExecuteNonQuery_Local(removeColumnCommand);
 
                     if (moduleShortcode?.ToUpper() != "AUDCONFIG")

@@ -34,6 +34,16 @@ namespace Microsoft.Practices.EnterpriseLibrary.Data
             return command;
         }
 
+        public void AddInParameter(DbCommand command, string name, DbType dbType, object value)
+        {
+            DbParameter parameter = command.CreateParameter();
+            parameter.ParameterName = name;
+            parameter.DbType = dbType;
+            parameter.Direction = ParameterDirection.Input;
+            parameter.Value = value;
+            command.Parameters.Add(parameter);
+        }
+
         public DataSet ExecuteDataSet(DbCommand command)
         {
             using (DbConnection connection = OpenConnection())

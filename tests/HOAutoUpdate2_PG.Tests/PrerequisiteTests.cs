@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Windows.Forms;
@@ -39,6 +40,24 @@ namespace HOAutoUpdate2_PG.Tests
                 LocalMachine.DeleteSubKeyTree(key, false);
         }
 
+        /// <summary>The table the prerequisite dialog lists, one row a result, each under its dotted version.</summary>
+        private static DataTable DetailsOf(IEnumerable<CheckResult> results)
+        {
+            var details = new DataTable();
+            foreach (string column in new[] { "Version", "Requirement", "StatusDisplay", "Details" })
+                details.Columns.Add(column, typeof(string));
+            details.Columns.Add("ShowButton", typeof(bool));
+            details.Columns.Add("KBUrl", typeof(string));
+            details.Columns.Add("ReqCode", typeof(string));
+            details.Columns.Add("Status", typeof(int));
+            foreach (CheckResult r in results)
+            {
+                string version = string.Join(".", new[] { 0, 3, 6 }.Select(i => int.Parse(r.Version.Substring(i, 3))));
+                details.Rows.Add(version, r.Requirement, r.StatusDisplay, r.Detail, r.ShowButton, r.KBurl, r.ReqCode, r.Status);
+            }
+            return details;
+        }
+
         [Fact]
         public void BeforeASoftwareUpdateFrom12_8TheDialogListsTheFailedChecksWithTheirDetails()
         {
@@ -76,15 +95,7 @@ namespace HOAutoUpdate2_PG.Tests
                 var failed = checker.PerformPreRequisiteChecks("012008000", PrerequisiteChecker.Applicability.BeforeSWUpdate).Where(r => r.Status == PrerequisiteChecker.Status.Failed).ToList();
                 Assert.Contains(failed, r => r.ReqCode == "COREAPPPOOL_TORDARIXAPI");
 
-                var details = new DataTable();
-                foreach (string column in new[] { "Version", "Requirement", "StatusDisplay", "Details" })
-                    details.Columns.Add(column, typeof(string));
-                details.Columns.Add("ShowButton", typeof(bool));
-                details.Columns.Add("KBUrl", typeof(string));
-                details.Columns.Add("ReqCode", typeof(string));
-                details.Columns.Add("Status", typeof(int));
-                foreach (CheckResult r in failed)
-                    details.Rows.Add("12.8.0", r.Requirement, r.StatusDisplay, r.Detail, r.ShowButton, r.KBurl, r.ReqCode, r.Status);
+                DataTable details = DetailsOf(failed);
 
                 using (new Dialogs())
                 using (var dialog = new PrerequsiteCheckDetails(details))
@@ -118,15 +129,7 @@ namespace HOAutoUpdate2_PG.Tests
                     .Where(r => r.Status == PrerequisiteChecker.Status.Failed).ToList();
                 Assert.Equal(new[] { "COREAPPPOOL", "POSWEBAPP", "COREAPPPOOL_FINANCE", "FINANCEAPI" }, failed.Select(r => r.ReqCode));
 
-                var details = new DataTable();
-                foreach (string column in new[] { "Version", "Requirement", "StatusDisplay", "Details" })
-                    details.Columns.Add(column, typeof(string));
-                details.Columns.Add("ShowButton", typeof(bool));
-                details.Columns.Add("KBUrl", typeof(string));
-                details.Columns.Add("ReqCode", typeof(string));
-                details.Columns.Add("Status", typeof(int));
-                foreach (CheckResult r in failed)
-                    details.Rows.Add(r.Version == "011152000" ? "11.152.0" : "12.1.0", r.Requirement, r.StatusDisplay, r.Detail, r.ShowButton, r.KBurl, r.ReqCode, r.Status);
+                DataTable details = DetailsOf(failed);
 
                 using (new Dialogs())
                 using (var dialog = new PrerequsiteCheckDetails(details))
