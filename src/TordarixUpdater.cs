@@ -267,36 +267,35 @@ namespace HOAutoUpdate2_PG
 		/// </summary>
 		private DataTable GetConnectedUsersAndApplications(bool forSWUpdate = false)
 		{
-			bool flag = false;
-			bool flag2 = false;
+			bool otherMachinesConnected = false;
+			bool thisMachineConnected = false;
 			try
 			{
 				Logger.IndentLevel++;
 				string sql = null;
-				Logger.LogToFile(string.Format("Getting connected users and applications...", System.Array.Empty<object>()));
+				Logger.LogToFile("Getting connected users and applications...");
 				
 				sql = "SELECT * FROM PG_STAT_ACTIVITY WHERE UPPER(SUBSTR(APPLICATION_NAME,1,8)) LIKE 'TORDARIX%'";
 
-				Logger.LogToFile(string.Format("Query of connected users and applications...", System.Array.Empty<object>()));
-				Logger.LogToFile(string.Format(sql, System.Array.Empty<object>()));
+				Logger.LogToFile("Query of connected users and applications...");
+				Logger.LogToFile(sql);
 				DataSet userDetails = _DAL.GetDataSet(sql);
-				int currentProcess = System.Diagnostics.Process.GetCurrentProcess().Id;
 				// The machine name is placed straight into the DataTable.Select filter, so both
 				// groups are compared by exact host name. Sessions with a null CLIENT_HOSTNAME
 				// match neither filter.
-				DataRow[] array = userDetails.Tables[0].Select("CLIENT_HOSTNAME <> '" + Environment.MachineName + "'");
-				DataRow[] array2 = userDetails.Tables[0].Select("CLIENT_HOSTNAME = '" + Environment.MachineName + "'");
-				if (array.Length > 0)
+				DataRow[] otherMachineSessions = userDetails.Tables[0].Select("CLIENT_HOSTNAME <> '" + Environment.MachineName + "'");
+				DataRow[] thisMachineSessions = userDetails.Tables[0].Select("CLIENT_HOSTNAME = '" + Environment.MachineName + "'");
+				if (otherMachineSessions.Length > 0)
 				{
-					Logger.LogToFile(string.Format("{0} user(s) are connected in TORDARIX database.", array.Length, Environment.MachineName));
-					flag = true;
+					Logger.LogToFile(string.Format("{0} user(s) are connected in TORDARIX database.", otherMachineSessions.Length, Environment.MachineName));
+					otherMachinesConnected = true;
 				}
-				if (array2.Length > 0)
+				if (thisMachineSessions.Length > 0)
 				{
-					Logger.LogToFile(string.Format("Another {0} application(s) are connected in TORDARIX database from this machine {1}.", array2.Length, Environment.MachineName));
-					flag2 = true;
+					Logger.LogToFile(string.Format("Another {0} application(s) are connected in TORDARIX database from this machine {1}.", thisMachineSessions.Length, Environment.MachineName));
+					thisMachineConnected = true;
 				}
-				if (!flag && !flag2)
+				if (!otherMachinesConnected && !thisMachineConnected)
 				{
 					return new DataTable();
 				}
@@ -326,25 +325,25 @@ namespace HOAutoUpdate2_PG
 			}
 			else
 			{
-				string value = int.Parse(version.Substring(0, 3)).ToString();
-				string value2 = int.Parse(version.Substring(3, 3)).ToString();
-				string value3;
+				string major = int.Parse(version.Substring(0, 3)).ToString();
+				string minor = int.Parse(version.Substring(3, 3)).ToString();
+				string build;
 				if (version.Length > 6)
 				{
-					value3 = int.Parse(version.Substring(6, 3)).ToString();
+					build = int.Parse(version.Substring(6, 3)).ToString();
 				}
 				else
 				{
-					value3 = "0";
+					build = "0";
 				}
-				result = value + "." + value2 + "." + value3;
+				result = major + "." + minor + "." + build;
 			}
 			return result;
 		}
 		/// <summary>
 		/// The inverse of GetUnpaddedVersion. Each part is left-padded to three digits, so "12.8"
 		/// gives "012008000". Parts longer than three digits are not truncated. Input without a dot
-		/// throws on array[1].
+		/// throws on parts[1].
 		/// </summary>
 		private string GetPaddedVersion(string version)
 		{
@@ -355,22 +354,22 @@ namespace HOAutoUpdate2_PG
 			}
 			else
 			{
-				string[] array = version.Split(new char[]
+				string[] parts = version.Split(new char[]
 				{
 					'.'
 				});
-				string value = array[0].PadLeft(3, '0');
-				string value2 = array[1].PadLeft(3, '0');
-				string value3;
-				if (array.Length > 2)
+				string major = parts[0].PadLeft(3, '0');
+				string minor = parts[1].PadLeft(3, '0');
+				string build;
+				if (parts.Length > 2)
 				{
-					value3 = array[2].PadLeft(3, '0');
+					build = parts[2].PadLeft(3, '0');
 				}
 				else
 				{
-					value3 = "000";
+					build = "000";
 				}
-				result = value + value2 + value3;
+				result = major + minor + build;
 			}
 			return result;
 		}
@@ -415,11 +414,11 @@ namespace HOAutoUpdate2_PG
 				Logger.LogToFile("Inside RunSQL");
 				// The timestamp in the file name keeps repeated runs of the same version from
 				// overwriting each other's output.
-				string text = Path.Combine(AppContext.ScriptRunOutputPath, version + "_ScriptOutput_" + DateTime.Now.ToString("ddMMMyyyy_HH_mm_ss") + ".txt");
-				Logger.LogToFile(string.Format("Running script {0}, Output path = {1}...", sqlFilePath, text));
+				string outputFile = Path.Combine(AppContext.ScriptRunOutputPath, version + "_ScriptOutput_" + DateTime.Now.ToString("ddMMMyyyy_HH_mm_ss") + ".txt");
+				Logger.LogToFile(string.Format("Running script {0}, Output path = {1}...", sqlFilePath, outputFile));
 				try
 				{
-					this.RunSQLScript(sqlFilePath, text, version);
+					this.RunSQLScript(sqlFilePath, outputFile, version);
 				}
 				catch (Exception ex)
 				{
@@ -430,7 +429,7 @@ namespace HOAutoUpdate2_PG
 				{
 					// A missing output file means psql never started or the writer was never
 					// opened. This is logged even when the run threw, because it runs in finally.
-					if (!File.Exists(text))
+					if (!File.Exists(outputFile))
 					{
 						Logger.LogSeparator();
 						Logger.LogToFile(string.Format("ERROR: Output file was not constructed for version {0}.", version));
@@ -463,11 +462,10 @@ namespace HOAutoUpdate2_PG
 			{
 				Logger.IndentLevel++;
 				string Host = string.Empty, UserName = string.Empty, Password = string.Empty, DatabaseName = string.Empty, Port = string.Empty;
-				string sqlPlusArguments = string.Empty;
+				string psqlArguments = string.Empty;
 				PgSqlConnectionStringBuilder conStrBuilder = new PgSqlConnectionStringBuilder(this._DAL.GetCurrentDBConnectionString());
 				if (conStrBuilder != null)
 				{
-					var conStr = Convert.ToString(conStrBuilder.ConnectionString);
 					UserName = Convert.ToString(conStrBuilder.UserId);
 					Password = Convert.ToString(conStrBuilder.Password);
 					Host = conStrBuilder.Host;
@@ -479,10 +477,10 @@ namespace HOAutoUpdate2_PG
 					string escapedPassword = EscapePsqlConnInfoValue(Password);
 					// The patch path is only double-quoted, not escaped, so a path containing a
 					// double quote would break the argument string.
-					sqlPlusArguments = " -d \"dbname='" + EscapePsqlConnInfoValue(DatabaseName) + "' user='" + EscapePsqlConnInfoValue(UserName) + "' password='" + escapedPassword + "' host='" + EscapePsqlConnInfoValue(Host) + "' port='" + EscapePsqlConnInfoValue(Port) + "'\" -f \"" + patchFilePath + "\"";
+					psqlArguments = " -d \"dbname='" + EscapePsqlConnInfoValue(DatabaseName) + "' user='" + EscapePsqlConnInfoValue(UserName) + "' password='" + escapedPassword + "' host='" + EscapePsqlConnInfoValue(Host) + "' port='" + EscapePsqlConnInfoValue(Port) + "'\" -f \"" + patchFilePath + "\"";
 					// The password is masked before logging. The replace matches the escaped form
 					// because that is what appears in the argument string.
-					Logger.LogToFile("#PGL: sqlPlusArguments : '" + sqlPlusArguments.Replace("password='" + escapedPassword + "'", "password='*****'"));
+					Logger.LogToFile("#PGL: sqlPlusArguments : '" + psqlArguments.Replace("password='" + escapedPassword + "'", "password='*****'"));
 				}
 				else
 				{
@@ -499,9 +497,7 @@ namespace HOAutoUpdate2_PG
 				processInfo.UseShellExecute = false;
 				processInfo.RedirectStandardOutput = true;
 				processInfo.RedirectStandardError = true;
-				processInfo.Arguments = sqlPlusArguments;
-				StringBuilder outputBuilder = new StringBuilder();
-				StringBuilder errorBuilder = new StringBuilder();
+				processInfo.Arguments = psqlArguments;
 
 				using (Process p = new Process())
 				{
@@ -625,39 +621,38 @@ namespace HOAutoUpdate2_PG
 				string[] directories = Directory.GetDirectories(sourceFolder, "*", SearchOption.AllDirectories);
 				for (int i = 0; i < directories.Length; i++)
 				{
-					string path = directories[i].Substring(sourceLength);
-					string text = Path.Combine(destinationFolder, path);
+					string relativeDirectory = directories[i].Substring(sourceLength);
+					string targetDirectory = Path.Combine(destinationFolder, relativeDirectory);
 					if (caller == CopyFolderCaller.SoftwareUpdate)
 					{
-						this.lblApplySW.Text = string.Format("Checking directory {0}", text);
+						this.lblApplySW.Text = string.Format("Checking directory {0}", targetDirectory);
 					}
 					else
 					{
-						this.lblApplyTP.Text = string.Format("Checking directory {0}", text);
+						this.lblApplyTP.Text = string.Format("Checking directory {0}", targetDirectory);
 					}
 					Application.DoEvents();
 
-					bool flag = Directory.Exists(text);
-					if (!flag)
+					if (!Directory.Exists(targetDirectory))
 					{
 						if (caller == CopyFolderCaller.SoftwareUpdate)
 						{
-							this.lblApplySW.Text = string.Format("Creating new folder {0}", text);
+							this.lblApplySW.Text = string.Format("Creating new folder {0}", targetDirectory);
 						}
 						else
 						{
-							this.lblApplyTP.Text = string.Format("Creating new folder {0}", text);
+							this.lblApplyTP.Text = string.Format("Creating new folder {0}", targetDirectory);
 						}
 						Application.DoEvents();
-						Logger.LogToFile(string.Format("Creating new folder {0}", text));
-						Directory.CreateDirectory(text);
+						Logger.LogToFile(string.Format("Creating new folder {0}", targetDirectory));
+						Directory.CreateDirectory(targetDirectory);
 					}
 				}
-				string[] directories2 = new[] { sourceFolder }.Concat(Directory.GetDirectories(sourceFolder, "*", SearchOption.AllDirectories)).ToArray();
-				for (int j = 0; j < directories2.Length; j++)
+				string[] sourceDirectories = new[] { sourceFolder }.Concat(Directory.GetDirectories(sourceFolder, "*", SearchOption.AllDirectories)).ToArray();
+				for (int j = 0; j < sourceDirectories.Length; j++)
 				{
-					string path2 = directories2[j];
-					string[] files = Directory.GetFiles(path2, "*.*", SearchOption.TopDirectoryOnly);
+					string sourceDirectory = sourceDirectories[j];
+					string[] files = Directory.GetFiles(sourceDirectory, "*.*", SearchOption.TopDirectoryOnly);
 					if (caller == CopyFolderCaller.SoftwareUpdate)
 					{
 						this.ResetApplyProgressBar(files.Length, "Copying files...");
@@ -666,12 +661,12 @@ namespace HOAutoUpdate2_PG
 					{
 						this.ResetTPApplyProgressBar(files.Length, "Copying files...");
 					}
-					bool flag2 = false;
-					foreach (string text2 in files)
+					bool copyAborted = false;
+					foreach (string sourceFile in files)
 					{
-						string path3 = text2.Substring(sourceLength);
-						string text3 = Path.Combine(destinationFolder, path3);
-						if (File.Exists(text3))
+						string relativeFile = sourceFile.Substring(sourceLength);
+						string targetFile = Path.Combine(destinationFolder, relativeFile);
+						if (File.Exists(targetFile))
 						{
 							try
 							{
@@ -679,14 +674,14 @@ namespace HOAutoUpdate2_PG
 								// overwrite fails on a read-only destination. A failure here is
 								// only logged, and the retry loop below handles the copy error
 								// that follows.
-								if ((File.GetAttributes(text3) & FileAttributes.ReadOnly) == FileAttributes.ReadOnly)
+								if ((File.GetAttributes(targetFile) & FileAttributes.ReadOnly) == FileAttributes.ReadOnly)
 								{
-									File.SetAttributes(text3, FileAttributes.Normal);
+									File.SetAttributes(targetFile, FileAttributes.Normal);
 								}
 							}
 							catch (Exception ex)
 							{
-								Logger.LogToFile(string.Format("COULD NOT SET ATTRIBUTE FOR {0}. COPY MIGHT FAIL. PLEASE CONTACT SUPPORT.", text3));
+								Logger.LogToFile(string.Format("COULD NOT SET ATTRIBUTE FOR {0}. COPY MIGHT FAIL. PLEASE CONTACT SUPPORT.", targetFile));
 								Logger.LogError(ex);
 							}
 							// _swVersion is in padded form, so 12008000 means 12.8.0. From that
@@ -696,32 +691,32 @@ namespace HOAutoUpdate2_PG
 							{
 								try
 								{
-									if (File.Exists(text3))
+									if (File.Exists(targetFile))
 									{
-										if (Path.GetFileName(text2).ToLower() == "web.config")
+										if (Path.GetFileName(sourceFile).ToLower() == "web.config")
 										{
-											Logger.LogToFile("Starting to copy web.config file for source " + text2 + " & Destination " + text3 + ".");
+											Logger.LogToFile("Starting to copy web.config file for source " + sourceFile + " & Destination " + targetFile + ".");
 											//need to make copy of the file
-											string destFileName = this._swVersion + Path.GetFileName(text3);
-											string fileDestination = Path.Combine(Path.GetDirectoryName(text3), destFileName);
-											File.Copy(text3, fileDestination, true);
-											Logger.LogToFile(text3 + " file backed up to " + fileDestination + " successfully.");
+											string destFileName = this._swVersion + Path.GetFileName(targetFile);
+											string fileDestination = Path.Combine(Path.GetDirectoryName(targetFile), destFileName);
+											File.Copy(targetFile, fileDestination, true);
+											Logger.LogToFile(targetFile + " file backed up to " + fileDestination + " successfully.");
 											// The source web.config is edited and saved in place
 											// before the normal copy below. Its read-only flag
 											// must be cleared first, or Save fails.
-											if ((File.GetAttributes(text2) & FileAttributes.ReadOnly) == FileAttributes.ReadOnly)
+											if ((File.GetAttributes(sourceFile) & FileAttributes.ReadOnly) == FileAttributes.ReadOnly)
 											{
-												File.SetAttributes(text2, FileAttributes.Normal);
+												File.SetAttributes(sourceFile, FileAttributes.Normal);
 											}
 											//capture app settings data
 											XmlDocument xmlDocumentDestination = new XmlDocument();
-											xmlDocumentDestination.Load(text3);
+											xmlDocumentDestination.Load(targetFile);
 											XmlNode appSettingNodes = xmlDocumentDestination.SelectSingleNode("/configuration/appSettings");
 											string webPageVersion = null;
 											//copy app setting tag/data to new web.config file.
 
 											XmlDocument xmlDocumentSource = new XmlDocument();
-											xmlDocumentSource.Load(text2);
+											xmlDocumentSource.Load(sourceFile);
 
 											XmlNode xmlNodeSource = xmlDocumentSource.SelectSingleNode("/configuration/appSettings");
 											if (xmlNodeSource != null)
@@ -753,7 +748,7 @@ namespace HOAutoUpdate2_PG
 													webpagesSource.Attributes["value"].Value = webPageVersion;
 													Logger.LogToFile("webpages:Version value write to File. Value is " + webPageVersion);
 												}
-												xmlDocumentSource.Save(text2);
+												xmlDocumentSource.Save(sourceFile);
 												Logger.LogToFile("Copying complete.");
 											}
 										}
@@ -772,11 +767,11 @@ namespace HOAutoUpdate2_PG
 						}
 						if (caller == CopyFolderCaller.SoftwareUpdate)
 						{
-							this.lblApplySW.Text = string.Format("Copying file {0}", Path.GetFileName(text3));
+							this.lblApplySW.Text = string.Format("Copying file {0}", Path.GetFileName(targetFile));
 						}
 						else
 						{
-							this.lblApplyTP.Text = string.Format("Copying file {0}", Path.GetFileName(text3));
+							this.lblApplyTP.Text = string.Format("Copying file {0}", Path.GetFileName(targetFile));
 						}
 						Application.DoEvents();
 						// The copy is retried for as long as the user picks Retry. Cancel stops
@@ -785,21 +780,21 @@ namespace HOAutoUpdate2_PG
 						{
 							try
 							{
-								File.Copy(text2, text3, true);
+								File.Copy(sourceFile, targetFile, true);
 								break;
 							}
 							catch (Exception ex3)
 							{
-								Logger.LogToFile(string.Format("COULD NOT COPY FILE {0}. PLEASE CONTACT SUPPORT.", text2));
+								Logger.LogToFile(string.Format("COULD NOT COPY FILE {0}. PLEASE CONTACT SUPPORT.", sourceFile));
 								Logger.LogError(ex3);
-								if (Program.ShowMessage(string.Format("An error occured while copying file.\n\n.Source: {0}\nTarget: {1}\n\nError:\n{2}", text2, text3, ex3.Message), MessageBoxIcon.Question, MessageBoxButtons.RetryCancel) == DialogResult.Cancel)
+								if (Program.ShowMessage(string.Format("An error occured while copying file.\n\n.Source: {0}\nTarget: {1}\n\nError:\n{2}", sourceFile, targetFile, ex3.Message), MessageBoxIcon.Question, MessageBoxButtons.RetryCancel) == DialogResult.Cancel)
 								{
-									flag2 = true;
+									copyAborted = true;
 									break;
 								}
 							}
 						}
-						if (flag2)
+						if (copyAborted)
 						{
 							throw new Exception("File copying was aborted.");
 						}
@@ -843,75 +838,75 @@ namespace HOAutoUpdate2_PG
 				Logger.IndentLevel++;
 
 				this.ResetTPApplyProgressBar(this._availableThirdPartyUpdates.Rows.Count, "Copying files...");
-				bool flag = false;
-				string text = "";
-				string text2 = "";
-				string text3 = "";
-				string text4 = "";
-				string text5 = "";
+				bool copyAborted = false;
+				string targetFile = "";
+				string sourceFile = "";
+				string relativeFolder = "";
+				string fileName = "";
+				string targetFolder = "";
 				foreach (AutoUpdateCollection.ThirdPartyFileListRow thirdPartyFileListRow in this._availableThirdPartyUpdates)
 				{
-					text4 = thirdPartyFileListRow.Name.Substring(thirdPartyFileListRow.Name.LastIndexOf("\\") + 1);
-					text5 = Path.Combine(AppContext.InstallPath, thirdPartyFileListRow.Name.Replace(text4, ""));
-					if (!Directory.Exists(text5))
+					fileName = thirdPartyFileListRow.Name.Substring(thirdPartyFileListRow.Name.LastIndexOf("\\") + 1);
+					targetFolder = Path.Combine(AppContext.InstallPath, thirdPartyFileListRow.Name.Replace(fileName, ""));
+					if (!Directory.Exists(targetFolder))
 					{
-						Directory.CreateDirectory(text5);
+						Directory.CreateDirectory(targetFolder);
 					}
-					text = Path.Combine(text5, text4);
-					text3 = thirdPartyFileListRow.Name.Replace(text4, "");
+					targetFile = Path.Combine(targetFolder, fileName);
+					relativeFolder = thirdPartyFileListRow.Name.Replace(fileName, "");
 					// From 12.8.0 on, third-party files bound for webui\bin or webapi\bin are
 					// skipped, and those skipped rows do not advance the progress bar. The match
 					// is a substring test on the lower-cased folder.
 					if (long.Parse(this._swVersion) >= 12008000L)
 					{
-						if (text3.ToLower().Contains("webui\\bin"))
+						if (relativeFolder.ToLower().Contains("webui\\bin"))
 						{
-							Logger.LogToFile("Skip copy third party file for " + text3);
+							Logger.LogToFile("Skip copy third party file for " + relativeFolder);
 							continue;
 						}
-						if (text3.ToLower().Contains("webapi\\bin"))
+						if (relativeFolder.ToLower().Contains("webapi\\bin"))
 						{
-							Logger.LogToFile("Skip copy third party file for " + text3);
+							Logger.LogToFile("Skip copy third party file for " + relativeFolder);
 							continue;
 						}
 					}
-					text2 = Path.Combine(Path.Combine(AppContext.DownloadedThirdPartyAssembliesPathLoose, text3), text4);
-					if (File.Exists(text))
+					sourceFile = Path.Combine(Path.Combine(AppContext.DownloadedThirdPartyAssembliesPathLoose, relativeFolder), fileName);
+					if (File.Exists(targetFile))
 					{
 						try
 						{
-							if ((File.GetAttributes(text) & FileAttributes.ReadOnly) == FileAttributes.ReadOnly)
+							if ((File.GetAttributes(targetFile) & FileAttributes.ReadOnly) == FileAttributes.ReadOnly)
 							{
-								File.SetAttributes(text, FileAttributes.Normal);
+								File.SetAttributes(targetFile, FileAttributes.Normal);
 							}
 						}
 						catch (Exception ex)
 						{
-							Logger.LogToFile(string.Format("COULD NOT SET ATTRIBUTE FOR {0}. COPY MIGHT FAIL. PLEASE CONTACT SUPPORT.", text));
+							Logger.LogToFile(string.Format("COULD NOT SET ATTRIBUTE FOR {0}. COPY MIGHT FAIL. PLEASE CONTACT SUPPORT.", targetFile));
 							Logger.LogError(ex);
 						}
 					}
-					this.lblApplyTP.Text = string.Format("Copying file {0}", Path.GetFileName(text));
+					this.lblApplyTP.Text = string.Format("Copying file {0}", Path.GetFileName(targetFile));
 					Application.DoEvents();
 					while (true)
 					{
 						try
 						{
-							File.Copy(text2, text, true);
+							File.Copy(sourceFile, targetFile, true);
 							break;
 						}
 						catch (Exception ex2)
 						{
-							Logger.LogToFile(string.Format("COULD NOT COPY FILE {0}. PLEASE CONTACT SUPPORT.", text2));
+							Logger.LogToFile(string.Format("COULD NOT COPY FILE {0}. PLEASE CONTACT SUPPORT.", sourceFile));
 							Logger.LogError(ex2);
-							if (Program.ShowMessage(string.Format("An error occured while copying file.\n\n.Source: {0}\nTarget: {1}\n\nError:\n{2}", text2, text, ex2.Message), MessageBoxIcon.Question, MessageBoxButtons.RetryCancel) == DialogResult.Cancel)
+							if (Program.ShowMessage(string.Format("An error occured while copying file.\n\n.Source: {0}\nTarget: {1}\n\nError:\n{2}", sourceFile, targetFile, ex2.Message), MessageBoxIcon.Question, MessageBoxButtons.RetryCancel) == DialogResult.Cancel)
 							{
-								flag = true;
+								copyAborted = true;
 								break;
 							}
 						}
 					}
-					if (flag)
+					if (copyAborted)
 					{
 						throw new Exception("File copying was aborted.");
 					}
@@ -939,9 +934,9 @@ namespace HOAutoUpdate2_PG
 			{
 				// Bytes are divided by 1000 as integers before conversion, so the KB figures are
 				// truncated, for example 1999 bytes shows as 1 KB.
-				decimal num = (decimal)(e.BytesToDownload / 1000L);
-				decimal num2 = (decimal)(e.BytesDownloaded / 1000L);
-				this.lblSW_xOfy_Text.Text = (num2.ToString() + " KB of " + num.ToString() + " KB");
+				decimal kilobytesToDownload = e.BytesToDownload / 1000L;
+				decimal kilobytesDownloaded = e.BytesDownloaded / 1000L;
+				this.lblSW_xOfy_Text.Text = kilobytesDownloaded.ToString() + " KB of " + kilobytesToDownload.ToString() + " KB";
 			}
 			else
 			{
@@ -982,9 +977,9 @@ namespace HOAutoUpdate2_PG
 		{
 			if (e != null)
 			{
-				decimal num = (decimal)(e.BytesToDownload / 1000L);
-				decimal num2 = (decimal)(e.BytesDownloaded / 1000L);
-				this.lblTP_xOfy_Text.Text = (num2.ToString() + " KB of " + num.ToString() + " KB");
+				decimal kilobytesToDownload = e.BytesToDownload / 1000L;
+				decimal kilobytesDownloaded = e.BytesDownloaded / 1000L;
+				this.lblTP_xOfy_Text.Text = kilobytesDownloaded.ToString() + " KB of " + kilobytesToDownload.ToString() + " KB";
 			}
 			else
 			{
@@ -1178,7 +1173,7 @@ namespace HOAutoUpdate2_PG
 			Logger.LogToFile(string.Format("Updating database version to {0}...", versionDisplay));
 			this._versionManager.WriteDBVersion(version, cp, webCP);
 			lblCurrentDBVersion.Text = versionDisplay;
-			Logger.LogToFile(string.Format("Database version updated.", new object[0]));
+			Logger.LogToFile("Database version updated.");
 
 			Application.DoEvents();
 		}
