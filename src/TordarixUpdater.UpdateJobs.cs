@@ -125,8 +125,8 @@ namespace HOAutoUpdate2_PG
                 ShowStatus(string.Format("Processing update list..."));
 
 
-                List<AutoUpdateCollection.UpdateListRow> months  = null;
-                _availableDBUpdates = GetUpdatesTable(localLstFile, GetPaddedVersion(_dataVersion), out months);
+                List<AutoUpdateCollection.UpdateListRow> nonEditableRows = null;
+                _availableDBUpdates = GetUpdatesTable(localLstFile, GetPaddedVersion(_dataVersion), out nonEditableRows);
 
                 Logger.LogToFile(string.Format("Update list processed."));
                 ShowStatus(string.Format("Update list processed."));
@@ -255,7 +255,7 @@ namespace HOAutoUpdate2_PG
         private void DownloadAndApplyDBUpdates(AutoUpdateCollection.UpdateListRow[] selectedRows, out bool updateWasStarted)
         {
             _updateInProgress = true;
-            updateWasStarted = true;;
+            updateWasStarted = true;
             if (_downloader == null)
             {
                 throw new Exception("No download option selected.");
@@ -539,30 +539,30 @@ namespace HOAutoUpdate2_PG
                 #region Find suitable software update package
                 string dataVersion = GetPaddedVersion(_dataVersion);
 
-                string version = string.Empty;
+                string packageFile = string.Empty;
 
                 if (_swVersion == "011100000")
                 {
                     int res = string.Compare(dataVersion, _swVersion, true, System.Globalization.CultureInfo.InvariantCulture);
                     if (res > 0)
-                        version = dataVersion + ".zip";
+                        packageFile = dataVersion + ".zip";
                     else if (res <= 0)
-                        version = _swVersion + ".zip";
+                        packageFile = _swVersion + ".zip";
                 }
                 else
                 {
-                    version = dataVersion + ".zip";
+                    packageFile = dataVersion + ".zip";
                 }
                 #endregion
 
-                string downloadUpdateFile = System.IO.Path.Combine(AppContext.RemoteSWUpdatesPath, version);
-                string localUpdateFile = System.IO.Path.Combine(AppContext.DownloadedSWUpdatesPath, version);
+                string downloadUpdateFile = System.IO.Path.Combine(AppContext.RemoteSWUpdatesPath, packageFile);
+                string localUpdateFile = System.IO.Path.Combine(AppContext.DownloadedSWUpdatesPath, packageFile);
 
 
-                downloadUpdateFile = System.IO.Path.Combine(AppContext.RemoteSWUpdatesPath, version);
-                localUpdateFile = System.IO.Path.Combine(AppContext.DownloadedSWUpdatesPath, version);
+                downloadUpdateFile = System.IO.Path.Combine(AppContext.RemoteSWUpdatesPath, packageFile);
+                localUpdateFile = System.IO.Path.Combine(AppContext.DownloadedSWUpdatesPath, packageFile);
 
-                ResetDownloadProgressBar(100, string.Format("Downloading update package {0}...", version));
+                ResetDownloadProgressBar(100, string.Format("Downloading update package {0}...", packageFile));
                 ResetApplyProgressBar(0, "Apply progress...");
 
                 try
@@ -575,7 +575,7 @@ namespace HOAutoUpdate2_PG
                 }
                 catch (Exception ex)
                 {
-                    ResetDownloadProgressBar(100, string.Format("Downloading update package {0} failed.", version));
+                    ResetDownloadProgressBar(100, string.Format("Downloading update package {0} failed.", packageFile));
                     Logger.LogError(ex);
                     Program.ShowException(string.Format("Error occured while getting downloading update package for version {0} from update server.", _dataVersion), ex);
                     throw;
@@ -604,11 +604,11 @@ namespace HOAutoUpdate2_PG
                             System.IO.File.Delete(f);
                         }
                     }
-                    string binPath = AppContext.SWExtractPath;
-                    System.IO.DirectoryInfo dibin = new System.IO.DirectoryInfo(binPath);
-                    if (System.IO.Directory.Exists(dibin.FullName.ToString()))
+                    string extractPath = AppContext.SWExtractPath;
+                    System.IO.DirectoryInfo extractDirectory = new System.IO.DirectoryInfo(extractPath);
+                    if (System.IO.Directory.Exists(extractDirectory.FullName.ToString()))
                     {
-                        DeleteFileSystemInfo(dibin);
+                        DeleteFileSystemInfo(extractDirectory);
                     }
                 }
                 catch (Exception ex)
@@ -671,10 +671,10 @@ namespace HOAutoUpdate2_PG
                         }
                         {
                             //DIRECTORY INFO HAS TO BELOW
-                            System.IO.DirectoryInfo dibin = new System.IO.DirectoryInfo(layoutFilesDir);
-                            if (System.IO.Directory.Exists(dibin.FullName.ToString()))
+                            System.IO.DirectoryInfo layoutDirectory = new System.IO.DirectoryInfo(layoutFilesDir);
+                            if (System.IO.Directory.Exists(layoutDirectory.FullName.ToString()))
                             {
-                                DeleteFileSystemInfo(dibin);
+                                DeleteFileSystemInfo(layoutDirectory);
                             }
                         }
                     }
@@ -743,12 +743,12 @@ namespace HOAutoUpdate2_PG
 
         private void DownloadAndApplyDependency(out bool updateWasStarted)
         {
-            string client_T = "";
-            string remoteLstFile = "";
-            string realName = "";
-            string realPath = "";
+            string fileName = "";
+            string remoteFile = "";
+            string localFile = "";
+            string localFolder = "";
             string relPath = "";
-            string localPath = "";
+            string localFileName = "";
             int currentRow = 0;
 
             updateWasStarted = true;
@@ -785,7 +785,7 @@ namespace HOAutoUpdate2_PG
             }
 
 
-            bool extractOverride = false;
+            bool filesDownloaded = false;
             try
             {
                 _updateInProgress = true;
@@ -793,23 +793,22 @@ namespace HOAutoUpdate2_PG
 
                 foreach (var file in _availableThirdPartyUpdates)
                 {
-                    client_T = file.Name.Substring(file.Name.LastIndexOf("\\") + 1);
-                    relPath = file.Name.Replace(client_T, "");
-                    realPath = System.IO.Path.Combine(AppContext.DownloadedThirdPartyAssembliesPathLoose, relPath);
+                    fileName = file.Name.Substring(file.Name.LastIndexOf("\\") + 1);
+                    relPath = file.Name.Replace(fileName, "");
+                    localFolder = System.IO.Path.Combine(AppContext.DownloadedThirdPartyAssembliesPathLoose, relPath);
 
-                    if (!System.IO.Directory.Exists(realPath))
-                        System.IO.Directory.CreateDirectory(realPath);
+                    if (!System.IO.Directory.Exists(localFolder))
+                        System.IO.Directory.CreateDirectory(localFolder);
 
-                    remoteLstFile = System.IO.Path.Combine(AppContext.RemoteThirdPartyAssembliesPathLoose + @"\" + relPath, client_T);
-                    realName = System.IO.Path.Combine(realPath, client_T);
-                    localPath = System.IO.Path.GetFileName(realName);
-                    long updateFileSize = file.Size;
-                    ResetTPDownloadProgressBar(100, string.Format("Downloading file {0}...", localPath));
+                    remoteFile = System.IO.Path.Combine(AppContext.RemoteThirdPartyAssembliesPathLoose + @"\" + relPath, fileName);
+                    localFile = System.IO.Path.Combine(localFolder, fileName);
+                    localFileName = System.IO.Path.GetFileName(localFile);
+                    ResetTPDownloadProgressBar(100, string.Format("Downloading file {0}...", localFileName));
                     _currentDownloadCaller = DownloadCaller.ThirdPartyLoose;
                     file.Status = "Downloading...";
-                    if (!System.IO.File.Exists(realName))
+                    if (!System.IO.File.Exists(localFile))
                     {
-                        _downloader.Download(remoteLstFile, realName, true);
+                        _downloader.Download(remoteFile, localFile, true);
                     }
                     file.Status = "Downloaded";
                     currentRow++;
@@ -818,18 +817,18 @@ namespace HOAutoUpdate2_PG
                     SetTPDownloadProgressBar(100, "File downloaded");
                     try
                     {
-                        System.IO.File.SetCreationTime(realName, file.CreatedOn);
-                        System.IO.File.SetLastWriteTime(realName, file.LastModifiedOn);
+                        System.IO.File.SetCreationTime(localFile, file.CreatedOn);
+                        System.IO.File.SetLastWriteTime(localFile, file.LastModifiedOn);
                     }
                     catch (Exception)
                     {
                     }
-                    extractOverride = true;
+                    filesDownloaded = true;
                 }
             }
             catch (Exception exx)
             {
-                ResetTPDownloadProgressBar(100, string.Format("Downloading file {0} failed.", realName));
+                ResetTPDownloadProgressBar(100, string.Format("Downloading file {0} failed.", localFile));
                 Logger.LogError(exx);
                 Program.ShowException("Error occured while extracting update package.", exx);
                 _updateInProgress = false;
@@ -839,7 +838,7 @@ namespace HOAutoUpdate2_PG
             try
             {
                 _updateInProgress = true;
-                if (extractOverride)
+                if (filesDownloaded)
                 {
                     Program.ShowMessage("Dependency file copying is about to start. Please ensure the following:\n\n" +
                                        "1. No user is connected to the system.\n" +
