@@ -40,7 +40,7 @@ namespace HOAutoUpdate2_PG
 {
     public partial class TordarixUpdater : XtraForm
     {
-        private void _ftpComponent_DownloadProgress(object sender, ProgressEventArgs e)
+        private void _downloader_DownloadProgress(object sender, ProgressEventArgs e)
         {
             try
             {
@@ -146,7 +146,7 @@ namespace HOAutoUpdate2_PG
 
                     }
 
-                    string shareName1 = string.Empty;
+                    string currentShareName = string.Empty;
 
                     // The share is re-created only if this session removed it and it is not
                     // already back. A failure is logged and does not block closing.
@@ -154,7 +154,7 @@ namespace HOAutoUpdate2_PG
                     {
                         try
                         {
-                            if (!Utility.IsFolderShared(_sharedPath, out shareName1))
+                            if (!Utility.IsFolderShared(_sharedPath, out currentShareName))
                             {
                                 Utility.CreateShare(_shareName, _sharedPath);
                             }
@@ -234,8 +234,8 @@ namespace HOAutoUpdate2_PG
             // exit code: the DB patch-run status is reset to 0 first, and the run counts as
             // successful only if that status reads 1 afterwards. The script itself must therefore
             // set the flag. A script that does not set it always ends in the thrown exception.
-            ProcessStartInfo sqlplus = new ProcessStartInfo();
-            string sqlPlusArguments = null;
+            ProcessStartInfo psqlStartInfo = new ProcessStartInfo();
+            string psqlArguments = null;
 
             try
             {
@@ -245,23 +245,22 @@ namespace HOAutoUpdate2_PG
                 // run would make a failed script look successful.
                 _DAL.ResetDBPatchRunStatus_Local();
 
-                var sqlPlusConBuilder = new PgSqlConnectionStringBuilder(_DAL.GetCurrentDBConnectionString());
-                if (sqlPlusConBuilder == null)
+                var connectionStringBuilder = new PgSqlConnectionStringBuilder(_DAL.GetCurrentDBConnectionString());
+                if (connectionStringBuilder == null)
                 {
                     Logger.LogToFile("#PGL: PgSqlConnectionStringBuilder is null.");
                     return;
                 }
-                string dbConnectionString = Convert.ToString(sqlPlusConBuilder.ConnectionString);
-                string userid = Convert.ToString(sqlPlusConBuilder.UserId);
-                string pwd = Convert.ToString(sqlPlusConBuilder.Password);
-                string server = sqlPlusConBuilder.Host;
-                string port = Convert.ToString(sqlPlusConBuilder.Port);
-                string database = sqlPlusConBuilder.Database;
+                string userid = Convert.ToString(connectionStringBuilder.UserId);
+                string pwd = Convert.ToString(connectionStringBuilder.Password);
+                string server = connectionStringBuilder.Host;
+                string port = Convert.ToString(connectionStringBuilder.Port);
+                string database = connectionStringBuilder.Database;
 
-                var sqlPlusSystemConBuilder = new PgSqlConnectionStringBuilder(_DAL.GetCurrentSystemConnectionString());
+                var systemConnectionStringBuilder = new PgSqlConnectionStringBuilder(_DAL.GetCurrentSystemConnectionString());
                 // Only the system password is read here. The psql call below authenticates with
                 // the current DB connection's credentials.
-                string sysPwd = Convert.ToString(sqlPlusSystemConBuilder.Password);
+                string sysPwd = Convert.ToString(systemConnectionStringBuilder.Password);
 
                 // The file name is built from the patch file's base name and the local time. For
                 // example, "Patch_101.sql" run at 14:05:09 on 3 March 2024 gives
@@ -276,33 +275,30 @@ namespace HOAutoUpdate2_PG
                 // psql arguments syntax e.g. -d "dbname='postgres' user='postgres' host='localhost'" -f "file path"
                 // The password is passed through the PGPASSWORD environment variable.
 
-                sqlPlusArguments = " -d " + "\"" + "dbname='" + EscapeConnInfoValue(database) + "' user='" + EscapeConnInfoValue(userid) + "' host='" + EscapeConnInfoValue(server) + "' port='" + EscapeConnInfoValue(port) + "'\"" + " -f \"" + patchFilePath + "\"";
+                psqlArguments = " -d " + "\"" + "dbname='" + EscapeConnInfoValue(database) + "' user='" + EscapeConnInfoValue(userid) + "' host='" + EscapeConnInfoValue(server) + "' port='" + EscapeConnInfoValue(port) + "'\"" + " -f \"" + patchFilePath + "\"";
 
-                Logger.LogToFile("#PGL: sqlPlusArguments : '" + sqlPlusArguments);
+                Logger.LogToFile("#PGL: sqlPlusArguments : '" + psqlArguments);
 
 
                 // psql.exe is taken from the executable's folder, whatever the working directory.
-                sqlplus.FileName = Path.Combine(AppContext.ApplicationPath, "psql.exe");
-                sqlplus.ErrorDialog = true;
+                psqlStartInfo.FileName = Path.Combine(AppContext.ApplicationPath, "psql.exe");
+                psqlStartInfo.ErrorDialog = true;
                 // UseShellExecute must be false for the stream redirection and for the PGPASSWORD
                 // entry in EnvironmentVariables to take effect.
-                sqlplus.UseShellExecute = false;
-                sqlplus.RedirectStandardOutput = true;
-                sqlplus.RedirectStandardError = true;
-                sqlplus.Arguments = sqlPlusArguments;
+                psqlStartInfo.UseShellExecute = false;
+                psqlStartInfo.RedirectStandardOutput = true;
+                psqlStartInfo.RedirectStandardError = true;
+                psqlStartInfo.Arguments = psqlArguments;
                 // With no password, PGPASSWORD is not set at all. psql then falls back to its
                 // other authentication sources.
                 if (!string.IsNullOrEmpty(pwd))
                 {
-                    sqlplus.EnvironmentVariables["PGPASSWORD"] = pwd;
+                    psqlStartInfo.EnvironmentVariables["PGPASSWORD"] = pwd;
                 }
-
-                var outputBuilder = new StringBuilder();
-                var errorBuilder = new StringBuilder();
 
                 using (Process p = new Process())
                 {
-                    p.StartInfo = sqlplus;
+                    p.StartInfo = psqlStartInfo;
                     p.Start();
 
                     // The writer is shared by the stdout and stderr callbacks, which run on their
@@ -406,7 +402,6 @@ namespace HOAutoUpdate2_PG
                 // Do a pre-requisite check before updating SW.
 
                 Logger.LogToFile("Checking pre-requisites for the existing DB version...");
-                var Prerequisites = new List<string>();
                 DataTable preReqDetails = new DataTable();
                 preReqDetails.Columns.Add("Version", typeof(string));
                 preReqDetails.Columns.Add("Requirement", typeof(string));
@@ -417,9 +412,9 @@ namespace HOAutoUpdate2_PG
                 preReqDetails.Columns.Add("ReqCode", typeof(string));
                 preReqDetails.Columns.Add("Status", typeof(int));
 
-                var akp = new PrerequisiteChecker();
+                var prerequisiteChecker = new PrerequisiteChecker();
                 Logger.LogToFile("Start PerformPreRequisiteChecks for version " + GetPaddedVersion(_dataVersion) + ".");
-                List<CheckResult> results = akp.PerformPreRequisiteChecks(GetPaddedVersion(_dataVersion), PrerequisiteChecker.Applicability.BeforeSWUpdate);
+                List<CheckResult> results = prerequisiteChecker.PerformPreRequisiteChecks(GetPaddedVersion(_dataVersion), PrerequisiteChecker.Applicability.BeforeSWUpdate);
                 Logger.LogToFile("End PerformPreRequisiteChecks for version " + GetPaddedVersion(_dataVersion));
 
                 // Status 0 marks a failed prerequisite. Only failures are listed in the dialog.
@@ -444,18 +439,18 @@ namespace HOAutoUpdate2_PG
 
                 if (preReqDetails.Rows.Count > 0)
                 {
-                    var ucPrerequisites = new PrerequsiteCheckDetails(preReqDetails);
+                    var prerequisiteDetails = new PrerequsiteCheckDetails(preReqDetails);
                     // Cancel aborts the update. Any other dialog result proceeds despite the
                     // failed checks.
-                    if (ucPrerequisites.ShowDialog() == DialogResult.Cancel)
+                    if (prerequisiteDetails.ShowDialog() == DialogResult.Cancel)
                     {
                         return;
                     }
                 }
 
-                bool swUpdatedSuccessfully;
+                bool updateWasStarted;
 
-                DownloadAndApplySoftware(out swUpdatedSuccessfully);
+                DownloadAndApplySoftware(out updateWasStarted);
 
                 // Send message to HO that report schema update is required only when 
                 // there is a mismatch between SW and DB versions.
@@ -676,7 +671,7 @@ namespace HOAutoUpdate2_PG
         {
             blocked = false;
 
-            Dictionary<string, List<string>> WL = new Dictionary<string, List<string>>();
+            Dictionary<string, List<string>> whiteList = new Dictionary<string, List<string>>();
 
             try
             {
@@ -739,13 +734,13 @@ namespace HOAutoUpdate2_PG
                                 {
                                     // Keys and serials are trimmed and upper-cased so lookups
                                     // ignore case and spacing.
-                                    if (WL.ContainsKey(blockValues[1].Trim().ToUpper()))
+                                    if (whiteList.ContainsKey(blockValues[1].Trim().ToUpper()))
                                     {
-                                        WL[blockValues[1].Trim().ToUpper()].Add(blockValues[0].Trim().ToUpper());
+                                        whiteList[blockValues[1].Trim().ToUpper()].Add(blockValues[0].Trim().ToUpper());
                                     }
                                     else
                                     {
-                                        WL.Add(blockValues[1].Trim().ToUpper(), new List<string> { blockValues[0].Trim().ToUpper() });
+                                        whiteList.Add(blockValues[1].Trim().ToUpper(), new List<string> { blockValues[0].Trim().ToUpper() });
                                     }
 
                                 }
@@ -795,7 +790,7 @@ namespace HOAutoUpdate2_PG
                 // Any version named in the white list is locked unless this serial is listed for
                 // it. It is also unlocked when listed, which overrides a block-list lock on the
                 // same version.
-                foreach (KeyValuePair<string, List<string>> v in WL)
+                foreach (KeyValuePair<string, List<string>> v in whiteList)
                 {
                     if (!v.Value.Contains(serial.ToUpper()))
                     {
@@ -829,9 +824,8 @@ namespace HOAutoUpdate2_PG
                 // The lock taken here is released in the FormClosing finally block. If taking it
                 // fails, the app exits.
                 _DAL.LockUnlockTORDARIX(true);
-                string text = @"Folder sharing is found enabled for access from TORDARIX Workstations. AutoUpdate will encounter errors while updating files if files are open from workstations through the folder share." + Environment.NewLine
+                lblSharedModeActive.Text = @"Folder sharing is found enabled for access from TORDARIX Workstations. AutoUpdate will encounter errors while updating files if files are open from workstations through the folder share." + Environment.NewLine
                     + @"Before updating, please stop folder sharing by clicking the 'Stop Folder Sharing' link below. Once AutoUpdate is complete, folder sharing will be resumed for you automatically.";
-                lblSharedModeActive.Text = text;
             }
             catch (Exception ex)
             {
@@ -1001,13 +995,12 @@ namespace HOAutoUpdate2_PG
             // Reads the service's ImagePath from the local machine through the remote-registry
             // API. A missing key or value throws, and an empty path is returned.
             string keyPath = @"SYSTEM\CurrentControlSet\Services\" + serviceName;
-            var hklm = Registry.LocalMachine;
             try
             {
 
-                RegistryKey tordarix = RegistryKey.OpenRemoteBaseKey(RegistryHive.LocalMachine, Environment.MachineName).OpenSubKey(keyPath);
-                path = tordarix.GetValue("ImagePath").ToString();
-                tordarix.Close();
+                RegistryKey serviceKey = RegistryKey.OpenRemoteBaseKey(RegistryHive.LocalMachine, Environment.MachineName).OpenSubKey(keyPath);
+                path = serviceKey.GetValue("ImagePath").ToString();
+                serviceKey.Close();
             }
             catch (Exception ex)
             {

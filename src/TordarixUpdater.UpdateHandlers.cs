@@ -780,8 +780,8 @@ namespace HOAutoUpdate2_PG
                     Logger.LogToFile(string.Format("Mirror in Use: {0}, URL : {1}", mirror, hostUrl ));
                 }
 
-                _downloader.DownloadProgress -= _ftpComponent_DownloadProgress;
-                _downloader.DownloadProgress += _ftpComponent_DownloadProgress;
+                _downloader.DownloadProgress -= _downloader_DownloadProgress;
+                _downloader.DownloadProgress += _downloader_DownloadProgress;
 
                 lblCurrentFTPHostInUse.Text = _downloader.HostInUse;
 
