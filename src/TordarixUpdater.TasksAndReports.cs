@@ -154,30 +154,30 @@ namespace HOAutoUpdate2_PG {
                         if (!File.Exists(sourcefilepath)) {
                             throw new Exception("HOCleanup.exe not found in the specified path - " + sourcefilepath);
                         }
-                        TaskDefinition tf = ts.NewTask();
-                        tf.RegistrationInfo.Description = "Cleanup Service for HO.";
-                        tf.Settings.StartWhenAvailable = true;
-                        tf.Settings.AllowDemandStart = true;
-                        tf.Settings.IdleSettings.StopOnIdleEnd = false;
+                        TaskDefinition taskDefinition = ts.NewTask();
+                        taskDefinition.RegistrationInfo.Description = "Cleanup Service for HO.";
+                        taskDefinition.Settings.StartWhenAvailable = true;
+                        taskDefinition.Settings.AllowDemandStart = true;
+                        taskDefinition.Settings.IdleSettings.StopOnIdleEnd = false;
                         // IgnoreNew keeps a late start from overlapping a run that is still in
                         // progress.
-                        tf.Settings.MultipleInstances = TaskInstancesPolicy.IgnoreNew;
-                        tf.Settings.DisallowStartIfOnBatteries = false;
-                        tf.Settings.Priority = ProcessPriorityClass.High;
-                        tf.Principal.RunLevel = TaskRunLevel.Highest;
-                        tf.Settings.Enabled = true;
+                        taskDefinition.Settings.MultipleInstances = TaskInstancesPolicy.IgnoreNew;
+                        taskDefinition.Settings.DisallowStartIfOnBatteries = false;
+                        taskDefinition.Settings.Priority = ProcessPriorityClass.High;
+                        taskDefinition.Principal.RunLevel = TaskRunLevel.Highest;
+                        taskDefinition.Settings.Enabled = true;
 
-                        DailyTrigger trigger1 = (DailyTrigger)tf.Triggers.Add(new DailyTrigger((short)1));
+                        DailyTrigger trigger = taskDefinition.Triggers.Add(new DailyTrigger(1));
                         // Starts at 20:00 today, with an unspecified kind, so it follows local
                         // time. If that time has passed, StartWhenAvailable lets a missed run
                         // start once the machine is available.
-                        trigger1.StartBoundary = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, 20, 0, 0, DateTimeKind.Unspecified);
+                        trigger.StartBoundary = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, 20, 0, 0, DateTimeKind.Unspecified);
 
 
-                        ExecAction action = (ExecAction)tf.Actions.Add(new ExecAction(sourcefilepath, arguments, null));
+                        taskDefinition.Actions.Add(new ExecAction(sourcefilepath, arguments, null));
                         // Registered as SYSTEM, so no password is stored, and RunLevel Highest
                         // gives it elevated rights.
-                        folder.RegisterTaskDefinition(TASKSCHEDULER_HOCLEANUP_NAME, tf, TaskCreation.Create, "SYSTEM", null, TaskLogonType.None, null);
+                        folder.RegisterTaskDefinition(TASKSCHEDULER_HOCLEANUP_NAME, taskDefinition, TaskCreation.Create, "SYSTEM", null, TaskLogonType.None, null);
                     }
                 }
                 Logger.LogToFile("Task scheduler to delete log files is created.");
@@ -221,38 +221,38 @@ namespace HOAutoUpdate2_PG {
                 if (!File.Exists(sourcefilepath)) {
                     throw new Exception("ERPSSOIntegrator.exe not found in the specified path - " + sourcefilepath);
                 }
-                TaskDefinition tf = ts.NewTask();
-                tf.RegistrationInfo.Description = "The ERPSSOIntegrator scheduler service will enable integration between the ERP system and the SSO portal.";
-                tf.Settings.StartWhenAvailable = true;
-                tf.Settings.AllowDemandStart = true;
-                tf.Settings.IdleSettings.StopOnIdleEnd = false;
+                TaskDefinition taskDefinition = ts.NewTask();
+                taskDefinition.RegistrationInfo.Description = "The ERPSSOIntegrator scheduler service will enable integration between the ERP system and the SSO portal.";
+                taskDefinition.Settings.StartWhenAvailable = true;
+                taskDefinition.Settings.AllowDemandStart = true;
+                taskDefinition.Settings.IdleSettings.StopOnIdleEnd = false;
                 // Parallel lets a new run start even if the previous one is still running.
-                tf.Settings.MultipleInstances = TaskInstancesPolicy.Parallel;
+                taskDefinition.Settings.MultipleInstances = TaskInstancesPolicy.Parallel;
                 // Create a trigger that performs the action daily.
-                DailyTrigger t = (DailyTrigger)tf.Triggers.Add(new DailyTrigger((short)1));
+                DailyTrigger trigger = taskDefinition.Triggers.Add(new DailyTrigger(1));
 
                 // Apply repetition pattern
-                t.Repetition.Interval = TimeSpan.FromHours(12);
+                trigger.Repetition.Interval = TimeSpan.FromHours(12);
                 // Each daily trigger repeats every 12 hours within a 1-day window, giving two runs
                 // a day. For a 09:30 start, the runs are at 09:30 and 21:30.
-                t.Repetition.Duration = TimeSpan.FromDays(1);
-                t.Repetition.StopAtDurationEnd = false;
+                trigger.Repetition.Duration = TimeSpan.FromDays(1);
+                trigger.Repetition.StopAtDurationEnd = false;
                 // The start boundary is the moment of creation, so the schedule's time of day
                 // depends on when the updater ran.
-                t.StartBoundary = DateTime.Now; // Start Immediately.
-                ExecAction action = (ExecAction)tf.Actions.Add(new ExecAction(sourcefilepath, arguments, null));
+                trigger.StartBoundary = DateTime.Now; // Start Immediately.
+                taskDefinition.Actions.Add(new ExecAction(sourcefilepath, arguments, null));
 
                 TaskFolder folder = ts.GetFolder("Tordarix");
                 if (folder == null) {
                     folder = ts.RootFolder.CreateFolder("Tordarix");
                 }
-                var tasks = folder.AllTasks.Any(task => task.Name == TASKSCHEDULER_SSO_INFO_NAME);
-                if (tasks) {
+                var taskExists = folder.AllTasks.Any(task => task.Name == TASKSCHEDULER_SSO_INFO_NAME);
+                if (taskExists) {
                     throw new Exception("Scheduler name '" + TASKSCHEDULER_SSO_INFO_NAME + "' already exists. Cannot create a scheduler with the same name.");
                 } else {
                     // Run() starts the first sync right after registration instead of waiting for
                     // the trigger.
-                    folder.RegisterTaskDefinition(TASKSCHEDULER_SSO_INFO_NAME, tf, TaskCreation.Create, "SYSTEM", null, TaskLogonType.None, null)
+                    folder.RegisterTaskDefinition(TASKSCHEDULER_SSO_INFO_NAME, taskDefinition, TaskCreation.Create, "SYSTEM", null, TaskLogonType.None, null)
                 .Run();
                 }
             }
@@ -283,15 +283,15 @@ namespace HOAutoUpdate2_PG {
         private HttpStatusCode CallReportAPI(out string errorMessage) {
             errorMessage = "";
             // Taken from the executable's folder, whatever the working directory.
-            string internalAppPath = Path.Combine(AppContext.ApplicationPath, "GinApps.Config");
-            Logger.LogToFile("GinApps Path: " + internalAppPath);
-            if (!File.Exists(internalAppPath)) {
+            string configPath = Path.Combine(AppContext.ApplicationPath, "GinApps.Config");
+            Logger.LogToFile("GinApps Path: " + configPath);
+            if (!File.Exists(configPath)) {
                 Logger.LogToFile("File does not exist");
-                throw new Exception("Ginapps file does not exist at the location " + internalAppPath);
+                throw new Exception("Ginapps file does not exist at the location " + configPath);
             }
 
             ExeConfigurationFileMap configMap = new ExeConfigurationFileMap();
-            configMap.ExeConfigFilename = internalAppPath;
+            configMap.ExeConfigFilename = configPath;
             // Stores the opened configuration in the form's config field, replacing whatever it
             // held.
             config = ConfigurationManager.OpenMappedExeConfiguration(configMap, ConfigurationUserLevel.None);
@@ -325,10 +325,10 @@ namespace HOAutoUpdate2_PG {
             var payload = JsonConvert.SerializeObject(new { clientname = clientName, host = builder.Host, database = builder.Database, port = builder.Port, username = builder.UserId, password = builder.Password });
             var data = new StringContent(payload, System.Text.Encoding.UTF8, "application/json");
             HttpResponseMessage response = null;
-            string contriburl = privateURL + "/maintenance/api/updateclient";
-            Logger.LogToFile("URL: " + contriburl);
+            string updateClientUrl = privateURL + "/maintenance/api/updateclient";
+            Logger.LogToFile("URL: " + updateClientUrl);
             // .Result blocks the calling thread until the POST completes.
-            response = client.PostAsync(contriburl, data).Result;
+            response = client.PostAsync(updateClientUrl, data).Result;
 
             if (!response.IsSuccessStatusCode) {
                 errorMessage = response.Content.ReadAsStringAsync().Result;
