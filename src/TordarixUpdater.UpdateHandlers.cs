@@ -96,7 +96,7 @@ namespace HOAutoUpdate2_PG
                                 autoUpdateVersion = decimal.Parse(fields[6], CultureInfo.InvariantCulture);
 
                             webCP = fields.Length == 8 ? fields[7] : "";
-                            if (string.Compare(version, baseVersion, true, CultureInfo.InvariantCulture) > 0 && autoUpdateVersion <= 76.0M)
+                            if (string.Compare(version, baseVersion, true, CultureInfo.InvariantCulture) > 0 && autoUpdateVersion <= AUTO_UPDATE_VERSION)
                             {
                                 var vendorLockedVersionsGreaterThanBaseVersion = _vendorLockedVersion.Where(i => string.Compare(i, baseVersion, true, CultureInfo.InvariantCulture) > 0).ToList();
                                 if (vendorLockedVersionsGreaterThanBaseVersion.Count > 0)
@@ -179,7 +179,7 @@ namespace HOAutoUpdate2_PG
                 _downloader.Download(versionFileRemotePath, versionFileLocalPath);
                 Logger.LogToFile(string.Format("AutoUpdate version downloaded successfully."));
 
-                return ReadAutoUpdateVersion(versionFileLocalPath) > 76.0M;
+                return ReadAutoUpdateVersion(versionFileLocalPath) > AUTO_UPDATE_VERSION;
             }
             finally
             {
@@ -392,7 +392,7 @@ namespace HOAutoUpdate2_PG
                 return;
             }
             
-            bool isHOOnlyUpdate = true;
+            bool updateWasStarted = true;
 
             try
             {
@@ -426,8 +426,8 @@ namespace HOAutoUpdate2_PG
                 //check for Right CP value
 
                 string latestUpdatingToCP = selectedRows.Max(elem => elem.CP);
-                DataSet arrPackDet = _DAL.GetPackdefDetails();
-                updatingFromCP = arrPackDet.Tables[0].Rows[0]["CP"].ToString();
+                DataSet packdefDetails = _DAL.GetPackdefDetails();
+                updatingFromCP = packdefDetails.Tables[0].Rows[0]["CP"].ToString();
                 if (latestUpdatingToCP != _localCP)
                 {
                     Logger.LogToFile("User is updating a major version.");
@@ -436,9 +436,9 @@ namespace HOAutoUpdate2_PG
                     {
                         if (string.Compare(enforcementThresholdVersion, _swVersion) <= 0)
                         {
-                            int enforcementBufferDuration = string.IsNullOrEmpty(arrPackDet.Tables[0].Rows[0]["ENFORCEMENTBUFFERDURATION"].ToString()) ? 0 : Convert.ToInt32(arrPackDet.Tables[0].Rows[0]["ENFORCEMENTBUFFERDURATION"].ToString());
+                            int enforcementBufferDuration = string.IsNullOrEmpty(packdefDetails.Tables[0].Rows[0]["ENFORCEMENTBUFFERDURATION"].ToString()) ? 0 : Convert.ToInt32(packdefDetails.Tables[0].Rows[0]["ENFORCEMENTBUFFERDURATION"].ToString());
                             Logger.LogToFile("Current version is greater than or equals to threshold version. So user has to enforce latest compatible version for POS.");
-                            using (VersionEnforcementAckForm versionEnforcementAckForm = new VersionEnforcementAckForm(latestUpdatingToCP, localLstFilePOS, arrPackDet.Tables[0].Rows[0]["VERSIONENFORCEMENTREMARKS"].ToString(), enforcementBufferDuration, _DAL.GetLastEnforcedVersionDet()))
+                            using (VersionEnforcementAckForm versionEnforcementAckForm = new VersionEnforcementAckForm(latestUpdatingToCP, localLstFilePOS, packdefDetails.Tables[0].Rows[0]["VERSIONENFORCEMENTREMARKS"].ToString(), enforcementBufferDuration, _DAL.GetLastEnforcedVersionDet()))
                             {
                                 if (versionEnforcementAckForm.ShowDialog() == DialogResult.OK)
                                 {
@@ -528,7 +528,7 @@ namespace HOAutoUpdate2_PG
 
                 if (acknowledgedEnforcement)
                 {
-                    DownloadAndApplyDBUpdates(selectedRows, out isHOOnlyUpdate);
+                    DownloadAndApplyDBUpdates(selectedRows, out updateWasStarted);
                 }
             }
             catch (Exception ex)
@@ -602,7 +602,7 @@ namespace HOAutoUpdate2_PG
                 Logger.LogToFile("Web database Updater cannot be started.\nReason:" + error.Message + "\nData Synchronization cannot be performed now. Please try to start WebDBUpdater utility from Server Utility Dashboard.");
             }
 
-            if (isHOOnlyUpdate && acknowledgedEnforcement)
+            if (updateWasStarted && acknowledgedEnforcement)
             {
                 Program.ShowMessage("Update complete.", MessageBoxIcon.Asterisk);
             }
@@ -683,7 +683,7 @@ namespace HOAutoUpdate2_PG
 
         private void btnDownloadAndApplyThirdParty_Click(object sender, EventArgs e)
         {
-            bool isNotVersioned = true;
+            bool updateWasStarted = true;
             if (this._autoUpdateIsBusy)
             {
                 Program.ShowMessage(BUSYMESSAGE, MessageBoxIcon.Exclamation);
@@ -706,7 +706,7 @@ namespace HOAutoUpdate2_PG
                 pnlApplyPatch.Enabled = false;
                 ChangeTabPagesEnabledState(this.tpDownloadDependency.Name, false);
 
-                DownloadAndApplyDependency(out isNotVersioned);
+                DownloadAndApplyDependency(out updateWasStarted);
             }
             catch (Exception ex)
             {
@@ -776,7 +776,7 @@ namespace HOAutoUpdate2_PG
                 }
                 else
                 {
-                    string hostUrl = _awsDownload==true?"https://update-files.example/" :_downloader.HostInUse;
+                    string hostUrl = _awsDownload ? "https://update-files.example/" : _downloader.HostInUse;
                     Logger.LogToFile(string.Format("Mirror in Use: {0}, URL : {1}", mirror, hostUrl ));
                 }
 
