@@ -79,7 +79,7 @@ namespace HOAutoUpdate2_PG
 
                 // As in the 12.8 block, the POS app pool and web app are checked only once the
                 // hosting bundle is present. Without it, neither result is added.
-                if (iisHostingBundleCheckResult.Status == 1)
+                if (iisHostingBundleCheckResult.Status == Status.Success)
                 {                 
                     var coreAppPoolCheckResult = PerformRequirementCheck("COREAPPPOOL");
                     lstCheckResult.Add(coreAppPoolCheckResult);
@@ -118,8 +118,8 @@ namespace HOAutoUpdate2_PG
                 lstCheckResult.Add(dotNetCore50CheckResult);
 
 
-                var dotNetCore427CheckResult = PerformRequirementCheck("NETFW472");
-                lstCheckResult.Add(dotNetCore427CheckResult);
+                var dotNetFramework472CheckResult = PerformRequirementCheck("NETFW472");
+                lstCheckResult.Add(dotNetFramework472CheckResult);
                
                 var checkAppPoolIdentity = PerformRequirementCheck("ALLNETAPIAPPPOOLIDENTITY");
                 lstCheckResult.Add(checkAppPoolIdentity);
@@ -130,7 +130,7 @@ namespace HOAutoUpdate2_PG
                 // The app pool and web app checks depend on the hosting bundle. They run only when
                 // the bundle check passed, so a failed bundle leaves these four results out of the
                 // list entirely rather than reporting them as failed.
-                if (iisHostingBundleCheckResult.Status == 1)
+                if (iisHostingBundleCheckResult.Status == Status.Success)
                 {
                     var coreAppPoolTordarixAPICheckResult = PerformRequirementCheck("COREAPPPOOL_TORDARIXAPI");
                     lstCheckResult.Add(coreAppPoolTordarixAPICheckResult);
@@ -194,8 +194,8 @@ namespace HOAutoUpdate2_PG
         {
             try
             {
-                var streamUrl = AppContext.ApplicationPath;
-                DirectoryInfo directoryInfo = new DirectoryInfo(streamUrl);
+                var applicationPath = AppContext.ApplicationPath;
+                DirectoryInfo directoryInfo = new DirectoryInfo(applicationPath);
                 var webConfigPath = Path.Combine(directoryInfo.Parent.FullName, @"WebAPI\Web.config");
 
                 if (!File.Exists(webConfigPath))
@@ -286,7 +286,7 @@ namespace HOAutoUpdate2_PG
                     result = new CheckResult()
                     {
                         Version = Version,
-                        Status = 0,
+                        Status = Status.Failed,
                         StatusDisplay = "Failed",
                         ReqCode = "REDIS",
                         Requirement = "Redis cache service required",
@@ -296,7 +296,7 @@ namespace HOAutoUpdate2_PG
                 }
                 else
                 {
-                    result.Status = 1;
+                    result.Status = Status.Success;
                     result.StatusDisplay = "Success";
                 }
             }
@@ -313,7 +313,7 @@ namespace HOAutoUpdate2_PG
                     result = new CheckResult()
                     {
                         Version = Version,
-                        Status = 0,
+                        Status = Status.Failed,
                         StatusDisplay = "Failed",
                         ReqCode = "VC++",
                         Requirement = "VC++ Redistributable (64 bit) required",
@@ -324,7 +324,7 @@ namespace HOAutoUpdate2_PG
                 }
                 else
                 {
-                    result.Status = 1;
+                    result.Status = Status.Success;
                     result.StatusDisplay = "Success";
                 }
             }
@@ -419,7 +419,7 @@ namespace HOAutoUpdate2_PG
                 result = new CheckResult()
                 {
                     Version = Version,
-                    Status = 0,
+                    Status = Status.Failed,
                     StatusDisplay = "Failed",
                     ReqCode = "DOTNETCORE8022",
                     Requirement = ".Net 8.0 (x64) Runtime",
@@ -430,7 +430,7 @@ namespace HOAutoUpdate2_PG
             }
             else
             {
-                result.Status = 1;
+                result.Status = Status.Success;
                 result.StatusDisplay = "Success";
             }
 
@@ -478,7 +478,7 @@ namespace HOAutoUpdate2_PG
                 checkMandatoryAuditenabled = new CheckResult()
                 {
                     Version = Version,
-                    Status = 0,
+                    Status = Status.Failed,
                     StatusDisplay = "Failed",
                     ReqCode = "MANDATORY_AUDIT_ENABLE",
                     Requirement = "Enabling Mandatory Audit Trail",
@@ -493,7 +493,7 @@ namespace HOAutoUpdate2_PG
             else //all old modules are migrated into new
             {
                 Logger.LogToFile("All old audit modules are migrated into new...");
-                checkMandatoryAuditenabled.Status = 1;
+                checkMandatoryAuditenabled.Status = Status.Success;
                 checkMandatoryAuditenabled.StatusDisplay = "Success";              
             }
 
@@ -523,7 +523,7 @@ namespace HOAutoUpdate2_PG
                     checkMandatoryAuditenabled = new CheckResult()
                     {
                         Version = Version,
-                        Status = 0,
+                        Status = Status.Failed,
                         StatusDisplay = "Failed",
                         ReqCode = "MANDATORY_AUDIT_ENABLE",
                         Requirement = "Enabling Mandatory Audit Trail",
@@ -536,7 +536,7 @@ namespace HOAutoUpdate2_PG
                 else //all mandatory modues are activated
                 {
                     Logger.LogToFile("All mandatory modules are activated....");
-                    checkMandatoryAuditenabled.Status = 1;
+                    checkMandatoryAuditenabled.Status = Status.Success;
                     checkMandatoryAuditenabled.StatusDisplay = "Success";
                 }
             }
@@ -544,7 +544,7 @@ namespace HOAutoUpdate2_PG
             {
                 // No OU has CINNO. Nothing to do.
                 Logger.LogToFile("CINNO can't find for any OU....");
-                checkMandatoryAuditenabled.Status = 1;
+                checkMandatoryAuditenabled.Status = Status.Success;
                 checkMandatoryAuditenabled.StatusDisplay = "Success";
             }
 
@@ -569,7 +569,7 @@ namespace HOAutoUpdate2_PG
                 result = new CheckResult()
                 {
                     Version = Version,
-                    Status = 0,
+                    Status = Status.Failed,
                     StatusDisplay = "Failed",
                     ReqCode = "WINDOWSSERVER2012R2",
                     Requirement = "Windows Server 2012 R2 (x64) or higher",
@@ -580,7 +580,7 @@ namespace HOAutoUpdate2_PG
             }
             else
             {
-                result.Status = 1;
+                result.Status = Status.Success;
                 result.StatusDisplay = "Success";
             }
 
@@ -601,7 +601,7 @@ namespace HOAutoUpdate2_PG
                 result = new CheckResult()
                 {
                     Version = Version,
-                    Status = 0,
+                    Status = Status.Failed,
                     StatusDisplay = "Failed",
                     ReqCode = "WINDOWSSERVER2016",
                     Requirement = "Windows Server 2016 or higher",
@@ -612,7 +612,7 @@ namespace HOAutoUpdate2_PG
             }
             else
             {
-                result.Status = 1;
+                result.Status = Status.Success;
                 result.StatusDisplay = "Success";
             }
 
@@ -633,7 +633,7 @@ namespace HOAutoUpdate2_PG
                 result = new CheckResult()
                 {
                     Version = Version,
-                    Status = 0,
+                    Status = Status.Failed,
                     StatusDisplay = "Failed",
                     ReqCode = "IIS85",
                     Requirement = "IIS 8.5",
@@ -644,7 +644,7 @@ namespace HOAutoUpdate2_PG
             }
             else
             {
-                result.Status = 1;
+                result.Status = Status.Success;
                 result.StatusDisplay = "Success";
             }
 
@@ -667,7 +667,7 @@ namespace HOAutoUpdate2_PG
                 result = new CheckResult()
                 {
                     Version = Version,
-                    Status = 0,
+                    Status = Status.Failed,
                     StatusDisplay = "Failed",
                     ReqCode = "DOTNETCORE31",
                     Requirement = ".Net Core 3.1 (x64) Runtime",
@@ -678,7 +678,7 @@ namespace HOAutoUpdate2_PG
             }
             else
             {
-                result.Status = 1;
+                result.Status = Status.Success;
                 result.StatusDisplay = "Success";
             }
 
@@ -699,7 +699,7 @@ namespace HOAutoUpdate2_PG
                 result = new CheckResult()
                 {
                     Version = Version,
-                    Status = 0,
+                    Status = Status.Failed,
                     StatusDisplay = "Failed",
                     ReqCode = "DOTNETCORE50",
                     Requirement = ".Net 5.0 (x64) Runtime",
@@ -710,7 +710,7 @@ namespace HOAutoUpdate2_PG
             }
             else
             {
-                result.Status = 1;
+                result.Status = Status.Success;
                 result.StatusDisplay = "Success";
             }
 
@@ -731,7 +731,7 @@ namespace HOAutoUpdate2_PG
                 result = new CheckResult()
                 {
                     Version = Version,
-                    Status = 0,
+                    Status = Status.Failed,
                     StatusDisplay = "Failed",
                     ReqCode = "NETFW472",
                     Requirement = ".Net Framework 4.7.2 Runtime",
@@ -742,7 +742,7 @@ namespace HOAutoUpdate2_PG
             }
             else
             {
-                result.Status = 1;
+                result.Status = Status.Success;
                 result.StatusDisplay = "Success";
             }
 
@@ -765,7 +765,7 @@ namespace HOAutoUpdate2_PG
                 result = new CheckResult()
                 {
                     Version = Version,
-                    Status = 0,
+                    Status = Status.Failed,
                     StatusDisplay = "Failed",
                     ReqCode = "DOTNETCOREIISHOSTINGBUNDLE",
                     Requirement = ".Net Core 3.1(x64) IIS Hosting Bundle",
@@ -776,7 +776,7 @@ namespace HOAutoUpdate2_PG
             }
             else
             {
-                result.Status = 1;
+                result.Status = Status.Success;
                 result.StatusDisplay = "Success";
             }
 
@@ -800,7 +800,7 @@ namespace HOAutoUpdate2_PG
                 result = new CheckResult()
                 {
                     Version = Version,
-                    Status = 0,
+                    Status = Status.Failed,
                     StatusDisplay = "Failed",
                     ReqCode = "COREAPPPOOL",
                     Requirement = ".Net Core Application Pool",
@@ -810,7 +810,7 @@ namespace HOAutoUpdate2_PG
             }
             else
             {
-                result.Status = 1;
+                result.Status = Status.Success;
                 result.StatusDisplay = "Success";
             }
 
@@ -832,7 +832,7 @@ namespace HOAutoUpdate2_PG
                 result = new CheckResult()
                 {
                     Version = Version,
-                    Status = 0,
+                    Status = Status.Failed,
                     StatusDisplay = "Failed",
                     ReqCode = "COREAPPPOOL_FINANCE",
                     Requirement = ".Net Core Application Pool",
@@ -842,7 +842,7 @@ namespace HOAutoUpdate2_PG
             }
             else
             {
-                result.Status = 1;
+                result.Status = Status.Success;
                 result.StatusDisplay = "Success";
             }
 
@@ -863,7 +863,7 @@ namespace HOAutoUpdate2_PG
                 result = new CheckResult()
                 {
                     Version = Version,
-                    Status = 0,
+                    Status = Status.Failed,
                     StatusDisplay = "Failed",
                     ReqCode = "COREAPPPOOL_TORDARIXAPI",
                     Requirement = ".Net 5.0 Application Pool",
@@ -873,7 +873,7 @@ namespace HOAutoUpdate2_PG
             }
             else
             {
-                result.Status = 1;
+                result.Status = Status.Success;
                 result.StatusDisplay = "Success";
             }
 
@@ -895,7 +895,7 @@ namespace HOAutoUpdate2_PG
                 result = new CheckResult()
                 {
                     Version = Version,
-                    Status = 0,
+                    Status = Status.Failed,
                     StatusDisplay = "Failed",
                     ReqCode = "COREAPPPOOL_DATASYNCAPI",
                     Requirement = "Net 5.0 Application Pool",
@@ -905,7 +905,7 @@ namespace HOAutoUpdate2_PG
             }
             else
             {
-                result.Status = 1;
+                result.Status = Status.Success;
                 result.StatusDisplay = "Success";
             }
 
@@ -927,7 +927,7 @@ namespace HOAutoUpdate2_PG
                 result = new CheckResult()
                 {
                     Version = Version,
-                    Status = 0,
+                    Status = Status.Failed,
                     StatusDisplay = "Failed",
                     ReqCode = "POSWEBAPP",
                     Requirement = ".Net Core Web Application",
@@ -937,7 +937,7 @@ namespace HOAutoUpdate2_PG
             }
             else
             {
-                result.Status = 1;
+                result.Status = Status.Success;
                 result.StatusDisplay = "Success";
             }
 
@@ -959,7 +959,7 @@ namespace HOAutoUpdate2_PG
                 result = new CheckResult()
                 {
                     Version = Version,
-                    Status = 0,
+                    Status = Status.Failed,
                     StatusDisplay = "Failed",
                     ReqCode = "FINANCEAPI",
                     Requirement = ".Net Core Web Application",
@@ -969,7 +969,7 @@ namespace HOAutoUpdate2_PG
             }
             else
             {
-                result.Status = 1;
+                result.Status = Status.Success;
                 result.StatusDisplay = "Success";
             }
 
@@ -991,7 +991,7 @@ namespace HOAutoUpdate2_PG
                 result = new CheckResult()
                 {
                     Version = Version,
-                    Status = 0,
+                    Status = Status.Failed,
                     StatusDisplay = "Failed",
                     ReqCode = "TORDARIXAPI",
                     Requirement = ".Net 5.0 Web Application",
@@ -1001,7 +1001,7 @@ namespace HOAutoUpdate2_PG
             }
             else
             {
-                result.Status = 1;
+                result.Status = Status.Success;
                 result.StatusDisplay = "Success";
             }
 
@@ -1025,7 +1025,7 @@ namespace HOAutoUpdate2_PG
                 result = new CheckResult()
                 {
                     Version = Version,
-                    Status = 0,
+                    Status = Status.Failed,
                     StatusDisplay = "Failed",
                     ReqCode = "TORDARIXPUBLICAPI",
                     Requirement = ".Net 8.0 Web Application",
@@ -1036,7 +1036,7 @@ namespace HOAutoUpdate2_PG
             }
             else
             {
-                result.Status = 1;
+                result.Status = Status.Success;
                 result.StatusDisplay = "Success";
             }
 
@@ -1059,7 +1059,7 @@ namespace HOAutoUpdate2_PG
                 result = new CheckResult()
                 {
                     Version = Version,
-                    Status = 0,
+                    Status = Status.Failed,
                     StatusDisplay = "Failed",
                     ReqCode = "DATASYNC",
                     Requirement = ".Net 5.0 Web Application",
@@ -1069,7 +1069,7 @@ namespace HOAutoUpdate2_PG
             }
             else
             {
-                result.Status = 1;
+                result.Status = Status.Success;
                 result.StatusDisplay = "Success";
             }
 
@@ -1100,7 +1100,7 @@ namespace HOAutoUpdate2_PG
                     result = new CheckResult()
                     {
                         Version = Version,
-                        Status = 0,
+                        Status = Status.Failed,
                         StatusDisplay = "Failed",
                         ReqCode = "COREAPPRESTRUCTURE",
                         Requirement = ".Net Core Web Application restructuring",
@@ -1110,14 +1110,14 @@ namespace HOAutoUpdate2_PG
                 }
                 else
                 {
-                    result.Status = 1;
+                    result.Status = Status.Success;
                     result.StatusDisplay = "Success";
                 }
             }
             // Web apps dont exist - Its expected as this is a new install or update with no issues
             else
             {
-                result.Status = 1;
+                result.Status = Status.Success;
                 result.StatusDisplay = "Success";
             }
             return result;
@@ -1140,7 +1140,7 @@ namespace HOAutoUpdate2_PG
                 result = new CheckResult()
                 {
                     Version = Version,
-                    Status = 0,
+                    Status = Status.Failed,
                     StatusDisplay = "Failed",
                     ReqCode = "VC++2015",
                     Requirement = "Visual C++ 2015 Redistributable(x64)",
@@ -1150,7 +1150,7 @@ namespace HOAutoUpdate2_PG
             }
             else
             {
-                result.Status = 1;
+                result.Status = Status.Success;
                 result.StatusDisplay = "Success";
             }
 
@@ -1174,7 +1174,7 @@ namespace HOAutoUpdate2_PG
                 result = new CheckResult()
                 {
                     Version = Version,
-                    Status = 0,
+                    Status = Status.Failed,
                     StatusDisplay = "Failed",
                     ReqCode = "ALLNETAPIAPPPOOLIDENTITY",
                     Requirement = "All Tordarix Web App's Application Pool with 'Local System' privilege",
@@ -1184,7 +1184,7 @@ namespace HOAutoUpdate2_PG
             }
             else
             {
-                result.Status = 1;
+                result.Status = Status.Success;
                 result.StatusDisplay = "Success";
             }
 

@@ -78,7 +78,7 @@ namespace HOAutoUpdate2_PG
                 result = prereq.PerformRequirementInstall(paddedVersion, requirementCode);
 
             row.Cells[2].Value = result ? "Success" : "Failed";
-            row.Cells[7].Value = result ? 1 : 0;
+            row.Cells[7].Value = result ? PrerequisiteChecker.Status.Success : PrerequisiteChecker.Status.Failed;
 
             btnInstall.Visible = !Convert.ToBoolean(row.Cells[7].Value);
         }
@@ -93,9 +93,9 @@ namespace HOAutoUpdate2_PG
         private void btnClose_Click(object sender, EventArgs e)
         {
             int requirementSatisfied = 1;
-            foreach (var preReqRow in this._preReqDet.Rows)
+            foreach (DataRow preReqRow in this._preReqDet.Rows)
             {
-                if (Convert.ToInt32(((DataRow)preReqRow)["Status"]) == 0)
+                if (Convert.ToInt32(preReqRow["Status"]) == PrerequisiteChecker.Status.Failed)
                 {
                     requirementSatisfied = 0;
                     break;

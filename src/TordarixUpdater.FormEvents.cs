@@ -418,9 +418,9 @@ namespace HOAutoUpdate2_PG
                 Logger.LogToFile("End PerformPreRequisiteChecks for version " + GetPaddedVersion(_dataVersion));
 
                 // Status 0 marks a failed prerequisite. Only failures are listed in the dialog.
-                if (results.Any(i => i.Status == 0))
+                if (results.Any(i => i.Status == PrerequisiteChecker.Status.Failed))
                 {
-                    foreach (CheckResult r in results.Where(i => i.Status == 0))
+                    foreach (CheckResult r in results.Where(i => i.Status == PrerequisiteChecker.Status.Failed))
                     {
                         DataRow dr = preReqDetails.NewRow();
 

@@ -41,7 +41,7 @@ namespace HOAutoUpdate2_PG {
                     checkResultList.Add(new CheckResult()
                     {
                         Version = version,
-                        Status = reqStatus ? 1 : 0,
+                        Status = reqStatus ? PrerequisiteChecker.Status.Success : PrerequisiteChecker.Status.Failed,
                         StatusDisplay = reqStatus ? "Success" : "Failed",
                         ReqCode = "REDIS",
                         Requirement = "REDIS configuration is required to update Tordarix version 11.136.2",
@@ -85,7 +85,7 @@ namespace HOAutoUpdate2_PG {
                     checkResultList.Add(new CheckResult()
                     {
                         Version = version,
-                        Status = reqStatus ? 1 : 0,
+                        Status = reqStatus ? PrerequisiteChecker.Status.Success : PrerequisiteChecker.Status.Failed,
                         StatusDisplay = reqStatus ? "Success" : "Failed",
                         ReqCode = "VC++",
                         Requirement = "Visual C++ 2013 Runtime is required to update Tordarix version 11.136.2",
