@@ -711,8 +711,8 @@ namespace HOAutoUpdate2_PG
             else if (requirementCode.ToUpper() == "DOTNETCORE8022")
             {
                 this.lblStatus.Text = "";
-                string vcSrc = "dotnet-hosting-8.0.22-win.exe";
-                string vcDest = System.IO.Path.Combine(AppContext.ApplicationTempPath, "dotnet-hosting-8.0.22-win.exe");
+                string hostingBundleSource = "dotnet-hosting-8.0.22-win.exe";
+                string hostingBundleDestination = System.IO.Path.Combine(AppContext.ApplicationTempPath, "dotnet-hosting-8.0.22-win.exe");
                 DownloaderHTTP downloader = new DownloaderHTTP(@"https://support.tordarix.in/downloads/current/", "", "");
                 downloader.ResponseTimeout = 120;
                 downloader.ActionTimeout = 1800; //30 minutes
@@ -721,14 +721,14 @@ namespace HOAutoUpdate2_PG
                     //Download the file
                     Logger.LogToFile("Downloading .Net8 Runtime installation file...");
                     this.lblStatus.Text = "Downloading...";
-                    downloader.Download(vcSrc, vcDest, false);
+                    downloader.Download(hostingBundleSource, hostingBundleDestination, false);
                     Logger.LogToFile(".Net8 Runtime installation file downloaded...");
 
 
                     Logger.LogToFile("Installing .Net8 Runtime...");
                     this.lblStatus.Text = "Installing...";
                     ProcessStartInfo startInfoExe = new ProcessStartInfo();
-                    startInfoExe.FileName = vcDest;
+                    startInfoExe.FileName = hostingBundleDestination;
                     startInfoExe.Arguments = " /install /quiet";
 
                     Process exeProcess = new Process();
