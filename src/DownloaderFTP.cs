@@ -107,10 +107,10 @@ namespace HOAutoUpdate2_PG
 
             }
         }
-        public override void Download(string remoteFile, string localFile, bool raiseProgress)
+        public override void Download(string remoteFile, string localFile, bool showDownloadProgress)
         {
             long remoteFileSize = 0;
-            if (raiseProgress)
+            if (showDownloadProgress)
                 remoteFileSize = GetFileSize(remoteFile);
             try
             {
@@ -157,7 +157,7 @@ namespace HOAutoUpdate2_PG
 
                         localFileStream.Write(byteBuffer, 0, bytesRead);
                         bytesRead = ftpStream.Read(byteBuffer, 0, bufferSize);
-                        if (raiseProgress)
+                        if (showDownloadProgress)
                         {
                             localFileCurSize = localFileStream.Length;
                             OnDownloadProgress(new ProgressEventArgs(remoteFilePrevSize, localFileCurSize, remoteFile));

@@ -90,8 +90,7 @@ namespace HOAutoUpdate2_PG.DBManager
             // The provider factory is taken from the connection's type, so GenericDatabase creates
             // PgSql commands and connections for every call.
             DbProviderFactory factory = DbProviderFactories.GetFactory(connection);
-            Database PGDB = new GenericDatabase(builder.ConnectionString, factory);
-            POSDB = PGDB;
+            POSDB = new GenericDatabase(builder.ConnectionString, factory);
         }
 
         /// <summary>
