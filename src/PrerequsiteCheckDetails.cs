@@ -23,6 +23,9 @@ namespace HOAutoUpdate2_PG
         {
             InitializeComponent();
             _preReqDet = prereqDet;
+            // Mono's grid generates its columns again when its window is created, which drops the
+            // settings below; creating the window before binding keeps them.
+            IntPtr gridHandle = this.gridPrereqDeatails.Handle;
             this.gridPrereqDeatails.DataSource = _preReqDet;
             this.gridPrereqDeatails.Columns["Version"].Width = 70;
             this.gridPrereqDeatails.Columns["Requirement"].Width = 234;

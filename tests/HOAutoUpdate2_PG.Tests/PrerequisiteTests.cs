@@ -102,6 +102,8 @@ namespace HOAutoUpdate2_PG.Tests
                 {
                     dialog.Show();
                     var grid = Harness.Get<DataGridView>(dialog, "gridPrereqDeatails");
+                    Assert.Equal("Status", grid.Columns["StatusDisplay"].HeaderText);
+                    Assert.Equal(new[] { "Version", "Requirement", "StatusDisplay" }, grid.Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).Select(c => c.Name));
                     int row = failed.FindIndex(r => r.ReqCode == "COREAPPPOOL_TORDARIXAPI");
                     grid.CurrentCell = grid.Rows[row].Cells[0];
                     Harness.Call(dialog, "btnInstall_Click", dialog, EventArgs.Empty);
